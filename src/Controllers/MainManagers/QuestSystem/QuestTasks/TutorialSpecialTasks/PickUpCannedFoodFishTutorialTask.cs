@@ -1,0 +1,51 @@
+using Assets.Scripts.UI.GameUi.QuestSystem.Tutorial;
+
+namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.TutorialSpecialTasks
+{
+    /// <summary>
+    /// Pick-up step that locks player movement and highlights the pick-up button until the canned
+    /// fish is collected.
+    /// </summary>
+    public class PickUpCannedFoodFishTutorialTask : PickUpWorldItemTask
+    {
+        private TutorialCountdownDialog _dialog;
+        private UIWidget _widget;
+
+        public PickUpCannedFoodFishTutorialTask(string id, string targetItem = "canned_food_fish") : base(id, targetItem)
+        {
+            TaskId = id;
+            TaskType = Interfaces.QuestTasksTypes.PickUpCannedFoodFishTutorial;
+        }
+
+        public override void StartTask(GameManager gameManager)
+        {
+            base.StartTask(gameManager);
+
+            _dialog = GameManager.DisplayManager.ShowDialogView("TutorialCountDownDialog", null) as TutorialCountdownDialog;
+            if (_dialog != null)
+            {
+                _dialog.SetData(TaskTitle, Description);
+                // Movement is locked only after the dialog closes, so the player stays near the
+                // item while learning the button.
+                _dialog.OnCloseAction += view => gameManager.LevelManager.Player.ForceLockMovement(true);
+                _dialog.OnCloseAction += view =>
+                {
+                    _widget = this.GameManager.QuestManager.TutorialPanel.PickUpItemTutorialWidget.GetComponent<UIWidget>();
+                    _widget.CalculateBounds();
+
+                    _widget.transform.position = this.GameManager.LevelManager.Player.PlayerUiController
+                        .GameScreenView.ActionButtons.GetItemFromGroundButton.transform.position;
+                    this.GameManager.QuestManager.TutorialPanel.PickUpItemTutorialWidget.Show();
+                };
+            }
+        }
+
+        public override void CompleteTask()
+        {
+            // Unlocks movement before base completion, because otherwise the lock from StartTask
+            // would outlast the task.
+            GameManager.LevelManager.Player.ForceLockMovement(false);
+            base.CompleteTask();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Assets.Scripts.Controllers.Data;
+using Assets.Scripts.Models.Items.CraftingRecipes;
+using Assets.Scripts.Models.PlayerItems;
+using BayatGames.SaveGameFree;
+using CodeStage.AntiCheat.ObscuredTypes;
+using Enviro;
+using UnityEngine;
+using static Assets.Scripts.Models.PlayerItems.WeaponItem;
+
+namespace Assets.Scripts.Models.Items
+{
+    /// <summary>
+    /// None is last, at 4, so a default WearPoint is Head, not None.
+    /// </summary>
+    public enum WearPoint
+    {
+        Head,
+        Body,
+        Legs,
+        Feet,
+        None
+    }
+}

@@ -1,0 +1,509 @@
+using Assets.Scripts.Controllers;
+using Assets.Scripts.Controllers.MainManagers.EventBus;
+using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
+using Assets.Scripts.Controllers.World.Base;
+using Assets.Scripts.Models.Items;
+using Assets.Scripts.Models.MapConstructions;
+using UnityEngine;
+
+namespace Assets.Scripts.Models.PlayerItems.ItemControllers
+{
+    /// <summary>
+    /// ñëóæèò äëÿ îòîáðàæåíèÿ è óñòàíîâêè îáúåêòîâ, ÿâëÿþùèõñÿ îòäåëüíûìè áëîêàìè ïîñòðîåê, àêòèâèðóåòñÿ èç èíâåíòàðÿ
+    /// </summary>
+    public class ConstructionItemController : BaseItemController
+    {
+        /// <summary>
+        /// Handles single building blocks picked from the inventory: shows a template that follows
+        /// the camera ray and places the block on terrain or on a matching placer of an existing
+        /// construction.
+        /// </summary>
+        public ConstructionItemController() : base() { }
+
+        /// <summary>
+        /// îòñòóï âûñîòû îáúåêòà îò çåìëè
+        /// </summary>
+        private float _constructionHeightMod = 0f;
+        /// <summary>
+        /// Height offset from the snapped ground height, clamped to [-1, 1]; five presses of plus
+        /// (5 * 0.2) reach the top limit.
+        /// </summary>
+        public float ConstructionHeightMod
+        {
+            get { return _constructionHeightMod; }
+            set
+            {
+                _constructionHeightMod = value;
+                if (_constructionHeightMod < -1f) _constructionHeightMod = -1f;
+                if (_constructionHeightMod > 1f) _constructionHeightMod = 1f;
+            }
+        }
+
+        /// <summary>
+        /// óãîë ïîâîðîòà
+        /// </summary>
+        private float _constructionAngle = 0f;
+
+        private GameObject _constructionsRoot;
+        /// <summary>
+        /// Resets angle and height on every selection, so a new block never inherits the previous
+        /// item's offset or rotation.
+        /// </summary>
+        protected override void OnItemWasSelected(ItemHolder itemHolder)
+        {
+            if (_constructionsRoot == null)
+                _constructionsRoot = GameManager.LevelManager.ConstructionManager.GetConstructionsRoot();
+
+            GameManager.LevelManager.ConstructionManager.SetConstructionMode(true);
+
+            _constructionAngle = 0f;
+            ConstructionHeightMod = 0f;
+
+            //ñòðîèìûé îáúåêò
+            if (itemHolder.Item is ItemConstruction)
+            {
+                // The template is stored as the hands' weapon so the per-frame update and the
+                // attack handler both reach it through HandsController.
+                HandsController.InstantiatedWeapon =
+                                                    GameResourcesManager.InstantiateFromReference((itemHolder.Item as ItemConstruction).TemplatePrefab);
+
+                GameManager.LevelManager.Player.PlayerUiController.GameScreenView.SetScreenMode("HUD_Construction");
+            }
+            // Not an else branch: each type check sets its own template and HUD mode.
+            if (itemHolder.Item is ItemConstructionCustom)
+            {
+                HandsController.InstantiatedWeapon =
+                GameResourcesManager.InstantiateFromReference((itemHolder.Item as ItemConstructionCustom).TemplatePrefab);
+
+                GameManager.LevelManager.Player.PlayerUiController.GameScreenView.SetScreenMode("HUD_Simple");
+            }
+
+        }
+
+        /// <summary>
+        /// Leaves construction mode when the item is put away; selection turns it on again.
+        /// </summary>
+        protected override void OnControllerDisable()
+        {
+            GameManager.LevelManager.ConstructionManager.SetConstructionMode(false);
+        }
+
+        public override void PlusClicked()
+        {
+            ConstructionHeightMod += 0.2f;
+        }
+
+        public override void MinusClicked()
+        {
+            ConstructionHeightMod -= 0.2f;
+        }
+
+        public override void RotateClicked()
+        {
+            RotateConstructionItem();
+        }
+
+        /// <summary>
+        /// The angle grows by 90 on each press and is never wrapped; only its value modulo 360
+        /// matters once it is written into the Euler angles.
+        /// </summary>
+        private void RotateConstructionItem()
+        {
+            _constructionAngle += 90f;
+            // Rotates the template at once instead of waiting for the next frame update.
+            UpdateConstructionRotation(HandsController.InstantiatedWeapon.transform);
+
+        }
+        /// <summary>
+        /// îáíîâëåíèå êàæäûé êàäð
+        /// </summary>
+        /// <param name="deltaTime"></param>
+        public override void ManualUpdate(float deltaTime)
+        {
+            CheckConstructionTemplateUpdate();
+        }
+
+        /// <summary>
+        /// ïåðåìåùåíèå ïî ïîâåðõíîñòè
+        /// </summary>
+        private void CheckConstructionTemplateUpdate()
+        {
+            // Nothing to move until a template exists, for example before an item has been
+            // selected.
+            if (HandsController.InstantiatedWeapon == null)
+            {
+                return;
+            }
+            Transform templateTransform = HandsController.InstantiatedWeapon.transform;
+
+            // Terrain is tried first: a terrain hit returns early and the placer search is
+            // skipped.
+            if (SelectedItem.Item is ItemConstruction)
+            {
+                var item = SelectedItem.Item as ItemConstruction;
+
+                Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f));
+                RaycastHit hit;
+
+                //op-301: Ðåæèì "ôóíäàìåíò"
+                const float RAYCAST_DISTANCE = 10f;
+                if (Player.WorldInteractionController.RaycastIgnorePlayer(ray, out hit, RAYCAST_DISTANCE) && hit.collider is TerrainCollider)
+                {
+                    templateTransform.position = hit.point;
+                    Vector3 pos = templateTransform.localPosition;
+                    // Floors the height to a whole unit and lifts it 2 units, so on a hit at y =
+                    // 3.7 with a height offset of 0.4 the template sits at 3 + 2 + 0.4 = 5.4.
+                    pos.y = Mathf.FloorToInt(pos.y); 
+                    pos.y += 2f; 
+                    /* + 2f ñäåëàíî äëÿ òîãî ÷òîáû îïóñêàíèå "ôóíäàìåíòà" ó÷èòûâàëî ðåëüåô */
+                    pos.y += ConstructionHeightMod;
+                    templateTransform.localPosition = pos;
+                    return; //ïðåðûâàåì âûïîëíåíèå ôóíêöèè
+                }
+
+
+                //op-301: Ðåæèì "ãðàíü" 
+                ConstructionPartPlacer constructionPlacement = RaycastWhileNotFoundConstructionPlacer(ray, RAYCAST_DISTANCE, item.ConstructionType, 4);
+                // Snaps both position and rotation to the placer, then overrides only the Y
+                // rotation with the player's chosen angle.
+                if (constructionPlacement != null)
+                {
+                    templateTransform.position = constructionPlacement.transform.position;
+                    templateTransform.rotation = constructionPlacement.transform.rotation;
+
+                    Vector3 c = templateTransform.localEulerAngles;
+                    c.y = _constructionAngle;
+                    templateTransform.localEulerAngles = c;
+                    return; //ïðåðûâàåì âûïîëíåíèå ôóíêöèè
+                }
+            }
+
+            if (SelectedItem.Item is ItemConstructionCustom)
+            {
+                var item = SelectedItem.Item as ItemConstructionCustom;
+
+                const float RAYCAST_DISTANCE = 10f;
+                Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f));
+                Vector3? hitPos;
+                ConstructionCustomPartPlacer wallPlacer = RaycastWhileNotFoundConstructionCustomPlacer(ray, RAYCAST_DISTANCE, item.ConstructionType, out hitPos, 4);
+                if (wallPlacer != null)
+                {
+                    // Placed walls follow the exact hit point along the placer, falling back to
+                    // the placer position when no point was found; other custom types snap to the
+                    // placer.
+                    if (item.ConstructionType == ConstructionCustomType.WallPlaced)
+                    {
+                        //êîñòûëü ÷òîáû ïîêà ñòåíû åñòü è íåò ðàöèîíàëèçàòîðîâ - îñòàâëÿåì êàê åñòü è èìåþùåéñÿ ñèñòåìîé
+                        templateTransform.rotation = wallPlacer.transform.rotation;
+                        templateTransform.position = hitPos != null ? hitPos.Value : wallPlacer.transform.position;
+
+                    }
+                    else
+                    {
+                        templateTransform.position = wallPlacer.transform.position;
+                        templateTransform.rotation = wallPlacer.transform.rotation;
+                    }
+
+                    return; //ïðåðûâàåì âûïîëíåíèå ôóíêöèè
+                }
+            }
+            // Reached when nothing suitable is under the crosshair; the template then floats at
+            // the carry point.
+            templateTransform.position = Player.WorldInteractionController.CarryObjectPoint.transform.position;
+
+        }
+
+        /// <summary>
+        /// îáíîâëÿåì ïîâîðîò
+        /// </summary>
+        /// <param name="constructionTransform"></param>
+        private void UpdateConstructionRotation(Transform constructionTransform)
+        {
+            Vector3 c = constructionTransform.localEulerAngles;
+            c.y = _constructionAngle;
+            constructionTransform.localEulerAngles = c;
+        }
+
+        /// <summary>
+        /// âûáîð îáúåêòà ñòðîåíèÿ è åãî ïîñòðîéêà ïðè íàæàòèè íà àòàêó
+        /// </summary>
+        public override void AttackClicked()
+        {
+            //op-301
+            if (!Player.WorldInteractionController.CanBuild)
+            {
+                Player.PlayerUiController.ShowLogText(Localization.Get("ui-you_cant_build_here"));
+                return;
+            }
+
+            // Only ItemConstruction with type Base may be placed straight onto terrain; other
+            // types fall through to the placer search.
+            if (SelectedItem.Item is ItemConstruction)
+            {
+                var item = SelectedItem.Item as ItemConstruction;
+
+                const float RAYCAST_DISTANCE = 10f;
+                Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f));
+                RaycastHit hit;
+
+                //op-301: Ðåæèì "ôóíäàìåíò"
+                if (Player.WorldInteractionController.RaycastIgnorePlayer(ray, out hit, RAYCAST_DISTANCE) && hit.collider is TerrainCollider
+                    && item.ConstructionType == ConstructionObjectType.Base)
+                {
+                    // Places the real object where the template currently stands, so the
+                    // template's snapped height and angle carry over.
+                    var whereInGlobalHierarchy = HandsController.InstantiatedWeapon.transform;
+
+                    Vector3 globalPos = whereInGlobalHierarchy.position;
+                    Quaternion globalRot = whereInGlobalHierarchy.localRotation;
+
+                    var cm = Player.GameManager.LevelManager.ConstructionManager;
+
+                    var constructionObjectGameObj = GameResourcesManager.InstantiateFromReferenceGlobal(item.Prefab,
+                                                                _constructionsRoot,
+                                                                globalPos,
+                                                                Vector3.one,
+                                                                globalRot);
+                    var constructionObj = constructionObjectGameObj.GetComponent<ConstructionObject>();
+                    constructionObj.Init(cm, item);
+                    cm.PlaceObject(constructionObj);
+
+                    ReduceItemAmount(1);
+
+                    EventBus.Instance.Publish(Topic.OnPlaceItem, new PlaceItemMessage(item.Names[0]));
+
+                    return;
+                }
+
+                //op-301: Ðåæèì "ãðàíü" --------S
+                ConstructionPartPlacer constructionPlacement = RaycastWhileNotFoundConstructionPlacer(ray, RAYCAST_DISTANCE, item.ConstructionType, 4);
+                if (constructionPlacement != null)
+                {
+                    //---------------------Åùå îäèí êóñî÷åê âçÿò èç ñòàðîãî ìåòîäà CreateConstruction----------
+                    GameObject constructionObjectGameObj = GameResourcesManager.InstantiateFromReferenceLocal(item.Prefab,
+                                                                constructionPlacement.gameObject,
+                                                                Vector3.zero,
+                                                                Vector3.one,
+                                                                Quaternion.identity);
+                    
+                    constructionObjectGameObj.transform.parent = _constructionsRoot.transform;
+                    Vector3 c = constructionObjectGameObj.transform.localEulerAngles;
+                    c.y = _constructionAngle;
+                    constructionObjectGameObj.transform.localEulerAngles = c;
+
+                    var cm = Player.GameManager.LevelManager.ConstructionManager;
+
+                    var constructionObj = constructionObjectGameObj.GetComponent<ConstructionObject>();
+                    constructionObj.Init(cm, item);
+                    // Links the new part to the construction that owns the placer before that
+                    // construction and the manager register it.
+                    constructionObj.Parent = constructionPlacement.MainObject;
+                    constructionPlacement.MainObject.Place(constructionObj, constructionPlacement);
+                    cm.PlaceObject(constructionObj);
+                    ReduceItemAmount(1);
+
+                    EventBus.Instance.Publish(Topic.OnPlaceItem, new PlaceItemMessage(item.Names[0]));
+
+                    return;
+                }
+
+            }
+
+            if (SelectedItem.Item is ItemConstructionCustom)
+            {
+                var item = SelectedItem.Item as ItemConstructionCustom;
+
+                const float RAYCAST_DISTANCE = 10f;
+                Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f));
+                Vector3? hitPos;
+                ConstructionCustomPartPlacer customPlacement = RaycastWhileNotFoundConstructionCustomPlacer(ray, RAYCAST_DISTANCE, item.ConstructionType, out hitPos, 4);
+                if (customPlacement != null)
+                {
+                    //op-301:êîñòûëü äëÿ ñòåí
+                    if (item.ConstructionType == ConstructionCustomType.WallPlaced)
+                    {
+                        ConstructionCustomTemplate template = HandsController.InstantiatedWeapon.GetComponent<ConstructionCustomTemplate>();
+                        // A wall is placed and the item used up only if its template reports it
+                        // can be installed; otherwise the click does nothing.
+                        if (template.CanInstall)
+                        {
+                            customPlacement.MainObject.PlaceCustomObject(item, customPlacement, hitPos);
+                            ReduceItemAmount(1);
+                            EventBus.Instance.Publish(Topic.OnPlaceItem, new PlaceItemMessage(item.Names[0]));
+                        }
+                    }
+                    else 
+                    {
+                        // Non-wall custom parts ignore the hit point and are placed at the placer
+                        // itself.
+                        hitPos = null;
+                        customPlacement.MainObject.PlaceCustomObject(item, customPlacement, hitPos);
+                        ReduceItemAmount(1);
+                        EventBus.Instance.Publish(Topic.OnPlaceItem, new PlaceItemMessage(item.Names[0]));
+                    }
+
+                    return;
+
+                }
+            }
+
+        }
+
+        #region CustomPlacementScripts
+        /// <summary>
+        /// Casts the same ray up to maxIterations times. Each hit on a placer that does not fit
+        /// this construction type, or on a custom placer, has its collider switched off so the next
+        /// cast passes through it. Every collider turned off is turned back on before any return,
+        /// including the terrain, miss, foreign-object and out-of-iterations exits.
+        /// </summary>
+        public ConstructionPartPlacer RaycastWhileNotFoundConstructionPlacer(Ray ray, float dist, ConstructionObjectType constructionType, int maxIterations = 4)
+        {
+            int currentIterations = maxIterations;
+            RaycastHit hit;
+            var hitColliders = new System.Collections.Generic.List<Collider>();
+
+            // With maxIterations of 0 or less the loop never runs and null is returned.
+            while (currentIterations > 0)
+            {
+                if (Player.WorldInteractionController.RaycastIgnorePlayer(ray, out hit, dist))
+                {
+
+                    //Ãðóíò
+                    if (hit.collider is TerrainCollider)
+                    {
+                        foreach (var col in hitColliders)
+                        {
+                            col.enabled = true;
+                        }
+                        return null;
+                    }
+                    else if (hit.collider.gameObject.GetComponent<ConstructionPartPlacer>() != null)
+                    {
+                        var placer = hit.collider.gameObject.GetComponent<ConstructionPartPlacer>();
+                        if (placer.ConnectableObjects.Contains(constructionType))
+                        {
+                            foreach (var col in hitColliders)
+                            {
+                                col.enabled = true;
+                            }
+                            return placer;
+                        }
+                        //åñëè äðóãîé òèï êîíñòðóêöèè òî ÷òîáû íå ñïåðåòüñÿ 
+                        else
+                        {
+                            hitColliders.Add(hit.collider);
+                            hit.collider.enabled = false;
+                        }
+                    }
+                    else if (hit.collider.gameObject.GetComponent<ConstructionCustomPartPlacer>() != null)
+                    {
+                        hitColliders.Add(hit.collider);
+                        hit.collider.enabled = false;
+                    }
+                    else
+                    {
+                        foreach (var col in hitColliders)
+                        {
+                            col.enabled = true;
+                        }
+                        return null;
+                    }
+                }
+                else
+                {
+                    foreach (var col in hitColliders)
+                    {
+                        col.enabled = true;
+                    }
+                    return null;
+                }
+
+                currentIterations--;
+            }
+            foreach (var col in hitColliders)
+            {
+                col.enabled = true;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Same pass-through search as above for custom placers, which also reports the last hit
+        /// point. The point is zero on a miss or after running out of iterations, but stays the
+        /// real point when terrain or a foreign object ends the search.
+        /// </summary>
+        public ConstructionCustomPartPlacer RaycastWhileNotFoundConstructionCustomPlacer(Ray ray, float dist, ConstructionCustomType constructionCustomType, out Vector3? hitPos, int maxIterations = 4)
+        {
+            int currentIterations = maxIterations;
+            RaycastHit hit;
+            var hitColliders = new System.Collections.Generic.List<Collider>();
+
+            while (currentIterations > 0)
+            {
+                if (Player.WorldInteractionController.RaycastIgnorePlayer(ray, out hit, dist))
+                {
+                    hitPos = hit.point;
+                    //Ãðóíò
+                    if (hit.collider is TerrainCollider)
+                    {
+                        foreach (var col in hitColliders)
+                        {
+                            col.enabled = true;
+                        }
+                        return null;
+                    }
+                    else if (hit.collider.gameObject.GetComponent<ConstructionCustomPartPlacer>() != null)
+                    {
+                        var placer = hit.collider.gameObject.GetComponent<ConstructionCustomPartPlacer>();
+                        if (placer.ConnectableCustomObjects.Contains(constructionCustomType))
+                        {
+                            foreach (var col in hitColliders)
+                            {
+                                col.enabled = true;
+                            }
+                            return placer;
+                        }
+                        //åñëè äðóãîé òèï êîíñòðóêöèè òî ÷òîáû íå ñïåðåòüñÿ 
+                        else
+                        {
+                            hitColliders.Add(hit.collider);
+                            hit.collider.enabled = false;
+                        }
+                    }
+                    else if (hit.collider.gameObject.GetComponent<ConstructionPartPlacer>() != null)
+                    {
+                        hitColliders.Add(hit.collider);
+                        hit.collider.enabled = false;
+                    }
+                    else
+                    {
+                        foreach (var col in hitColliders)
+                        {
+                            col.enabled = true;
+                        }
+                        return null;
+                    }
+                }
+                else
+                {
+                    hitPos = Vector3.zero;
+                    foreach (var col in hitColliders)
+                    {
+                        col.enabled = true;
+                    }
+                    return null;
+                }
+
+                currentIterations--;
+            }
+            hitPos = Vector3.zero;
+            foreach (var col in hitColliders)
+            {
+                col.enabled = true;
+            }
+            return null;
+        }
+        #endregion
+
+    }
+}

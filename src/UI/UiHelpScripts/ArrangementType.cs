@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Assets.Scripts.Models.Items.CraftingRecipes;
+using Assets.Scripts.Models.Items;
+
+namespace Assets.Scripts.UI.UiHelpScripts
+{
+    /// <summary>
+    /// Horizontal is 0, the value of an unset arrangement.
+    /// </summary>
+    public enum ArrangementType
+    {
+        Horizontal,
+        Vertical
+    }
+}
