@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Values are pinned, so stored numbers stay fixed if members are reordered.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Each enum here pins its values; the member at 0 is what an unset field holds.

@@ -1,8 +1,5 @@
 using Assets.Scripts.Controllers.SaveSystem;
 using System.Collections.Generic;
-using Ignition.Common.Localization;
-using Ignition.Common.Ui.Services;
-using Ignition.Common.Ui.Views;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers

@@ -3,9 +3,7 @@ using Assets.Scripts.Controllers.Environment;
 using Assets.Scripts.UI._2D;
 using Assets.Scripts.UI._2D.MainMenu;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Assets.Scripts.Utility;
-using Zenject;
 
 namespace Assets.Scripts.Controllers
 {

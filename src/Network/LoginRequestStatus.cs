@@ -2,8 +2,6 @@ using Assets.GUI;
 using Assets.Scripts.Models.SaveModels;
 using Assets.Scripts.Models.SaveModels.Big;
 using Assets.Scripts.Utility;
-using BayatGames.SaveGameFree;
-using RestSharp;
 using Scripts.Controllers.MainManagers.SaveSystem;
 using UnityEngine;
 

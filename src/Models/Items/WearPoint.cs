@@ -1,9 +1,6 @@
 using Assets.Scripts.Controllers.Data;
 using Assets.Scripts.Models.Items.CraftingRecipes;
 using Assets.Scripts.Models.PlayerItems;
-using BayatGames.SaveGameFree;
-using CodeStage.AntiCheat.ObscuredTypes;
-using Enviro;
 using UnityEngine;
 using static Assets.Scripts.Models.PlayerItems.WeaponItem;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Assets.Scripts.Models.Items.CraftingRecipes;
 using Assets.Scripts.Models.Items;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Models.PlayerStats;
 using Assets.Scripts.Tools.WorkWithFiles;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 {

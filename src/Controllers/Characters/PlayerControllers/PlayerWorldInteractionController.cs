@@ -8,9 +8,7 @@ using Assets.Scripts.Controllers.World.Technics;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Interactive.Interfaces;
 using Assets.Scripts.Tools;
-using Ignition.Common.Localization;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 {

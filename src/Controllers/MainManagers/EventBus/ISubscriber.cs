@@ -1,7 +1,3 @@
-using Assets.Scripts.Controllers.Characters.EventWrappers;
-using Assets.Scripts.Controllers.Environment;
-using Assets.Scripts.Models.Characters.Enemies;
-using Assets.Scripts.Models.Characters.Player;
 using Assets.Scripts.Models.Items;
 using UnityEngine;
 

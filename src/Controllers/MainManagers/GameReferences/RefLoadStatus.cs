@@ -5,11 +5,9 @@ using Assets.Scripts.Models.PlayerItems;
 using Assets.Scripts.Models.PlayerStats;
 using Assets.Scripts.Models.References;
 using Assets.Scripts.Utility.RefsHandlers;
-using BayatGames.SaveGameFree;
 using DG.Tweening;
 using Scripts.Controllers.MainManagers.GameReferences;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 namespace Assets.Scripts.Controllers.MainManagers.GameReferences
 {

@@ -7,7 +7,6 @@ using Assets.Scripts.Models.ShopModels;
 using Assets.Scripts.Tools.WorkWithFiles;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 
 /// <summary>
 /// контроллер, управляющий всеми внутриигровыми покупками

@@ -11,7 +11,6 @@ using Assets.Scripts.Controllers.Data;
 using Assets.Scripts.Models.Interactive.Implementations;
 using Assets.Scripts.Models.References.SubModels.PlayerInitialData;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem;
-using I2.Loc;
 using Assets.Scripts.Models.Items.CraftingRecipes;
 using Assets.Scripts.Controllers.Characters.Behaviours;
 using Scripts.Utility;

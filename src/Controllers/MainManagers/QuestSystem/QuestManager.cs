@@ -1,5 +1,4 @@
 using Assets.Scripts.UI.GameUi.QuestSystem.Tutorial;
-using UnityEngine.SceneManagement;
 using UnityEngine;
 using Assets.Scripts.UI._BaseCommonUI;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.Interfaces;
@@ -8,7 +7,6 @@ using Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.TutorialSpe
 using Assets.Scripts.UI.GameUi.FirstSpawnPlayerUi.BaseInventoryUi;
 using Assets.Scripts.UI.GameUi.QuestSystem.QuestDebug;
 using System.Collections.Generic;
-using UnityEngine.AI;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem.QuestSystem;
 

@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.World.Wheather

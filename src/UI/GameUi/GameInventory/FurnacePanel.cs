@@ -3,7 +3,6 @@ using Assets.Scripts.Controllers.InventoryData;
 using Assets.Scripts.Models.Interactive.Interfaces;
 
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 using Assets.Scripts.UI.UiBaseControllers;
 

@@ -1,7 +1,5 @@
 using Assets.Scripts.UI.ViewControllers;
-using I2.Loc;
 using UnityEngine;
-using Zenject;
 
 namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
 {

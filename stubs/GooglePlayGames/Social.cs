@@ -1,0 +1,47 @@
+// Stand-in for UnityEngine (the Unity engine): Social and UnityEngine.SocialPlatforms, served by the Google Play Games stand-in.
+using System;
+using GooglePlayGames;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        bool authenticated { get; }
+    }
+
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+        void ReportProgress(string achievementID, double progress, Action<bool> callback);
+    }
+}
+
+namespace UnityEngine
+{
+    public static class Social
+    {
+        private static ISocialPlatform _active;
+
+        static Social()
+        {
+            Frames.ResetDone += () => _active = null;
+        }
+
+        public static ISocialPlatform Active
+        {
+            get { return _active ?? PlayGamesPlatform.Instance; }
+            set { _active = value; }
+        }
+
+        public static ILocalUser localUser
+        {
+            get { return Active.localUser; }
+        }
+
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            Active.ReportProgress(achievementID, progress, callback);
+        }
+    }
+}

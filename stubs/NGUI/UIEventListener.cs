@@ -1,0 +1,38 @@
+// Stand-in for NGUI (Tasharen UI library): UIEventListener, the tap and press callbacks of a GameObject.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour
+{
+    public delegate void VoidDelegate(GameObject go);
+
+    public delegate void BoolDelegate(GameObject go, bool state);
+
+    public VoidDelegate onClick;
+    public BoolDelegate onPress;
+
+    public static UIEventListener Get(GameObject go)
+    {
+        var listener = go.GetComponent<UIEventListener>();
+        if (listener == null)
+        {
+            listener = go.AddComponent<UIEventListener>();
+        }
+        return listener;
+    }
+
+    private void OnClick()
+    {
+        if (onClick != null)
+        {
+            onClick(gameObject);
+        }
+    }
+
+    private void OnPress(bool isPressed)
+    {
+        if (onPress != null)
+        {
+            onPress(gameObject, isPressed);
+        }
+    }
+}

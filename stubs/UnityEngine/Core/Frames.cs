@@ -1,0 +1,94 @@
+// Stand-in only (not a Unity API): advances the engine stand-in by one frame; the host and the tests drive the game with it.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Frames
+    {
+        public static event Action Ticked;
+
+        public static event Action ResetDone;
+
+        public static void Step(float deltaTime)
+        {
+            Time.deltaTime = deltaTime;
+            Time.smoothDeltaTime = deltaTime;
+            Time.time += deltaTime;
+            Time.frameCount++;
+            SceneManagement.SceneManager.FinishLoad();
+            var behaviours = ActiveBehaviours();
+            foreach (var b in behaviours)
+            {
+                if (!b._started && b.isActiveAndEnabled)
+                {
+                    b._started = true;
+                    Engine.Send(b, "Start");
+                }
+            }
+            Physics.StepBodies(deltaTime);
+            SendToStarted(behaviours, "Update");
+            RunCoroutines(false);
+            SendToStarted(behaviours, "LateUpdate");
+            Ticked?.Invoke();
+            RunCoroutines(true);
+            Physics.CheckTriggers();
+            Engine.FlushDestroys();
+        }
+
+        public static void Reset()
+        {
+            Engine.Clear();
+            Time.deltaTime = 0f;
+            Time.smoothDeltaTime = 0f;
+            Time.time = 0f;
+            Time.frameCount = 0;
+            SceneManagement.SceneManager.Clear();
+            PlayerPrefs.Clear();
+            Resources.Clear();
+            Physics.Clear();
+            Application.Clear();
+            ResetDone?.Invoke();
+        }
+
+        private static List<Behaviour> ActiveBehaviours()
+        {
+            var list = new List<Behaviour>();
+            foreach (var go in Engine.Objects.ToArray())
+            {
+                if (go.activeInHierarchy)
+                {
+                    foreach (var c in go._components)
+                    {
+                        if (c is Behaviour b && b.enabled)
+                        {
+                            list.Add(b);
+                        }
+                    }
+                }
+            }
+            return list;
+        }
+
+        private static void SendToStarted(List<Behaviour> behaviours, string message)
+        {
+            foreach (var b in behaviours)
+            {
+                if (b._started && b.isActiveAndEnabled && !b._destroyed)
+                {
+                    Engine.Send(b, message);
+                }
+            }
+        }
+
+        private static void RunCoroutines(bool endOfFrame)
+        {
+            var ready = Engine.Coroutines.FindAll(c => c.Ready(endOfFrame));
+            foreach (var coroutine in ready)
+            {
+                coroutine.Advance();
+            }
+            Engine.Coroutines.RemoveAll(c => c._done);
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using Assets.Scripts.Controllers.MainManagers.EventBus;
+using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class EventBusTests
+    {
+        private class Recorder : ISubscriber
+        {
+            public readonly List<BaseEventBusMessage> Received = new List<BaseEventBusMessage>();
+
+            public void ReceiveMessage(BaseEventBusMessage baseMessage)
+            {
+                Received.Add(baseMessage);
+            }
+        }
+
+        [Fact]
+        public void PublishReachesOnlyTheTopicsSubscribersUntilTheyUnsubscribe()
+        {
+            var bus = EventBus.Instance;
+            var listener = new Recorder();
+            var other = new Recorder();
+            bus.Subscribe(Topic.OnSelectCraftItem, listener);
+            bus.Subscribe(Topic.OnCloseCraftPanel, other);
+            var message = new EmptyMessage(Topic.OnSelectCraftItem);
+
+            bus.Publish(Topic.OnSelectCraftItem, message);
+            bus.Unsubscribe(Topic.OnSelectCraftItem, listener);
+            bus.Publish(Topic.OnSelectCraftItem, message);
+
+            Assert.Equal(new[] { message }, listener.Received);
+            Assert.Empty(other.Received);
+        }
+    }
+}
