@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.Items.Medicament;
 using Assets.Scripts.Models.MapConstructions;
 using UnityEngine;
 

@@ -1,7 +1,3 @@
-using Assets.GUI;
-using Assets.Scripts.Controllers.Environment;
-using Assets.Scripts.UI._2D;
-using Assets.Scripts.UI._2D.MainMenu;
 using UnityEngine;
 using Assets.Scripts.Utility;
 

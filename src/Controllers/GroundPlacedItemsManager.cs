@@ -3,7 +3,6 @@ using Assets.Scripts.Controllers.InventoryData;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.Technics;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Interactive.Electricity.Base;
 using Assets.Scripts.Models.Interactive.Interfaces;
 using Assets.Scripts.Models.Items;
@@ -14,6 +13,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.Controllers
 {
+    using static Assets.Scripts.Models.FactoryManager;
     /// <summary>
     /// Класс, основное поведение - управляет всеми размещеннми на земле предметами.
     /// Сохраняет их и размещает при загрузке.

@@ -87,7 +87,7 @@ namespace Assets.Scripts.Models
                 string achs = PlayerPrefs.GetString(NOT_UPLOADED_ACHIEVEMENTS);
 
                 string serAchs = achs;
-                CurrentAchievementsString = AES.Decrypt(serAchs, "");
+                CurrentAchievementsString = AES.Decrypt(serAchs, "<ACHIEVEMENTS_ENCRYPTION_KEY>");
                 Debug.Log("ACHIEVEMENTS FROM LOCAL" + CurrentAchievementsString);
 
                 FillData();

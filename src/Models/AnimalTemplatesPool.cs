@@ -16,13 +16,13 @@ namespace Assets.Scripts.Models
         private void FillNames()
         {
             _templateNames = new Dictionary<AnimalType, string>();
-            _templateNames[AnimalType.Bear] = "bear";
-            _templateNames[AnimalType.Boar] = "boar";
-            _templateNames[AnimalType.Deer] = "deer";
-            _templateNames[AnimalType.Rabbit] = "rabbit";
-            _templateNames[AnimalType.Wolf] = "wolf";
-            _templateNames[AnimalType.Fox] = "fox";
-            _templateNames[AnimalType.Zombie] = "zombie";
+            _templateNames[AnimalType.熊] = "bear";
+            _templateNames[AnimalType.公猪] = "boar";
+            _templateNames[AnimalType.鹿] = "deer";
+            _templateNames[AnimalType.兔子] = "rabbit";
+            _templateNames[AnimalType.狼] = "wolf";
+            _templateNames[AnimalType.狐狸] = "fox";
+            _templateNames[AnimalType.僵尸] = "zombie";
         }
 
 

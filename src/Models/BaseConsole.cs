@@ -3,7 +3,6 @@ using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Models.Interactive.Interfaces;
 using Assets.Scripts.Network;
 using Assets.Scripts.UI.Dialog;
-using Assets.Scripts.UI.Screen;
 using UnityEngine;
 
 namespace Assets.Scripts.Models

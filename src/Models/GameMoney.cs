@@ -34,7 +34,7 @@ namespace Assets.Scripts.Models
         public void WriteMoney(int newMoneyAmount, int delta)
         {
             ParseUser user = _gameManager.GameServerApi.User;
-            user.Money = Tools.WorkWithFiles.AES.Encrypt(newMoneyAmount.ToString(), "<MONEY_ENCRYPTION_KEY>");
+            user.Money = Tools.WorkWithFiles.AES.Encrypt(newMoneyAmount.ToString(), GameConstantData.MONEY_SAVE_KEY);
             if (OnMoneyChanged != null)
             {
                 OnMoneyChanged.Invoke(newMoneyAmount);
@@ -56,8 +56,8 @@ namespace Assets.Scripts.Models
         /// <returns>Количество денег в виде числа</returns>
         public int GetMoneyAmount()
         {
-            string money = Tools.WorkWithFiles.AES.Decrypt(_gameManager.GameServerApi.User.Money, "<MONEY_ENCRYPTION_KEY>");
-            return 10000;
+            string money = Tools.WorkWithFiles.AES.Decrypt(_gameManager.GameServerApi.User.Money, GameConstantData.MONEY_SAVE_KEY);
+            return int.Parse(money);
         }
 
         /// <summary>

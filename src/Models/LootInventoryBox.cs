@@ -4,7 +4,6 @@ using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.Loot;
 using Assets.Scripts.Tools.WorkWithFiles;
-using Assets.Scripts.UI.HintPlayer;
 using UnityEngine;
 
 namespace Assets.Scripts.Models
@@ -89,7 +88,7 @@ namespace Assets.Scripts.Models
         {
             MaxSlots = 8;
             InitialItems = new Dictionary<string, int>();
-            if (LootBoxType == LootType.Old)
+            if (LootBoxType == LootType.Simple)
             {
                 // Unity's integer Random.Range excludes the upper bound, so Range(1, 2) always
                 // gives 1.

@@ -1,8 +1,4 @@
-using Assets.GUI;
 using Assets.Scripts.Models.SaveModels;
-using Assets.Scripts.Models.SaveModels.Big;
-using Assets.Scripts.Utility;
-using Scripts.Controllers.MainManagers.SaveSystem;
 using UnityEngine;
 
 namespace Assets.Scripts.Network

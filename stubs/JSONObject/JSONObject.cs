@@ -25,6 +25,11 @@ public class JSONObject
     private Type _type;
     private readonly List<string> _keys = new List<string>();
 
+    public List<string> keys
+    {
+        get { return _keys; }
+    }
+
     public JSONObject()
     {
         _type = Type.OBJECT;

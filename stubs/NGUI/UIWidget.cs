@@ -36,6 +36,11 @@ public class UIWidget : UIRect
         set { SetDimensions(_width, value); }
     }
 
+    public Bounds CalculateBounds()
+    {
+        return new Bounds(Vector3.zero, new Vector3(_width, _height, 0f));
+    }
+
     public void SetDimensions(int w, int h)
     {
         if (w == _width && h == _height)

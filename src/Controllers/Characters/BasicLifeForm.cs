@@ -190,7 +190,7 @@ namespace Assets.Scripts.Controllers.Characters
             // Set after Init, like Unmoveable, so Init runs before these flags take their values.
             inventoryBox.Undestroyable = true;
             inventoryBox.Unmoveable = unmoveable;
-            EventBus.Instance.Publish(Topic.LifeFormDeath, new LifeFormDeathMessage{BasicLifeform = this});
+            EventBus.Instance.Publish(Topic.OnLifeFormDeath, new LifeFormDeathMessage{BasicLifeform = this});
         }
 
         public void DestroyLife()

@@ -1,4 +1,3 @@
-using Assets.Scripts.Controllers.Data;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Items;

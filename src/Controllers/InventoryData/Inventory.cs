@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Controllers.MainManagers.EventBus;
 using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
 using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Models.FactoryManager;
+using static Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.SaveModels;
 using UnityEngine;
@@ -104,7 +104,7 @@ namespace Assets.Scripts.Controllers.InventoryData
         private void FireItemAddedEvent(string itemName, int count)
         {
             if (PlayerInventory)
-                EventBus.Instance.Publish(Topic.GatherItem, new GatherItemMessage()
+                EventBus.Instance.Publish(Topic.OnGatherOrBuyItem, new GatherItemMessage()
                                                             {
                                                                 ItemName = itemName,
                                                                 Count = count

@@ -1,5 +1,5 @@
 using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Models.FactoryManager;
+using static Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.SaveModels;
 
 namespace Assets.Scripts.Controllers.InventoryData

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Models.FactoryManager;
+using static Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.SaveModels;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Controllers.GameAnalytics;
 using Assets.Scripts.Controllers.GiveawaySystem;
-using Assets.Scripts.Controllers.MainManagers.ModelsManager;
-using Assets.Scripts.Controllers.Promo;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.GameSettings;
 using UnityEngine;
@@ -38,9 +36,12 @@ namespace Assets.Scripts.Controllers.MainManagers
             _dataScriptsGo = new GameObject("DataScripts");
             _dataScriptsGo.transform.parent = transform;
 
-            // Integer Random.Range excludes the upper bound, so RandomInt falls in 4..101 and is
-            // re-rolled on each Initialize.
-            RandomInt = Random.Range(4, 102);
+            // Integer Random.Range excludes the upper bound, so RandomInt falls in 4..101. It is
+            // rolled once, so a LockedInt written earlier still reads back.
+            if (RandomInt == 0)
+            {
+                RandomInt = Random.Range(4, 102);
+            }
 
             SettingsManager = new SettingsManager();
             SettingsManager.Initialize(_gameManager);
@@ -78,6 +79,9 @@ namespace Assets.Scripts.Controllers.MainManagers
 
             ModelsData = new ModelsData();
             ModelsData.Initialize(_gameManager);
+
+            GiveawayManager = new GiveawayManager();
+            GiveawayManager.Initialize(_gameManager);
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace Assets.Scripts.Controllers.World {
                 if (tool.IsMining) {
                     var randKeyValuePair = Random.Range(0, Products.Count);
                     var keyValuePair = Products[randKeyValuePair];
-                    var mfactor = ProducerType == ResourceProducerType.Tree || ProducerType == ResourceProducerType.Wood ?
+                    var mfactor = ProducerType == ResourceProducerType.树 || ProducerType == ResourceProducerType.木材 ?
                         tool.WoodMiningFactor : tool.StoneMiningFactor;
                     // The yield is ProductSize times the wood or stone factor, rounded. For
                     // example, 4 times 1.5 gives 6.
@@ -67,7 +67,7 @@ namespace Assets.Scripts.Controllers.World {
         }
 
         public override MaterialType GetMaterialType() {
-            if (ProducerType == ResourceProducerType.Tree || ProducerType == ResourceProducerType.Wood) {
+            if (ProducerType == ResourceProducerType.树 || ProducerType == ResourceProducerType.木材) {
                 return MaterialType.Wood;
             }
             return MaterialType.Stone;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using Assets.Scripts.Controllers.UI.InGame;
 using Assets.Scripts.Models.Interactive.Interfaces;
 using UnityEngine;
 

@@ -11,10 +11,7 @@ namespace Assets.Scripts.Models.Interactive
     using Assets.Scripts.Models.Interactive.Interfaces;
     using Assets.Scripts.Models.Items;
     using Assets.Scripts.Models.SaveModels;
-    using Assets.Scripts.Utils.Extensions;
-    using Assets.Scripts.Utils.Logic;
     using Assets.Scripts.UI.GameUi.GameInventory;
-    using Assets.Scripts.UI.Panels.ActionWrappers;
     using System.Collections.Generic;
     using UnityEngine;
 

@@ -1,8 +1,6 @@
 using Assets.Scripts.Controllers.Data;
-using Assets.Scripts.Models.Items.CraftingRecipes;
 using Assets.Scripts.Models.PlayerItems;
 using UnityEngine;
-using static Assets.Scripts.Models.PlayerItems.WeaponItem;
 
 namespace Assets.Scripts.Models.Items
 {

@@ -1,14 +1,10 @@
 using System;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using Assets.Scripts.Controllers.Managers;
 using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Models.Containers;
-using Assets.Scripts.Models.DroneMaps.HandyObjects.Types;
 using Assets.Scripts.Models.Interactive.Electricity.Base;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.MapConstructions;
-using Assets.Scripts.Models.MapConstructions.SaveModels;
 using Assets.Scripts.Tools.WorkWithFiles;
 using Assets.Scripts.UI;
 using DG.Tweening;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.MapConstructions;
-using Assets.Scripts.UI.HintPlayer;
-using Assets.Scripts.UI.UI_Common;
 using UnityEngine;
 
 namespace Assets.Scripts.Models.MapConstructions

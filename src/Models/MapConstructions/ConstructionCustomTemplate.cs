@@ -1,9 +1,7 @@
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Models.Containers;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.MapConstructions;
-using Assets.Scripts.Models.MapConstructions.SaveModels;
 using Assets.Scripts.Tools.WorkWithFiles;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Models.Items.CraftingRecipes;
 using Assets.Scripts.Models.Items;
 
 namespace Assets.Scripts.UI.UiHelpScripts

@@ -2,8 +2,6 @@ using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.ZoneSystem;
 using Assets.Scripts.Tools.FiniteStateMachine;
-using Assets.Scripts.Tools.FiniteStateMachine.Tools;
-using Assets.Scripts.Tools.ServiceLocator;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.Characters.Behaviours

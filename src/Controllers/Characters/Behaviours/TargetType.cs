@@ -1,9 +1,3 @@
-using Assets.Scripts.Controllers.Characters.Animations.BearAnimationsControllers;
-using Assets.Scripts.Controllers.Characters.Behaviours.Actions;
-using Assets.Scripts.Controllers.Characters.Behaviours.Conditions;
-using Assets.Scripts.Controllers.Characters.EventWrappers;
-using Assets.Scripts.Controllers.Characters.Stats;
-using Assets.Scripts.Models.Characters.Stats;
 using Assets.Scripts.Utility;
 using UnityEngine;
 

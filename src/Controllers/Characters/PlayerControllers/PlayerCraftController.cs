@@ -1,9 +1,7 @@
 using Assets.Scripts.Controllers.MainManagers.EventBus;
 using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
-using Assets.Scripts.Helpers;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.CraftModels;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.Items;
 using System;
@@ -12,6 +10,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 {
+    using static Assets.Scripts.Models.FactoryManager;
 	/// <summary>
 	/// Result of CanStartCraft; checks run in this order, so only the first failure is reported.
 	/// </summary>

@@ -1,10 +1,8 @@
 using Assets.Scripts.Controllers.Characters.Behaviours;
-using Assets.Scripts.Controllers.Characters.NPCControllers;
 using Assets.Scripts.Controllers.Characters.PlayerControllers.PlayerActions;
 using Assets.Scripts.Controllers.PlayerControls;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.PlayerItems;
@@ -13,6 +11,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 {
+    using static Assets.Scripts.Models.FactoryManager;
     /// <summary>
     /// Root player component: builds and owns the sub-controllers and runs their per-frame updates
     /// in a fixed order.
@@ -224,5 +223,19 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
         {
             return false;
         }
+    }
+
+    public enum PlayerCameraMode
+    {
+        Normal,
+        Underwater
+    }
+
+    public enum PlayerPart
+    {
+        CarryObjectPoint,
+        MainPlayerCamera,
+        LongDistancePlayerCamera,
+        SkyBoxCamera
     }
 }

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Controllers.Characters.Behaviours.BasicLifeFormBehavior;
+using static Assets.Scripts.Controllers.Characters.Behaviours.BasicLifeFormBehavior;
 using Assets.Scripts.Controllers.MainManagers.EventBus;
 using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
 using Assets.Scripts.Controllers.World;

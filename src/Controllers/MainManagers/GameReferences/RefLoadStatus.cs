@@ -1,12 +1,6 @@
-using Assets.Scripts.Controllers.DebugController;
-using Assets.Scripts.Models.Characters.Stats;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.PlayerItems;
 using Assets.Scripts.Models.PlayerStats;
-using Assets.Scripts.Models.References;
-using Assets.Scripts.Utility.RefsHandlers;
-using DG.Tweening;
-using Scripts.Controllers.MainManagers.GameReferences;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.MainManagers.GameReferences

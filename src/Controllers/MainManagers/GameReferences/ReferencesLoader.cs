@@ -276,9 +276,6 @@ namespace Assets.Scripts.Controllers.MainManagers.GameReferences
             }
             else
             {
-                Debug.Log("SET local ReferenceVersion = " + refManager.RemoteRefVersion);
-                PlayerPrefs.SetInt("ReferenceVersion", refManager.RemoteRefVersion);
-
                 refManager.LoadLocalReferences();
             }
 

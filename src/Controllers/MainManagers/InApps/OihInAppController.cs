@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Controllers.Characters.Player.Data;
 using Assets.Scripts.Controllers.MainManagers.GameReferences;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.ShopModels;

@@ -2,11 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.Interfaces;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks;
-using Assets.Scripts.Models.LootModels;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem.QuestSystem;
 using UnityEngine;
-using Assets.Scripts.Controllers.Sound;
 
 namespace Assets.Scripts.Controllers.MainManagers.QuestSystem
 {
@@ -207,7 +205,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem
             if (task.IsTaskComplete)
             {
                 task.ProgressChanged -= OnTaskProgressChanged;
-                if (task.ExecutionOrder == QuestTaskExecutionOrder.Sequenced && !TryStartNextTaskFromQueue())
+                if (task.ExecutionOrder == QuestTaskExecutionOrder.StepByStep && !TryStartNextTaskFromQueue())
                 {
                     TryCompleteQuest();
                 }
@@ -323,5 +321,37 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem
         {
             return QuestInfo.Title;
         }
+    }
+
+    /// <summary>
+    /// Copies of this struct share the same two arrays; a default value has a null Id and null
+    /// arrays.
+    /// </summary>
+    public struct QuestId
+    {
+        public string Id;
+        public int[] SuccessChainQuestIds;
+        public int[] FailedChainQuestIds;
+    }
+    /// <summary>
+    /// In a default value all three strings are null.
+    /// </summary>
+    public struct QuestInfo
+    {
+        public string Title;
+        public string Description;
+        public string Hint;
+    }
+
+    /// <summary>
+    /// NotReached is 0, so a default status is NotReached.
+    /// </summary>
+    public enum QuestStatus
+    {
+        NotReached,
+        Locked,
+        InProgress,
+        Failed,
+        Succes,
     }
 }

@@ -1,10 +1,8 @@
 using Assets.Scripts.UI.GameUi.QuestSystem.Tutorial;
 using UnityEngine;
-using Assets.Scripts.UI._BaseCommonUI;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.Interfaces;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.TutorialSpecialTasks;
-using Assets.Scripts.UI.GameUi.FirstSpawnPlayerUi.BaseInventoryUi;
 using Assets.Scripts.UI.GameUi.QuestSystem.QuestDebug;
 using System.Collections.Generic;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem;

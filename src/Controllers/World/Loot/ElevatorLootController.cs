@@ -57,7 +57,7 @@ namespace Assets.Scripts.Controllers.World.Loot {
 
             LinkedObject.SetState(false);
 
-            if (type == ElevatorLootType.Regular)
+            if (type == ElevatorLootType.Standart)
             {
                 AddItem("plasma", 2, 5);
                 AddItem("canned_food_fish", 1, 3);
@@ -129,7 +129,7 @@ namespace Assets.Scripts.Controllers.World.Loot {
         public static int GetPriceForLootType(ElevatorLootType type)
         {
             int price = 0;
-            if (type == ElevatorLootType.Regular)
+            if (type == ElevatorLootType.Standart)
             {
                 price = 10;
             }

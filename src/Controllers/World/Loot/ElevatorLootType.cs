@@ -1,13 +1,7 @@
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.Loot;
-using Assets.Scripts.Design;
 using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.Items.CraftingRecipes;
 using Assets.Scripts.Models.PlayerItems;
-using Assets.Scripts.Models.PlayerItems.Base;
-using Assets.Scripts.Models.References.SubModels;
-using Assets.Scripts.Models.References.SubModels.Items;
-using Assets.Scripts.Models.References.SubModels.PlayerInitialData;
 using System.Xml.Serialization;
 using UnityEngine;
 

@@ -1,7 +1,4 @@
 using Assets.Scripts.Controllers.Characters.Behaviours;
-using Assets.Scripts.Design;
-using Assets.Scripts.Models.References.SubModels.Animal;
-using Scripts.Models.References.RandomTables.Animals;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.World.Spawn

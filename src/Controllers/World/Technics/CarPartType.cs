@@ -1,8 +1,5 @@
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.PlayerItems;
-using Assets.Scripts.Models.PlayerItems.Base;
-using Assets.Scripts.Models.References.SubModels.Items;
-using Assets.Scripts.UI._2D;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.World.Technics

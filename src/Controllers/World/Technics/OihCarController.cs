@@ -3,7 +3,6 @@ using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.InventoryData;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Interactive.Interfaces;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.SaveModels;
@@ -12,6 +11,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.Controllers.World.Technics
 {
+    using static Assets.Scripts.Models.FactoryManager;
     /// <summary>
     /// Drivable pickup that players can enter, refuel and repair from inventory; it also owns a
     /// trunk inventory and its own hood controller. Init must run before Update does anything.

@@ -1,5 +1,4 @@
 using Assets.Scripts.Controllers;
-using Assets.Scripts.UI.UI2D.Base;
 
 namespace Assets.Scripts.Models.Interactive.Interfaces
 {

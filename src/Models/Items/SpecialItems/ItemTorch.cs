@@ -1,4 +1,3 @@
-using Assets.Scripts.Models.DroneMaps.HandyObjects.Types;
 using Assets.Scripts.Models.MapConstructions;
 using Assets.Scripts.Tools.LockedData;
 using Assets.Scripts.Tools.WorkWithFiles;

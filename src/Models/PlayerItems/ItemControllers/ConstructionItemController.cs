@@ -236,7 +236,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                 return;
             }
 
-            // Only ItemConstruction with type Base may be placed straight onto terrain; other
+            // Only ItemConstruction with type Foundation may be placed straight onto terrain; other
             // types fall through to the placer search.
             if (SelectedItem.Item is ItemConstruction)
             {
@@ -248,7 +248,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 
                 //op-301: Ðåæèì "ôóíäàìåíò"
                 if (Player.WorldInteractionController.RaycastIgnorePlayer(ray, out hit, RAYCAST_DISTANCE) && hit.collider is TerrainCollider
-                    && item.ConstructionType == ConstructionObjectType.Base)
+                    && item.ConstructionType == ConstructionObjectType.Foundation)
                 {
                     // Places the real object where the template currently stands, so the
                     // template's snapped height and angle carry over.

@@ -4,7 +4,6 @@ using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.Spawn;
 using Assets.Scripts.Controllers.World.Underwater;
-using Assets.Scripts.Models.DataModels;
 using UnityEngine;
 
 namespace Assets.Scripts.Models.PlayerItems.ItemControllers

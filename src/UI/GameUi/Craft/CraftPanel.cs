@@ -5,7 +5,6 @@ using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.MainManagers.EventBus;
 using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.SaveModels;
 using Assets.Scripts.UI.UiBaseControllers;

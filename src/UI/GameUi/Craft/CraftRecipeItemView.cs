@@ -1,4 +1,3 @@
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.UI.UiHelpScripts;
 using UnityEngine;

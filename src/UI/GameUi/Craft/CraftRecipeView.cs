@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Models.FactoryManager;
+using Assets.Scripts.Models;
 using Assets.Scripts.UI.GameUi.HUD;
 using UnityEngine;
 

@@ -57,7 +57,7 @@ namespace Assets.Scripts.UI.GameUi.GameDialogs
             var scene = GameManager.LevelManager.SelectedScene;
             switch (scene)
             {
-                case "MainIsland":
+                case "FarmIsland":
                     PlayerPositionMarker.transform.localPosition = MainIsland.transform.localPosition;
                     break;
                 case "HarborIsland":
@@ -77,8 +77,6 @@ namespace Assets.Scripts.UI.GameUi.GameDialogs
             if (CanTravel())
             {
                 var scene = GetCurrentScene();
-                // The main island button loads "FarmIsland", while the marker places it on
-                // "MainIsland", so the two names must be kept in step by hand.
                 if (go == MainIsland && scene != "FarmIsland")
                 {
                     LoadIsland("FarmIsland");

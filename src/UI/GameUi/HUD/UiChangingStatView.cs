@@ -33,8 +33,8 @@ namespace Assets.Scripts.UI.GameUi.HUD
 
         private void OnStatStateChanged(PlayerStatState playerStatState)
         {
-            // Low and Dying share one style; any other state goes back to the normal style.
-            if (playerStatState == PlayerStatState.Low || playerStatState == PlayerStatState.Dying)
+            // Low and Zero share one style; any other state goes back to the normal style.
+            if (playerStatState == PlayerStatState.Low || playerStatState == PlayerStatState.Zero)
             {
                 SetLowStyle();
             }
@@ -68,7 +68,7 @@ namespace Assets.Scripts.UI.GameUi.HUD
         {
             Icon.color = LowColor;
             CurrentLevelLabel.color = LowColor;
-            // Loops forever (-1) until SetNormalStyle kills it. Two Low/Dying events in a row with
+            // Loops forever (-1) until SetNormalStyle kills it. Two Low/Zero events in a row with
             // no normal state between them stack a second looping tween on the icon.
             Icon.transform.DOPunchScale(PunchVector, 1, 7, 0).SetLoops(-1);
         }

@@ -1,8 +1,6 @@
 using System;
 using Assets.Scripts.Controllers.Data.RewardSystem;
-using Assets.Scripts.Models.Interactive.Base;
 using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.PlayerItems.Base;
 
 namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.Interfaces
 {

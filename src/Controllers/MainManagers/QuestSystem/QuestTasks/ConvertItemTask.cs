@@ -1,13 +1,10 @@
 using Assets.Scripts.Controllers.MainManagers.EventBus;
 using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.Interfaces;
-using Assets.Scripts.Controllers.Player.PlayerInventorySystem;
-using Assets.Scripts.Models.FactoryManager;
+using static Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.Items.SmeltItems;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem.QuestSystem;
-using Assets.Scripts.Models.SaveModels.OldSaveSystem.QuestSystem;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks

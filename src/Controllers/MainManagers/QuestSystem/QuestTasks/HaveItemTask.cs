@@ -2,7 +2,7 @@ using Assets.Scripts.Controllers.InventoryData;
 using Assets.Scripts.Controllers.MainManagers.EventBus;
 using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.Interfaces;
-using Assets.Scripts.Models.FactoryManager;
+using static Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 
 namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks

@@ -1,7 +1,7 @@
 using Assets.Scripts.Controllers.MainManagers.EventBus;
 using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.Interfaces;
-using Assets.Scripts.Models.FactoryManager;
+using static Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem.QuestSystem;

@@ -1,4 +1,3 @@
-using Assets.Scripts.UI.ViewControllers;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks

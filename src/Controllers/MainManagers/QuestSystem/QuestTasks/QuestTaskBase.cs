@@ -2,6 +2,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
 {
     using System;
     using Controllers.Characters.PlayerControllers;
+    using Controllers.Data.RewardSystem;
     using Interfaces;
     using Models.SaveModels;
     using Models.SaveModels.NewSaveSystem;

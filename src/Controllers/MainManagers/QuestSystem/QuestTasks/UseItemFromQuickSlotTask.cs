@@ -2,13 +2,13 @@ using Assets.Scripts.Controllers.MainManagers.EventBus;
 using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.Interfaces;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem.QuestSystem;
 
 namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
 {
+    using static Assets.Scripts.Models.FactoryManager;
     /// <summary>
     /// Completes when the target item is used from a quick slot; progress is a single saved
     /// completed flag.

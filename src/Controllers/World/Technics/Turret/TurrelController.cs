@@ -1,17 +1,14 @@
 using Assets.Scripts.Controllers.Characters.Behaviours;
 using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Items.BulletLogic;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.Items.ItemLogic;
-using Assets.Scripts.Models.PlayerItems.WeaponLogic;
 using Assets.Scripts.Tools;
 using DG.Tweening;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.World.Technics.Turret
 {
+    using static Assets.Scripts.Models.FactoryManager;
     /// <summary>
     /// Skeleton for turrel objects
     /// </summary>
@@ -98,11 +95,11 @@ namespace Assets.Scripts.Controllers.World.Technics.Turret
             _currentTarget = target;
             // Turns the body about the Y axis only, over one second; ground turrets use up as the
             // up vector and the other type uses down.
-            Body.DOLookAt(_currentTarget, 1, AxisConstraint.Y, (Type == TurrelType.Ground) ? Vector3.up : Vector3.down);
+            Body.DOLookAt(_currentTarget, 1, AxisConstraint.Y, (Type == TurrelType.Floor) ? Vector3.up : Vector3.down);
             _dir = _currentTarget - Gun.position;
             // Gun pitch is the angle between the body axis and the target direction, 0 to 180
             // degrees, tweened over one second on local Z.
-            Gun.DOLocalRotate(new Vector3(Gun.localRotation.x, Gun.localRotation.y, Vector3.Angle((Type == TurrelType.Ground) ? Vector3.up : Vector3.down, _dir)), 1);
+            Gun.DOLocalRotate(new Vector3(Gun.localRotation.x, Gun.localRotation.y, Vector3.Angle((Type == TurrelType.Floor) ? Vector3.up : Vector3.down, _dir)), 1);
         }
 
         /// <summary>
@@ -114,7 +111,7 @@ namespace Assets.Scripts.Controllers.World.Technics.Turret
             // look at the upper half and others at the lower half.
             Vector3 rndDir = Random.insideUnitSphere * 3;
             rndDir.y =
-                (Type == TurrelType.Ground)
+                (Type == TurrelType.Floor)
                     //align up
                     ? (rndDir.y > 0)
                         ? rndDir.y

@@ -5,7 +5,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
     using EventBus;
     using EventBus.Messages;
     using Interfaces;
-    using Models.FactoryManager;
+    using static Models.FactoryManager;
     using Models.SaveModels.NewSaveSystem;
     using UI.GameUi.QuestSystem.Tutorial;
     using UnityEngine;

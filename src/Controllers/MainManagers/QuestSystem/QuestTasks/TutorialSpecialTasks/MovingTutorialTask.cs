@@ -1,7 +1,7 @@
 namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.TutorialSpecialTasks
 {
     using Interfaces;
-    using Models.FactoryManager;
+    using static Models.FactoryManager;
     using Models.Items;
     using Models.SaveModels;
     using Models.SaveModels.NewSaveSystem;

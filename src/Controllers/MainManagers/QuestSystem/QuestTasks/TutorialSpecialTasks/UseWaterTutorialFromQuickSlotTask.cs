@@ -1,4 +1,4 @@
-using Assets.Scripts.Models.FactoryManager;
+using static Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.UI.GameUi.QuestSystem.Tutorial;
 

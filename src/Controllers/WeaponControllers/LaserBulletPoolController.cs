@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Controllers.WeaponControllers
+{
+    /// <summary>
+    /// Pool of laser bullets.
+    /// </summary>
+    public class LaserBulletPoolController : MonoBehaviour
+    {
+        public void Initialize(GameManager gameManager)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using Assets.Scripts.Controllers.World.Wheather;
+using UnityEngine;
+
+namespace Assets.Scripts.Controllers.World
+{
+    /// <summary>
+    /// Holds the clock, the sky and the weather of the level and ticks them each frame.
+    /// </summary>
+    public class WorldController : MonoBehaviour
+    {
+        public GameTimeController GameTimeController { get; private set; }
+        public SkyTimeChangeController SkyTimeChangeController { get; private set; }
+        public WeatherManager WeatherManager { get; private set; }
+
+        private bool _initialized;
+
+        /// <summary>
+        /// The sky is initialised before the weather, which reads it.
+        /// </summary>
+        public void Init(GameManager gameManager)
+        {
+            GameTimeController = gameObject.AddComponent<GameTimeController>();
+            SkyTimeChangeController = gameObject.AddComponent<SkyTimeChangeController>();
+            WeatherManager = gameObject.AddComponent<WeatherManager>();
+
+            GameTimeController.Initialize(gameManager);
+            SkyTimeChangeController.Init(gameManager);
+            WeatherManager.Init(gameManager);
+
+            var sunPlaceController = FindObjectOfType<RealSunPlaceController>();
+            if (sunPlaceController != null)
+            {
+                sunPlaceController.Initialize(gameManager);
+            }
+            _initialized = true;
+        }
+
+        private void Update()
+        {
+            if (!_initialized)
+            {
+                return;
+            }
+            var deltaTime = Time.deltaTime;
+            GameTimeController.ManualUpdate(deltaTime);
+            SkyTimeChangeController.ManualUpdate(deltaTime);
+            WeatherManager.ManualUpdate(deltaTime);
+        }
+    }
+}

@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using Assets.Scripts.Tools.LockedData;
+using Assets.Scripts.Tools.WorkWithFiles;
+
+namespace Assets.Scripts.Models.Items
+{
+    /// <summary>
+    /// Description of one item from the Items reference. Names[0] is the item id, the other names
+    /// are aliases. One instance per item is shared through ItemBasePool.
+    /// </summary>
+    public class ItemBase
+    {
+        public List<string> Names = new List<string>();
+        public string LocalizedName;
+        public string LocalizedType;
+        public string Icon;
+        public string CategoryIcon;
+        public string Prefab;
+
+        public LockedInt ShopPrice = new LockedInt();
+        public float CraftTime;
+        public float CraftPointsToLearn;
+        public bool NeedWorkbench;
+        public Dictionary<string, int> Recipe = new Dictionary<string, int>();
+        public CraftCategory CraftCategory;
+
+        public bool IsStackable;
+        /// <summary>
+        /// Divisor of the slot count, so it must not be 0.
+        /// </summary>
+        public int MaxInSlot = 1;
+
+        public bool IsBreakable;
+        public float SelfdestroyPoints;
+        public float MaxConditionPoints;
+
+        public bool IsConsumable;
+        public bool IsUsedUnderwater;
+        public float DamagePoints;
+
+        public string ElectricPartType;
+        public float PowerConsumption;
+        public float Power;
+        public float FuelConsumption;
+
+        public ItemBase()
+        {
+        }
+
+        /// <summary>
+        /// Reads the keys common to all items; null keeps the defaults.
+        /// </summary>
+        public ItemBase(JSONObject jsonObj)
+        {
+            if (jsonObj == null)
+            {
+                return;
+            }
+
+            Names = MyJsonHelper.GetListStringField(jsonObj, "names");
+            LocalizedName = MyJsonHelper.GetStringField(jsonObj, "localized_name", string.Empty);
+            LocalizedType = MyJsonHelper.GetStringField(jsonObj, "localized_type", string.Empty);
+            Icon = MyJsonHelper.GetStringField(jsonObj, "icon", string.Empty);
+            Prefab = MyJsonHelper.GetStringField(jsonObj, "prefab", string.Empty);
+            ShopPrice = new LockedInt {Value = MyJsonHelper.GetIntField(jsonObj, "shop_price", 0)};
+            CraftTime = MyJsonHelper.GetFloatField(jsonObj, "craft_time", 0.0f);
+            CraftPointsToLearn = MyJsonHelper.GetFloatField(jsonObj, "craft_points_to_learn", 0.0f);
+            IsBreakable = MyJsonHelper.GetBoolField(jsonObj, "is_breakable", false);
+            SelfdestroyPoints = MyJsonHelper.GetFloatField(jsonObj, "selfdestroy_points", 0.0f);
+            MaxConditionPoints = MyJsonHelper.GetFloatField(jsonObj, "max_condition_points", 0.0f);
+            NeedWorkbench = MyJsonHelper.GetBoolField(jsonObj, "need_workbench", false);
+            Recipe = MyJsonHelper.GetDictStringInt(jsonObj, "recipe");
+        }
+    }
+}

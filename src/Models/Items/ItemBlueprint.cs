@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Models.Items
+{
+    /// <summary>
+    /// Blueprint; using it teaches the recipe of the item named by Item.
+    /// </summary>
+    public class ItemBlueprint : ItemBase
+    {
+        public string Item;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Models.Items
+{
+    public class ItemBow : ItemHandy
+    {
+    }
+}

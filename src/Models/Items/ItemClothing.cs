@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Models.Items
+{
+    public class ItemClothing : ItemBase
+    {
+        public WearPoint WearPointType;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Models.Items
+{
+    /// <summary>
+    /// Plan of a base building; BaseBuilding is its key in the BaseBuildings reference.
+    /// </summary>
+    public class ItemConstructionPlan : ItemBase
+    {
+        public string BaseBuilding;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Models.Items
+{
+    /// <summary>
+    /// Raw material; Conversion (may be null) says what a converter makes of it.
+    /// </summary>
+    public class ItemResource : ItemBase
+    {
+        public ItemConversion Conversion;
+    }
+}

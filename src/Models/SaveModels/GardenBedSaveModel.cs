@@ -1,0 +1,31 @@
+using Assets.Scripts.Tools.WorkWithFiles;
+using UnityEngine;
+
+namespace Assets.Scripts.Models.SaveModels
+{
+    /// <summary>
+    /// Save model of a garden bed: its item and place.
+    /// </summary>
+    public class GardenBedSaveModel
+    {
+        public string BaseItemName;
+        public Vector3 Position;
+        public Vector3 Rotation;
+
+        public GardenBedSaveModel(JSONObject jsonObject)
+        {
+            BaseItemName = MyJsonHelper.GetStringField(jsonObject, "BaseItemName");
+            Position = MyJsonHelper.GetVector3Field(jsonObject, "Position");
+            Rotation = MyJsonHelper.GetVector3Field(jsonObject, "Rotation");
+        }
+
+        public JSONObject GetSerializedJson()
+        {
+            var json = new JSONObject();
+            json.AddField("BaseItemName", BaseItemName);
+            MyJsonHelper.AddVector3(json, Position, "Position");
+            MyJsonHelper.AddVector3(json, Rotation, "Rotation");
+            return json;
+        }
+    }
+}

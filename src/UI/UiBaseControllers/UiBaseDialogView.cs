@@ -1,0 +1,6 @@
+namespace Assets.Scripts.UI.UiBaseControllers
+{
+    public class UiBaseDialogView : UiBaseView
+    {
+    }
+}
