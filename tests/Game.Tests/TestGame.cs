@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using Assets.Scripts.Controllers;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Starts the game as the host does: a clean engine, the first scene's object carrying
+    /// GameManager, then frames at a fixed step.
+    /// </summary>
+    public static class TestGame
+    {
+        public static string NewDataPath()
+        {
+            return Directory.CreateTempSubdirectory("game-test-").FullName;
+        }
+
+        public static GameManager Start(string dataPath = null, float seconds = 1f)
+        {
+            Frames.Reset();
+            Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dataPath ?? NewDataPath());
+            var gameManager = new GameObject("GameManager").AddComponent<GameManager>();
+            Run(seconds);
+            return gameManager;
+        }
+
+        public static void Run(float seconds, float step = 0.1f)
+        {
+            for (var time = 0f; time < seconds; time += step)
+            {
+                Frames.Step(step);
+            }
+        }
+    }
+}
