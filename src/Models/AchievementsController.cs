@@ -192,6 +192,7 @@ namespace Assets.Scripts.Models
         public void Increment(AchievementType achievementType, int amount = 1)
         {
             _achievementsDictionary[achievementType].Increment(amount);
+            SaveLocalAchievements();
         }
 
         /// <summary>
@@ -201,6 +202,7 @@ namespace Assets.Scripts.Models
         public void Unlock(AchievementType achievementType)
         {
             _achievementsDictionary[achievementType].Unlock();
+            SaveLocalAchievements();
         }
 
         /// <summary>

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.InventoryData;
+using Assets.Scripts.Controllers.MainManagers.EventBus;
+using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
 using Assets.Scripts.Models.Interactive.Interfaces;
 using UnityEngine;
 
@@ -55,9 +57,15 @@ namespace Assets.Scripts.Models
             }
         }
 
+        /// <summary>
+        /// Opens the player panel with this box's slots beside the bag.
+        /// </summary>
         public virtual bool Use(PlayerViewController pvc = null)
         {
-            throw new System.NotImplementedException();
+            _gameManager.LevelManager.Player.PlayerUiController.GameScreenView.PlayerPanel.ShowWithParams(
+                new Dictionary<string, object> {{"inventory_box_panel", _inventory}});
+            EventBus.Instance.Publish(Topic.OnInventoryBoxOpen, new OpenInventoryBoxMessage(this));
+            return true;
         }
 
         public List<Inventory> GetInventoryList()

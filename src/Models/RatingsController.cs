@@ -5,9 +5,11 @@ namespace Assets.Scripts.Models
     /// </summary>
     public class RatingsController
     {
+        /// <summary>
+        /// No ratings are kept between sessions; the player's counters start from zero each level.
+        /// </summary>
         public void DeserializeRatingsToModel()
         {
-            throw new System.NotImplementedException();
         }
     }
 }

@@ -4,6 +4,8 @@ using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.MainManagers.GameReferences;
 using Assets.Scripts.Models;
 using Assets.Scripts.Network.Models;
+using Assets.Scripts.Tools.WorkWithFiles;
+using GameServer;
 using UnityEngine;
 
 namespace Assets.Scripts.Network
@@ -37,17 +39,44 @@ namespace Assets.Scripts.Network
 
         public void SignUpAndLogin(string userName, string password)
         {
-            throw new NotImplementedException();
+            var body = User.GetSerializedJsonToServer();
+            body.AddField("username", userName);
+            body.AddField("password", password);
+            if (ParseUserStore.SignUp(body.ToString()) == null)
+            {
+                Debug.LogWarning("Sign up failed: " + userName);
+                return;
+            }
+            LogIn(userName, password, string.Empty);
         }
 
+        /// <summary>
+        /// The server's record gives the user's id, session and settings; the local copy is then stored.
+        /// </summary>
         public void LogIn(string userName, string password, string sessionToken)
         {
-            throw new NotImplementedException();
+            var answer = ParseUserStore.LogIn(userName, password);
+            if (answer == null)
+            {
+                Debug.LogWarning("Log in failed: " + userName);
+                return;
+            }
+            var json = new JSONObject(answer);
+            User.Id = MyJsonHelper.GetStringField(json, "objectId");
+            User.SessionToken = MyJsonHelper.GetStringField(json, "sessionToken");
+            var settings = MyJsonHelper.GetStringField(json, "Settings");
+            User.Settings = settings == string.Empty ? null : new JSONObject(settings.Replace(@"\", string.Empty));
+            User.IsLoggedIn = true;
+            SaveLocalUserData();
+            ReadyToPlay = true;
         }
 
+        /// <summary>
+        /// The store serves no references, so the loader falls back to the bundled ones.
+        /// </summary>
         public void LoadReferences(int localRefVersion, GameManager gameManager, ReferencesLoader loader)
         {
-            throw new NotImplementedException();
+            loader.RefLoadStatus = RefLoadStatus.RefsLoadFailed;
         }
 
         public JSONObject GetSettings()
@@ -57,17 +86,48 @@ namespace Assets.Scripts.Network
 
         public void SendSettings(JSONObject settings)
         {
-            throw new NotImplementedException();
+            var fields = new JSONObject();
+            fields.AddField("Settings", EscapeStringValue(settings.ToString()));
+            Update(fields);
         }
 
+        /// <summary>
+        /// The transaction joins the user's purchase history and the whole user is written.
+        /// </summary>
         public void WriteMoneyPurchase(string transactionId)
         {
-            throw new NotImplementedException();
+            User.RealInAppHistory.Add(transactionId);
+            if (Update(User.GetSerializedJsonToServer()))
+            {
+                SaveLocalUserData();
+            }
         }
 
         public void SetAchievementsProgress(Dictionary<AchievementType, Achievement> achievements, string prefsKey)
         {
-            throw new NotImplementedException();
+            var progress = new JSONObject();
+            foreach (var achievement in achievements)
+            {
+                progress.AddField(achievement.Key.ToString(), achievement.Value.CurrentValue);
+            }
+            var fields = new JSONObject();
+            fields.AddField("Achievements", progress);
+            Update(fields);
+        }
+
+        private bool Update(JSONObject fields)
+        {
+            if (ParseUserStore.UpdateUser(User.Id, User.SessionToken, fields.ToString()))
+            {
+                return true;
+            }
+            Debug.LogWarning("User update failed: " + User.UserName);
+            return false;
+        }
+
+        private void SaveLocalUserData()
+        {
+            PlayerPrefs.SetString(LocalUserDataKey, User.GetSerializedJson().ToString());
         }
     }
 }

@@ -22,6 +22,12 @@ namespace DG.Tweening
             return count;
         }
 
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        {
+            return new TweenerCore<Vector3, Vector3, VectorOptions>(() => target.position, v => target.position = v,
+                endValue, duration, (s, e, t) => s + (e - s) * t, target);
+        }
+
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
             return new TweenerCore<Vector3, Vector3, VectorOptions>(() => target.localPosition, v => target.localPosition = v,
@@ -110,6 +116,12 @@ namespace DG.Tweening
         public static T OnKill<T>(this T t, TweenCallback action) where T : Tween
         {
             t._onKill = action;
+            return t;
+        }
+
+        public static T SetDelay<T>(this T t, float delay) where T : Tween
+        {
+            t._delay = delay;
             return t;
         }
 

@@ -10,6 +10,7 @@ namespace DG.Tweening
     public abstract class Tween : ABSSequentiable
     {
         internal float _duration;
+        internal float _delay;
         internal int _loops = 1;
         internal LoopType _loopType;
         internal Ease _ease = Ease.OutQuad;
@@ -41,12 +42,17 @@ namespace DG.Tweening
                 Stop(false);
                 return;
             }
+            _elapsed = total;
+            if (total < _delay)
+            {
+                return;
+            }
+            total -= _delay;
             if (!_started)
             {
                 _started = true;
                 Startup();
             }
-            _elapsed = total;
             bool done = _duration <= 0f || (_loops >= 0 && total >= FullDuration);
             int loop = done ? Math.Max(_loops, 1) - 1 : (int)(total / _duration);
             float time = done ? _duration : total - loop * _duration;
@@ -73,7 +79,7 @@ namespace DG.Tweening
             }
             else if (_loops >= 0)
             {
-                Goto(FullDuration);
+                Goto(_delay + FullDuration);
             }
             else
             {

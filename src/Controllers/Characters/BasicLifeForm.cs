@@ -19,7 +19,7 @@ namespace Assets.Scripts.Controllers.Characters
     /// <summary>
     /// Animal driven by BasicLifeFormBehavior. It tracks health, worry and distance to the player.
     /// </summary>
-    public class BasicLifeForm : BaseWorldObject
+    public class BasicLifeForm : BaseWorldObject, IHitable
     {
         // Main properties
         public int Id;

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Analytics;
 
 namespace Assets.Scripts.Controllers.GameAnalytics
 {
@@ -9,22 +11,27 @@ namespace Assets.Scripts.Controllers.GameAnalytics
     {
         public bool PrepareAnalyticsSystem()
         {
-            throw new System.NotImplementedException();
+            return Analytics.enabled;
         }
 
         public void StartSession()
         {
-            throw new System.NotImplementedException();
+            Analytics.CustomEvent("SessionStart", new Dictionary<string, object>());
         }
 
         public void LogScreen(string screen)
         {
-            throw new System.NotImplementedException();
+            Analytics.CustomEvent("Screen", new Dictionary<string, object> { { "name", screen } });
         }
 
         public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value = 1)
         {
-            throw new System.NotImplementedException();
+            Analytics.CustomEvent(eventCategory, new Dictionary<string, object>
+            {
+                { "action", eventAction },
+                { "label", eventLabel },
+                { "value", value }
+            });
         }
     }
 }

@@ -23,7 +23,6 @@ namespace Assets.Scripts.Controllers.PlayerControls
 
         public void ManualUpdate(float deltaTime)
         {
-            throw new NotImplementedException();
         }
     }
 }

@@ -7,9 +7,11 @@ namespace Assets.Scripts.Controllers.WeaponControllers
     /// </summary>
     public class ArrowPoolController : MonoBehaviour
     {
+        private GameManager _gameManager;
+
         public void Initialize(GameManager gameManager)
         {
-            throw new System.NotImplementedException();
+            _gameManager = gameManager;
         }
     }
 }

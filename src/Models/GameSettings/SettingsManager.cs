@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Controllers.MainManagers.GameReferences;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 
@@ -22,11 +23,18 @@ namespace Assets.Scripts.Models.GameSettings {
 
         /// <summary>
         /// Must run before any other member, since they all dereference the game manager or the
-        /// preset.
+        /// preset. A user with no settings on the server starts from the "Default" preset of the
+        /// references, in the system language.
         /// </summary>
         public void Initialize(GameManager gameManager) {
             _gameManager = gameManager;
-            CurrentPreset = new GameSettingsPreset(_gameManager.GameServerApi.GetSettings());
+            JSONObject serverSettings = _gameManager.GameServerApi.GetSettings();
+            if (serverSettings != null && serverSettings.keys.Count > 0) {
+                CurrentPreset = new GameSettingsPreset(serverSettings);
+            } else {
+                JSONObject presets = new JSONObject(_gameManager.ReferencesManager.GetReference(ReferencesNames.GameSettingsPresets));
+                CurrentPreset = new GameSettingsPreset(presets["Default"], GetSystemLanguage());
+            }
         }
 
         /// <summary>

@@ -56,8 +56,7 @@ namespace Assets.Scripts.Models.Interactive {
                         { "blood_clearing_station_panel", BloodInventory }
                     }) as
                 BloodClearingStationPanel;
-            // A handler is added on every Use and never removed here, so repeated use can
-            // subscribe the same handler more than once.
+            _panel.StartAction -= OnStartBloodClearing;
             _panel.StartAction += OnStartBloodClearing;
 
             return true;

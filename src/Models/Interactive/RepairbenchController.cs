@@ -259,13 +259,13 @@ namespace Assets.Scripts.Models.Interactive
             {
                 if (itemHolderInProcess.Item is ItemHandy && SourceInventory.Slots[0].PlacedItem.Condition < 1f && ProcessResources())
                 {
-                    // The worn item is consumed here and later comes back as a fresh copy with
-                    // condition 1 in FinalizeItem.
-                    SourceInventory.RemoveAmountResourceByName(SourceInventory.Slots[0].PlacedItem.Item.Names[0], 1);
+                    // The player is charged first: removing the item rebuilds the recipe. The worn
+                    // item comes back as a fresh copy with condition 1 in FinalizeItem.
                     foreach (KeyValuePair<string, int> entry in _currentRepairRecipe)
                     {
                         _gameManager.LevelManager.Player.InventoryController.PlayerInventory.RemoveAmountResourceByName(entry.Key, entry.Value);
                     }
+                    SourceInventory.RemoveAmountResourceByName(SourceInventory.Slots[0].PlacedItem.Item.Names[0], 1);
 
                     _processStatus.ItemProcessing = itemHolderInProcess.Item;
                     _processStatus.CurrentResourceConversionTime = 0f;

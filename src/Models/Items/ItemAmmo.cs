@@ -5,5 +5,8 @@ namespace Assets.Scripts.Models.Items
     /// </summary>
     public class ItemAmmo : ItemBase
     {
+        public ItemAmmo(JSONObject json) : base(json)
+        {
+        }
     }
 }

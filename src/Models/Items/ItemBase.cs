@@ -48,7 +48,8 @@ namespace Assets.Scripts.Models.Items
         }
 
         /// <summary>
-        /// Reads the keys common to all items; null keeps the defaults.
+        /// Reads the keys common to all items; null keeps the defaults. An item stacks when more
+        /// than one fits in a slot.
         /// </summary>
         public ItemBase(JSONObject jsonObj)
         {
@@ -70,6 +71,16 @@ namespace Assets.Scripts.Models.Items
             MaxConditionPoints = MyJsonHelper.GetFloatField(jsonObj, "max_condition_points", 0.0f);
             NeedWorkbench = MyJsonHelper.GetBoolField(jsonObj, "need_workbench", false);
             Recipe = MyJsonHelper.GetDictStringInt(jsonObj, "recipe");
+            CraftCategory = MyJsonHelper.GetEnumField<CraftCategory>(jsonObj, "craft_category");
+            CategoryIcon = MyJsonHelper.GetStringField(jsonObj, "category_icon", string.Empty);
+            MaxInSlot = MyJsonHelper.GetIntField(jsonObj, "max_in_slot", 1);
+            IsStackable = MaxInSlot > 1;
+            IsUsedUnderwater = MyJsonHelper.GetBoolField(jsonObj, "is_used_underwater", false);
+            DamagePoints = MyJsonHelper.GetFloatField(jsonObj, "damage_points", 0.0f);
+            ElectricPartType = MyJsonHelper.GetStringField(jsonObj, "electric_part_type", string.Empty);
+            PowerConsumption = MyJsonHelper.GetFloatField(jsonObj, "power_consumption", 0.0f);
+            Power = MyJsonHelper.GetFloatField(jsonObj, "power", 0.0f);
+            FuelConsumption = MyJsonHelper.GetFloatField(jsonObj, "fuel_consumption", 0.0f);
         }
     }
 }

@@ -1,3 +1,5 @@
+using Assets.Scripts.Tools.WorkWithFiles;
+
 namespace Assets.Scripts.Models.Items
 {
     /// <summary>
@@ -6,5 +8,10 @@ namespace Assets.Scripts.Models.Items
     public class ItemBlueprint : ItemBase
     {
         public string Item;
+
+        public ItemBlueprint(JSONObject json) : base(json)
+        {
+            Item = MyJsonHelper.GetStringField(json, "item", string.Empty);
+        }
     }
 }

@@ -1,3 +1,5 @@
+using Assets.Scripts.Tools.WorkWithFiles;
+
 namespace Assets.Scripts.Models.Items
 {
     /// <summary>
@@ -7,5 +9,11 @@ namespace Assets.Scripts.Models.Items
     {
         public string TemplatePrefab;
         public ConstructionCustomType ConstructionType;
+
+        public ItemConstructionCustom(JSONObject json) : base(json)
+        {
+            TemplatePrefab = MyJsonHelper.GetStringField(json, "template_prefab", string.Empty);
+            ConstructionType = MyJsonHelper.GetEnumField<ConstructionCustomType>(json, "construction_type");
+        }
     }
 }

@@ -1,3 +1,5 @@
+using Assets.Scripts.Tools.WorkWithFiles;
+
 namespace Assets.Scripts.Models.Items
 {
     /// <summary>
@@ -6,5 +8,10 @@ namespace Assets.Scripts.Models.Items
     public class ItemConstructionPlan : ItemBase
     {
         public string BaseBuilding;
+
+        public ItemConstructionPlan(JSONObject json) : base(json)
+        {
+            BaseBuilding = MyJsonHelper.GetStringField(json, "base_building", string.Empty);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Assets.Scripts.Tools.WorkWithFiles;
 
 namespace Assets.Scripts.Models.Items
 {
@@ -13,5 +14,19 @@ namespace Assets.Scripts.Models.Items
         public float HealthEffect;
         public float EnergyEffect;
         public Dictionary<string, int> LeaveAfterUse;
+
+        /// <summary>
+        /// The effects are read from "effects": {"hunger", "thirst", "health", "energy"}.
+        /// </summary>
+        public ItemConsumable(JSONObject json) : base(json)
+        {
+            IsConsumable = true;
+            var effects = json["effects"];
+            HungerEffect = MyJsonHelper.GetFloatField(effects, "hunger", 0.0f);
+            ThirstEffect = MyJsonHelper.GetFloatField(effects, "thirst", 0.0f);
+            HealthEffect = MyJsonHelper.GetFloatField(effects, "health", 0.0f);
+            EnergyEffect = MyJsonHelper.GetFloatField(effects, "energy", 0.0f);
+            LeaveAfterUse = MyJsonHelper.GetDictStringInt(json, "leave_after_use");
+        }
     }
 }

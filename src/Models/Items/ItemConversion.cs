@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Assets.Scripts.Tools.WorkWithFiles;
 
 namespace Assets.Scripts.Models.Items
 {
@@ -9,5 +10,23 @@ namespace Assets.Scripts.Models.Items
     {
         public string ConverterType;
         public Dictionary<string, int> ConvertResult = new Dictionary<string, int>();
+
+        /// <summary>
+        /// Reads the item's "conversion": {"converter_type", "result": {item: amount}}; null when absent.
+        /// </summary>
+        public static ItemConversion GetModel(JSONObject itemJson)
+        {
+            var json = itemJson["conversion"];
+            if (json == null)
+            {
+                return null;
+            }
+
+            return new ItemConversion
+            {
+                ConverterType = MyJsonHelper.GetStringField(json, "converter_type", string.Empty),
+                ConvertResult = MyJsonHelper.GetDictStringInt(json, "result")
+            };
+        }
     }
 }

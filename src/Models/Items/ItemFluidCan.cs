@@ -1,3 +1,5 @@
+using Assets.Scripts.Tools.WorkWithFiles;
+
 namespace Assets.Scripts.Models.Items
 {
     /// <summary>
@@ -6,5 +8,10 @@ namespace Assets.Scripts.Models.Items
     public class ItemFluidCan : ItemBase
     {
         public float CanVolume;
+
+        public ItemFluidCan(JSONObject json) : base(json)
+        {
+            CanVolume = MyJsonHelper.GetFloatField(json, "can_volume", 0.0f);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Assets.Scripts.Tools.WorkWithFiles;
 
 namespace Assets.Scripts.Models.Items
 {
@@ -9,5 +10,14 @@ namespace Assets.Scripts.Models.Items
     {
         public ItemConversion Conversion;
         public Dictionary<string, float> Effects = new Dictionary<string, float>();
+
+        public ItemFood(JSONObject json) : base(json)
+        {
+            Conversion = ItemConversion.GetModel(json);
+            foreach (var effect in MyJsonHelper.GetDictStringObject(json, "effects"))
+            {
+                Effects[effect.Key] = effect.Value.n;
+            }
+        }
     }
 }

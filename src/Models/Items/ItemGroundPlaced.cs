@@ -1,3 +1,5 @@
+using Assets.Scripts.Tools.WorkWithFiles;
+
 namespace Assets.Scripts.Models.Items
 {
     /// <summary>
@@ -6,5 +8,10 @@ namespace Assets.Scripts.Models.Items
     public class ItemGroundPlaced : ItemBase
     {
         public string TemplatePrefab;
+
+        public ItemGroundPlaced(JSONObject json) : base(json)
+        {
+            TemplatePrefab = MyJsonHelper.GetStringField(json, "template_prefab", string.Empty);
+        }
     }
 }

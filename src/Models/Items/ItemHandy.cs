@@ -1,3 +1,5 @@
+using Assets.Scripts.Tools.WorkWithFiles;
+
 namespace Assets.Scripts.Models.Items
 {
     /// <summary>
@@ -6,5 +8,14 @@ namespace Assets.Scripts.Models.Items
     public class ItemHandy : ItemBase
     {
         public string InHandPrefab;
+
+        public ItemHandy()
+        {
+        }
+
+        public ItemHandy(JSONObject json) : base(json)
+        {
+            InHandPrefab = MyJsonHelper.GetStringField(json, "in_hand_prefab", string.Empty);
+        }
     }
 }

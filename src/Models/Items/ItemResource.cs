@@ -6,5 +6,10 @@ namespace Assets.Scripts.Models.Items
     public class ItemResource : ItemBase
     {
         public ItemConversion Conversion;
+
+        public ItemResource(JSONObject json) : base(json)
+        {
+            Conversion = ItemConversion.GetModel(json);
+        }
     }
 }

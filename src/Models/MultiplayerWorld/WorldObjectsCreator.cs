@@ -39,12 +39,15 @@ namespace Assets.Scripts.Models.MultiplayerWorld
 
         public void CreateWorldItem(ItemHolder itemHolder, Vector3 position, Vector3 rotation)
         {
-            throw new System.NotImplementedException();
+            var worldItem = GameResourcesManager.InstantiateFromReferenceGlobal("WorldItem", null, position, Vector3.one,
+                Quaternion.Euler(rotation)).GetComponent<WorldItem>();
+            worldItem.Init(_gameManager, itemHolder);
+            WorldObjectsPool.AddWorldItem(worldItem);
         }
 
         public void RemoveWorldItem(WorldItem worldItem)
         {
-            throw new System.NotImplementedException();
+            Destroy(worldItem.gameObject);
         }
 
         public void RemoveResourceSpawner(ResourceProducer resourceProducer)

@@ -12,6 +12,10 @@ namespace Assets.Scripts.Models.SaveModels
         public Vector3 Position;
         public Vector3 Rotation;
 
+        public GardenBedSaveModel()
+        {
+        }
+
         public GardenBedSaveModel(JSONObject jsonObject)
         {
             BaseItemName = MyJsonHelper.GetStringField(jsonObject, "BaseItemName");

@@ -16,5 +16,23 @@ namespace Assets.Scripts.Models.SaveModels
                 Items.Add(new ItemBaseSaveModel {ItemName = itemName});
             }
         }
+
+        public ListItemBaseSaveModel(JSONObject jsonObject)
+        {
+            foreach (var item in jsonObject.list)
+            {
+                Items.Add(new ItemBaseSaveModel {ItemName = item.str});
+            }
+        }
+
+        public JSONObject GetSerializedJson()
+        {
+            var json = new JSONObject(JSONObject.Type.ARRAY);
+            foreach (var item in Items)
+            {
+                json.Add(new JSONObject(JSONObject.Type.STRING) {str = item.ItemName});
+            }
+            return json;
+        }
     }
 }

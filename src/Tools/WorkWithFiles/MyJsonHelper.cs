@@ -65,6 +65,15 @@ namespace Assets.Scripts.Tools.WorkWithFiles
             return field != null ? field.b : defaultValue;
         }
 
+        /// <summary>
+        /// Reads an enum member by its name.
+        /// </summary>
+        public static T GetEnumField<T>(JSONObject json, string key, T defaultValue = default(T)) where T : struct
+        {
+            var field = GetField(json, key);
+            return field != null ? (T) System.Enum.Parse(typeof(T), field.str) : defaultValue;
+        }
+
         public static List<string> GetListStringField(JSONObject json, string key)
         {
             var result = new List<string>();

@@ -307,11 +307,10 @@ namespace Assets.Scripts.Controllers.Characters.Behaviours
 
                 _animal.UpdateSqrDistanceToPlayer();
                 _behavior.CalculateFear();
-                // There is no return, so the distance check below still runs in the same frame
-                // after this transition.
                 if (_animal.CurrentWorry < _animal.ReactionLevelWorry)
                 {
                     GoTo<PredatorWalkState>();
+                    return;
                 }
                 
                 if (_animal.SqrDistanceToPlayer > 10)

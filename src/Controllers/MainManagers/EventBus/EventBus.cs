@@ -61,11 +61,7 @@ namespace Assets.Scripts.Controllers.MainManagers.EventBus
                 // in this round.
                 for (var i = 0; i < topicSubscriptions.Count; i++)
                 {
-                    // A subscriber unsubscribed by another one during dispatch leaves a null slot.
-                    if (topicSubscriptions[i] != null)
-                    {
-                        topicSubscriptions[i].ReceiveMessage(message);
-                    }
+                    topicSubscriptions[i].ReceiveMessage(message);
                 }
             }
         }

@@ -242,7 +242,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem
             foreach (var task in _tasks)
             {
                 // When there is a current queued task it alone is left open and is completed
-                // below, which drives completion through its own progress event.
+                // below, so it can release what it holds.
                 if (CurrentTaskFromQueue != null && CurrentTaskFromQueue.TaskId != task.Value.TaskId)
                 {
                     task.Value.IsTaskComplete = true;
@@ -252,9 +252,17 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem
             if (CurrentTaskFromQueue != null)
             {
                 _tasksQueue.Clear();
-                CurrentTaskFromQueue.CompleteTask();
+                // A task still waiting for its delayed start is never started.
+                _gameManager.QuestManager.StopAllCoroutines();
+                if (CurrentTaskFromQueue.GameManager != null)
+                {
+                    CurrentTaskFromQueue.CompleteTask();
+                }
             }
-            else
+
+            // Several tasks raise no progress event from CompleteTask, so the quest is completed
+            // here unless that event already did it.
+            if (Status != QuestStatus.Succes)
             {
                 CompleteQuest(true);
             }

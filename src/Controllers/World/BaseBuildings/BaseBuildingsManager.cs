@@ -4,9 +4,11 @@ namespace Assets.Scripts.Controllers.World.BaseBuildings
 {
     public class BaseBuildingsManager : MonoBehaviour
     {
+        private GameManager _gameManager;
+
         public void Initialize(GameManager gameManager)
         {
-            throw new System.NotImplementedException();
+            _gameManager = gameManager;
         }
     }
 }

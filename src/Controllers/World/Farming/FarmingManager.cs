@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Assets.Scripts.Models;
+using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.SaveModels;
 using UnityEngine;
 
@@ -9,19 +11,53 @@ namespace Assets.Scripts.Controllers.World.Farming
     /// </summary>
     public class FarmingManager : MonoBehaviour
     {
+        private GameManager _gameManager;
+
+        /// <summary>
+        /// Each garden bed object with the item name it is rebuilt from; destroyed beds are skipped
+        /// when saving.
+        /// </summary>
+        private readonly Dictionary<GameObject, string> _gardenBeds = new Dictionary<GameObject, string>();
+
         public void Init(GameManager gameManager)
         {
-            throw new System.NotImplementedException();
+            _gameManager = gameManager;
         }
 
         public List<GardenBedSaveModel> GetItemsToSerialize()
         {
-            throw new System.NotImplementedException();
+            var models = new List<GardenBedSaveModel>();
+            foreach (var gardenBed in _gardenBeds)
+            {
+                if (gardenBed.Key == null)
+                    continue;
+                models.Add(new GardenBedSaveModel
+                {
+                    BaseItemName = gardenBed.Value,
+                    Position = gardenBed.Key.transform.position,
+                    Rotation = gardenBed.Key.transform.rotation.eulerAngles
+                });
+            }
+            return models;
         }
 
+        /// <summary>
+        /// Places the garden beds saved for the selected scene.
+        /// </summary>
         public void RefreshFarmingData()
         {
-            throw new System.NotImplementedException();
+            var saveModel = _gameManager.DataManager.SaveLoadManager.GameWorldSaveModel;
+            SceneSaveModel sceneModel;
+            if (saveModel == null || !saveModel.AllScenesSaveModel.ScenesData.TryGetValue(_gameManager.LevelManager.SelectedScene, out sceneModel))
+                return;
+            foreach (var gardenBedModel in sceneModel.GardenBeds)
+            {
+                var item = FactoryManager.ItemBasePool.GetItem(gardenBedModel.BaseItemName) as ItemGroundPlaced;
+                var gardenBed = GameResourcesManager.InstantiateFromReference(item.Prefab);
+                gardenBed.transform.position = gardenBedModel.Position;
+                gardenBed.transform.rotation = Quaternion.Euler(gardenBedModel.Rotation);
+                _gardenBeds.Add(gardenBed, gardenBedModel.BaseItemName);
+            }
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Assets.Scripts.Controllers.World.Loot {
 
         public bool Use(PlayerViewController pvc = null) {
             _dialog = _gameManager.DisplayManager.ShowDialogView("LootElevatorDialog") as UiLootElevatorDialog;
-            // Subscribes again on every Use, using the dialog returned by this call.
+            _dialog.OnSelectLootType -= SpawnLoot;
             _dialog.OnSelectLootType += SpawnLoot;
             return true;
         }

@@ -1,3 +1,4 @@
+using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.World.ZoneSystem;
 using UnityEngine;
 
@@ -9,13 +10,44 @@ namespace Assets.Scripts.Controllers.World.Spawn
     /// </summary>
     public class AnimalsSpawnZone : MonoBehaviour
     {
+        public AnimalType AnimalType;
+        public int AnimalsCount;
+        public float Radius;
+        public float TrackPlayerDistance;
+
+        private PlayerViewController _player;
+
         public ZoneApi ZoneApi { get; private set; }
 
         public bool Initialized { get; private set; }
 
         public void Init(GameManager gameManager)
         {
-            throw new System.NotImplementedException();
+            _player = gameManager.LevelManager.Player;
+            ZoneApi = new ZoneApi(transform.position, Radius);
+            for (int i = 0; i < AnimalsCount; i++)
+            {
+                gameManager.LevelManager.SpawnPoolController.SpawnAnimal(AnimalType, this, ZoneApi.GetRandomWaypoint());
+            }
+            Initialized = true;
+        }
+
+        /// <summary>
+        /// The zone tracks the player while he is within TrackPlayerDistance of its centre.
+        /// </summary>
+        private void Update()
+        {
+            if (!Initialized)
+            {
+                return;
+            }
+            var state = (_player.CachedTransform.position - transform.position).sqrMagnitude < TrackPlayerDistance * TrackPlayerDistance
+                ? ZoneApi.NavZoneApiState.TrackPlayer
+                : ZoneApi.NavZoneApiState.Enabled;
+            if (state != ZoneApi.State)
+            {
+                ZoneApi.SetState(state);
+            }
         }
     }
 }

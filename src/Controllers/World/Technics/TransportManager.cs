@@ -60,12 +60,18 @@ namespace Assets.Scripts.Controllers.World.Technics
             }
         }
 
+        /// <summary>
+        /// A scene without a CarPlacer gets no default car.
+        /// </summary>
         private void PlaceCarsByDefault()
         {
+            if (_carPlacer == null)
+            {
+                return;
+            }
             var carDefault = PlaceCar("Pickup");
             carDefault.Init(_gameManager);
             carDefault.PrefabName = "Pickup";
-            // Requires a CarPlacer in the scene; FindCarPlacer runs only once in Init.
             carDefault.gameObject.transform.position = _carPlacer.transform.position;
             carDefault.gameObject.transform.rotation = _carPlacer.transform.rotation;
             _cars.Add(carDefault);

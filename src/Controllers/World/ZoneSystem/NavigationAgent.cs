@@ -1,4 +1,5 @@
 using Assets.Scripts.Controllers.Characters;
+using Assets.Scripts.Pathfinding;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.World.ZoneSystem
@@ -11,12 +12,13 @@ namespace Assets.Scripts.Controllers.World.ZoneSystem
         private ZoneApi _zoneApi;
         private Transform _cachedTransform;
         private PredatorAnimal _predator;
-        private float _moveSpeed;
+        private AStarAdHocSimpleMovement _movement;
 
         public void Initialize(ZoneApi zoneApi, Transform cachedTransform)
         {
             _zoneApi = zoneApi;
             _cachedTransform = cachedTransform;
+            _movement = GetComponent<AStarAdHocSimpleMovement>();
         }
 
         /// <summary>
@@ -29,22 +31,33 @@ namespace Assets.Scripts.Controllers.World.ZoneSystem
 
         public void SetMoveSpeed(float speed)
         {
-            _moveSpeed = speed;
+            _movement.Speed = speed;
         }
 
+        /// <summary>
+        /// The player is a target for predators only; any other target is a new waypoint of the
+        /// zone. The animal stays at its own height on the flat ground.
+        /// </summary>
         public void GoToTarget(PathTarget target)
         {
-            throw new System.NotImplementedException();
+            var position = target == PathTarget.Player
+                ? _predator.Player.CachedTransform.position
+                : _zoneApi.GetRandomWaypoint();
+            position.y = _cachedTransform.position.y;
+            _movement.SetNewTargetPosition(position, true);
         }
 
+        /// <summary>
+        /// A straight line over the flat ground never gets stuck.
+        /// </summary>
         public bool CheckIsStuck()
         {
-            throw new System.NotImplementedException();
+            return false;
         }
 
         public float GetRemainingDistance()
         {
-            throw new System.NotImplementedException();
+            return Vector3.Distance(_cachedTransform.position, _movement.TargetPosition);
         }
     }
 }

@@ -83,6 +83,7 @@ namespace Assets.Scripts.UI.GameUi.Electricity
                 SelectedItemLabel.text = _consumer.ParentSwitch.LineId;
                 PopupList.value = _consumer.ParentSwitch.LineId;
             }
+            _refreshListFlag = false;
         }
 
         private void RefreshList()

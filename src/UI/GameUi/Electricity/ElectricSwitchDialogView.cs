@@ -108,6 +108,7 @@ namespace Assets.Scripts.UI.GameUi.Electricity
                 IdLabelLocalize.enabled = true;
                 IdLabel.text = Localization.Get("ui-not_connected_to_ecu");
             }
+            _refreshListFlag = false;
         }
     }
 }

@@ -50,6 +50,7 @@ namespace Assets.Scripts.UI.GameUi.Electricity
                 SelectedItemLabel.text = _fuelTankInteractive.ParentEcu.Id;
                 PopupList.value = _fuelTankInteractive.ParentEcu.Id;
             }
+            _refreshListFlag = false;
 
             SetInventories();
 

@@ -33,6 +33,21 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
         }
 
         /// <summary>
+        /// A slot dragged onto the drop place: its item leaves the inventory for the world.
+        /// </summary>
+        private void OnDrop(GameObject go)
+        {
+            var slotView = go.GetComponent<InventorySlotViewController>();
+            if (slotView != null && slotView.ItemHolder != null)
+            {
+                var itemHolder = slotView.ItemHolder;
+                slotView.InventorySlot.BaseInventory.Remove(itemHolder);
+                slotView.UpdateView();
+                CreateWorldObject(itemHolder, Vector3.zero);
+            }
+        }
+
+        /// <summary>
         /// Drops the ingredients of the item's recipe, e.g. when a construction is destroyed.
         /// </summary>
         public void CreateWorldObjectsFromRecipe(ItemBase item, Vector3 position)

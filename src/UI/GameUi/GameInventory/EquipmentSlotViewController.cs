@@ -31,6 +31,11 @@ namespace Assets.Scripts.UI.GameUi.GameInventory {
             StartImageHeight = 90;
         }
 
+        public override bool CanHold(ItemHolder itemHolder) {
+            var itemClothing = itemHolder.Item as ItemClothing;
+            return itemClothing != null && itemClothing.WearPointType == WearPoint;
+        }
+
         public ItemHolder GetCurrentItem() {
             return InventorySlot.PlacedItem;
         }

@@ -59,6 +59,11 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
             InventorySlot = inventorySlot;
         }
 
+        public virtual bool CanHold(ItemHolder itemHolder)
+        {
+            return true;
+        }
+
         public virtual void UpdateView()
         {
             if (ItemHolder != null)
@@ -216,6 +221,12 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
         /// </summary>
         protected virtual void AnotherSlotDropped(InventorySlotViewController slotViewContr)
         {
+            // A swap would put this slot's item into the source slot, which may refuse it.
+            if (ItemHolder != null && !slotViewContr.CanHold(ItemHolder))
+            {
+                return;
+            }
+
             if (slotViewContr.InventorySlot.BaseInventory == InventorySlot.BaseInventory)
             {
                 MoveInsideInventory(slotViewContr);
@@ -314,9 +325,7 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
             if (amountSum < ItemHolder.Item.MaxInSlot)
             {
                 ItemHolder.Amount += slotViewContr.ItemHolder.Amount;
-                // The source holder is removed through the target slot's inventory; in the
-                // cross-inventory case that is not the inventory the source holder sits in.
-                InventorySlot.BaseInventory.Remove(slotViewContr.ItemHolder);
+                slotViewContr.InventorySlot.BaseInventory.Remove(slotViewContr.ItemHolder);
                 slotViewContr.ItemHolder = null;
             }
             else

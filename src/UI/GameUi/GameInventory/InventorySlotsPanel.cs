@@ -19,12 +19,12 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
 
         protected Inventory _inventory;
 
-        /// <summary>
-        /// Rebinding subscribes to OnChange again without unsubscribing from the previous
-        /// inventory, and only the last one is unsubscribed in OnDestroy.
-        /// </summary>
-        public void SetInventory(Inventory inventory)
+        public virtual void SetInventory(Inventory inventory)
         {
+            if (_inventory != null)
+            {
+                _inventory.OnChange -= OnInventoryChange;
+            }
             _inventory = inventory;
             // The grid size follows the inventory's MaxSlotsAmount; slot i binds to Slots[i], so
             // Slots must hold at least that many entries.

@@ -1,3 +1,6 @@
+using Assets.Scripts.Controllers.InventoryData;
+using UnityEngine;
+
 namespace Assets.Scripts.UI.GameUi.GameInventory
 {
     /// <summary>
@@ -5,9 +8,31 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
     /// </summary>
     public class QuickSlotsPanel : InventorySlotsPanel
     {
+        private InventorySlotViewController _activeSlotView;
+
+        public override void SetInventory(Inventory inventory)
+        {
+            base.SetInventory(inventory);
+            foreach (var slotView in InventorySlotViewControllers)
+            {
+                slotView.SetInventorySlot(slotView.InventorySlot, true);
+                UIEventListener.Get(slotView.gameObject).onClick += SlotClicked;
+            }
+        }
+
+        /// <summary>
+        /// An empty slot empties the hands.
+        /// </summary>
+        private void SlotClicked(GameObject go)
+        {
+            _activeSlotView = go.GetComponent<InventorySlotViewController>();
+            Player.UseItem(_activeSlotView.ItemHolder);
+            Refresh();
+        }
+
         public bool HasActiveItem()
         {
-            throw new System.NotImplementedException();
+            return _activeSlotView != null && _activeSlotView.ItemHolder != null;
         }
 
         public InventorySlotViewController GetFreeSlotView()

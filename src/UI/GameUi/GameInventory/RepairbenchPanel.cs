@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Assets.Scripts.UI.GameUi.Craft;
 
 namespace Assets.Scripts.UI.GameUi.GameInventory
 {
@@ -8,12 +9,20 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
     /// </summary>
     public class RepairbenchPanel : WellPanel
     {
+        public CraftRecipeView RecipeView;
+
+        protected override void OnInitialize()
+        {
+            base.OnInitialize();
+            RecipeView.Initialize(GameManager);
+        }
+
         /// <summary>
         /// Shows the resources of the repair; null clears the list.
         /// </summary>
         public void ShowRecipe(Dictionary<string, int> recipe)
         {
-            throw new System.NotImplementedException();
+            RecipeView.SetItemRecipe(recipe ?? new Dictionary<string, int>(), 1);
         }
     }
 }

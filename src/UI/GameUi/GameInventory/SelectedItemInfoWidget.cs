@@ -8,6 +8,10 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
     /// </summary>
     public class SelectedItemInfoWidget : UiBaseWidget
     {
+        public UISprite ItemIcon;
+        public UILabel ItemNameLabel;
+        public UILabel ItemTypeLabel;
+
         private InventorySlot _inventorySlot;
 
         public InventorySlot GetCurrentInventorySlot()
@@ -15,9 +19,23 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
             return _inventorySlot;
         }
 
+        /// <summary>
+        /// Null, or an empty slot, hides the info.
+        /// </summary>
         public void SetInventorySlot(InventorySlot inventorySlot, bool isQuickslotsPanel = false)
         {
-            throw new System.NotImplementedException();
+            _inventorySlot = inventorySlot;
+            if (inventorySlot == null || inventorySlot.PlacedItem == null)
+            {
+                Disable();
+                return;
+            }
+
+            var item = inventorySlot.PlacedItem.Item;
+            ItemIcon.spriteName = item.Icon;
+            ItemNameLabel.text = Localization.Get(item.LocalizedName);
+            ItemTypeLabel.text = Localization.Get(item.LocalizedType);
+            Enable();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.UI.GameUi.Craft;
 using Assets.Scripts.UI.GameUi.GameInventory;
@@ -23,19 +24,42 @@ namespace Assets.Scripts.UI.GameUi.HUD
         public QuickSlotsPanel QuickSlotsPanel;
         public PlayerPanel PlayerPanel;
         public CraftPanel CraftPanel;
+        /// <summary>
+        /// One root a screen mode, named as the mode; only the current mode's root is active.
+        /// </summary>
+        public List<GameObject> ScreenModes;
 
         public string CurrentScreenMode { get; private set; }
 
         private string _previousScreenMode;
 
+        /// <summary>
+        /// The panels hide themselves when initialized; the screen mode is set when the player's
+        /// hands are.
+        /// </summary>
         public void Init(GameManager gameManager)
         {
-            throw new System.NotImplementedException();
+            var player = gameManager.LevelManager.Player;
+            ModeButtons.Initialize(gameManager);
+            CraftView.Initialize(gameManager);
+            ScreenCenterView.Initialize(gameManager);
+            ResourceIncomeWidget.Initialize(gameManager);
+            CompassView.Initialize(player);
+            NoConstructionMarker.SetActive(false);
+            QuickSlotsPanel.Init(gameManager);
+            QuickSlotsPanel.SetInventory(player.InventoryController.PlayerInventory.QuickSlots);
+            PlayerPanel.Init(gameManager);
+            CraftPanel.Init(gameManager);
         }
 
         public void SetScreenMode(string screenMode)
         {
-            throw new System.NotImplementedException();
+            _previousScreenMode = CurrentScreenMode;
+            CurrentScreenMode = screenMode;
+            foreach (var screenModeRoot in ScreenModes)
+            {
+                screenModeRoot.SetActive(screenModeRoot.name == screenMode);
+            }
         }
 
         public void SetScreenModeIfItsNotEqualsCurrent(string screenMode)

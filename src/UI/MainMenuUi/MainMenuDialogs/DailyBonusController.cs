@@ -1,4 +1,5 @@
 using Assets.Scripts.Controllers.GiveawaySystem;
+using DG.Tweening;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.MainMenuUi.MainMenuDialogs
@@ -21,7 +22,8 @@ namespace Assets.Scripts.UI.MainMenuUi.MainMenuDialogs
 
                 public void StartGetBonusAnimation()
                 {
-                        throw new System.NotImplementedException();
+                        GetBonusButton.SetActive(false);
+                        transform.DOPunchScale(Vector3.one * 0.2f, 0.5f);
                 }
         }
 }

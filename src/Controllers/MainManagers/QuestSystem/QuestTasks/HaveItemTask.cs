@@ -4,12 +4,14 @@ using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.Interfaces;
 using static Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
+using Assets.Scripts.Models.SaveModels.NewSaveSystem;
+using Assets.Scripts.Models.SaveModels.NewSaveSystem.QuestSystem;
 
 namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
 {
     /// <summary>
-    /// Objective met when the bag holds at least the target count; nothing is saved, so it is
-    /// checked again from the inventory at start.
+    /// Objective met when the bag holds at least the target count; only completion is saved, the
+    /// count is checked again from the inventory at start.
     /// </summary>
     public class HaveItemTask : QuestTaskBase, ISubscriber
     {
@@ -24,6 +26,23 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
         public ItemBase TargetItem { get; private set; }
 
         public int TargetCount { get; private set; }
+
+        public override BaseSceneSaveModel GetModel()
+        {
+            var saveModel = new TaskSaveModel();
+            saveModel.Id = TaskId;
+            saveModel.IsComplete = IsTaskComplete;
+            return saveModel;
+        }
+
+        public override void SetModel(BaseSceneSaveModel baseSaveModel)
+        {
+            var saveModel = baseSaveModel as TaskSaveModel;
+            if (saveModel != null)
+            {
+                IsTaskComplete = saveModel.IsComplete;
+            }
+        }
 
         public override void StartTask(GameManager gameManager)
         {

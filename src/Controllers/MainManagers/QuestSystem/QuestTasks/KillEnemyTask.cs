@@ -25,7 +25,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
                 {AnimalType.熊, "lifeform_bear"},
                 {AnimalType.公猪, "lifeform_boar"},
                 {AnimalType.鹿, "lifeform_deer"},
-                {AnimalType.狐狸, "lifeform_wolf"},
+                {AnimalType.狐狸, "lifeform_fox"},
                 {AnimalType.兔子, "lifeform_rabbit"},
                 {AnimalType.狼, "lifeform_wolf"},
                 {AnimalType.僵尸, "lifeform_zombie"},

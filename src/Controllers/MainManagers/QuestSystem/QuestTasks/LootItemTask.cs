@@ -30,9 +30,6 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
         public override void StartTask(GameManager gameManager)
         {
             GameManager = gameManager;
-            // Resets the count at start, so StartTask must run before SetModel or a restored count
-            // is lost.
-            CurrentCount = 0;
             EventBus.EventBus.Instance.Subscribe(Topic.OnLootItem, this);
         }
 

@@ -45,7 +45,7 @@ namespace Assets.Scripts.Controllers.World.ResourceMining.MiningTrees {
         private void UpdateTrees() {
             _refreshTimerCurrent = _refreshTimer;
 
-            if (Terrain.activeTerrain.terrainData.treeInstanceCount == 0) {
+            if (Terrain.activeTerrain == null || Terrain.activeTerrain.terrainData.treeInstanceCount == 0) {
                 return;
             }
 

@@ -30,10 +30,7 @@ namespace Assets.Scripts.UI.GameUi.QuestSystem.QuestDebug
                 {
                         SkipBtnLabel.text = Localization.Get("ui_tutorial_skip");
 
-                        // The hex string has no leading '#', and the parse result is ignored, so
-                        // the highlight colour is whatever TryParseHtmlString leaves in
-                        // _targetColor.
-                        ColorUtility.TryParseHtmlString("FFA400FF", out _targetColor);
+                        ColorUtility.TryParseHtmlString("#FFA400FF", out _targetColor);
                         _questManager = GameManager.QuestManager;
                         _questManager.TutorialQuest.OnTaskStarted += OnTaskStarted;
                         _questManager.TutorialQuest.OnProgressUpdate += OnProgressUpdate;

@@ -25,9 +25,6 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         public override void StartTask(GameManager gameManager)
         {
             base.StartTask(gameManager);
-            // Subscribed here and released in both CompleteTask and Clear, so a task dropped
-            // before completion does not keep receiving events.
-            EventBus.Instance.Subscribe(Topic.OnConvertItemStarted, this);
 
             var convertWidget = GameManager.QuestManager.TutorialPanel.ConvertItemTutorialWidget.GetComponent<UIWidget>();
 

@@ -223,12 +223,10 @@ namespace Assets.Scripts.Models.Interactive.Electricity.Base.ControlUnit
                     break;
                 case EcuState.Working:
                     MainSwitch = false;
-                    // The state is set before the generators stop so that
-                    // RefreshCurrentProducePower, which only reacts while MainSwitch is false in
-                    // NotEnoughPower to positive output, sees zero output and does not flip the
-                    // state back to Working.
-                    ChangeStateTo(EcuState.NotEnoughPower);
+                    // The generators stop before the state changes, so RefreshCurrentProducePower,
+                    // which reacts in NotEnoughPower to output still left, does not flip it back.
                     _powerEcuManager.DisableAllGenerators();
+                    ChangeStateTo(EcuState.NotEnoughPower);
                     break;
             }
 

@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Controllers;
+using Assets.Scripts.Controllers.InventoryData;
+using Assets.Scripts.Controllers.MainManagers.QuestSystem;
+using Assets.Scripts.UI.GameUi.GameDialogs;
+using Assets.Scripts.Utility;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LevelTests
+    {
+        private static string[] Items(Inventory inventory)
+        {
+            return inventory.Slots.Where(slot => slot.PlacedItem != null)
+                .Select(slot => slot.PlacedItem.Item.Names[0] + " x" + slot.PlacedItem.Amount).ToArray();
+        }
+
+        /// <summary>
+        /// Taps an island on the world map, as the HUD's map does; the current island only saves.
+        /// </summary>
+        private static void TapIsland(GameManager gameManager, string island)
+        {
+            var worldMap = (WorldMapDialogView)gameManager.DisplayManager.ShowDialogView("WorldMapDialog");
+            var islandButton = island == "HarborIsland" ? worldMap.HarborIsland : worldMap.MainIsland;
+            UIEventListener.Get(islandButton).onClick(islandButton);
+            TestGame.Run(1);
+        }
+
+        [Fact]
+        public void ANewGameLoadsTheIslandWithThePlayerAtTheRespawnMarkerAndTheStartingKit()
+        {
+            var errors = new List<string>();
+            var gameManager = BootTests.Boot(errors);
+
+            Assert.Empty(errors);
+            Assert.Equal("FarmIsland", SceneManager.GetActiveScene().name);
+            var level = gameManager.LevelManager;
+            Assert.Equal(GameObject.Find("RespawnPosition").transform.position, level.Player.transform.position);
+            Assert.NotNull(level.GameSpaceManager);
+            Assert.NotNull(level.Player.PlayerUiController.GameScreenView);
+            var inventory = level.Player.InventoryController.PlayerInventory;
+            Assert.Equal(new[] {"knife x1", "water_bottle x5"}, Items(inventory.QuickSlots));
+            Assert.Equal(new[] {"antidote x3", "canned_food_fish x4", "keycard_green x1"}, Items(inventory.BagInventory));
+            Assert.Equal(QuestStatus.InProgress, gameManager.QuestManager.TutorialQuest.Status);
+        }
+
+        [Fact]
+        public void ASaveAfterPlayIsContinuedOnTheNextStart()
+        {
+            var dataPath = TestGame.NewDataPath();
+            var errors = new List<string>();
+            var gameManager = BootTests.Boot(errors, dataPath);
+            var inventory = gameManager.LevelManager.Player.InventoryController.PlayerInventory;
+            inventory.AddItem("wood", 3);
+            TapIsland(gameManager, "FarmIsland");
+            var gameTime = gameManager.LevelManager.WorldController.GameTimeController;
+            var day = gameTime.GetCurrentGameDay();
+            var cycleTime = gameTime.GetCurrentCycleTime();
+            var bag = Items(inventory.BagInventory);
+            var quickSlots = Items(inventory.QuickSlots);
+
+            gameManager = BootTests.Boot(errors, dataPath);
+
+            Assert.Empty(errors);
+            inventory = gameManager.LevelManager.Player.InventoryController.PlayerInventory;
+            Assert.Contains("wood x3", bag);
+            Assert.Equal(bag, Items(inventory.BagInventory));
+            Assert.Equal(quickSlots, Items(inventory.QuickSlots));
+            gameTime = gameManager.LevelManager.WorldController.GameTimeController;
+            Assert.Equal(day, gameTime.GetCurrentGameDay());
+            // The continued clock has run on for the frames after the load and the seconds offline.
+            Assert.InRange(gameTime.GetCurrentCycleTime(), cycleTime, cycleTime + 10f);
+        }
+
+        [Fact]
+        public void TravelSavesBringsThePlayerToTheOtherIslandAndBackRestoresWhatWasLeft()
+        {
+            var errors = new List<string>();
+            var gameManager = BootTests.Boot(errors);
+            var campfire = GameResourcesManager.InstantiateFromReference("Campfire");
+            campfire.transform.position = new Vector3(5f, 0f, 5f);
+            campfire.Initialize(gameManager);
+            gameManager.LevelManager.GroundPlacedItemsManager.ItemPlaced(campfire, "campfire");
+            gameManager.LevelManager.Player.transform.position = new Vector3(20f, 0f, 20f);
+
+            TapIsland(gameManager, "HarborIsland");
+
+            var level = gameManager.LevelManager;
+            Assert.Equal("HarborIsland", SceneManager.GetActiveScene().name);
+            Assert.Equal(GameObject.Find("RespawnPosition").transform.position, level.Player.transform.position);
+            Assert.Empty(level.GroundPlacedItemsManager.PlacedItems);
+            Assert.Equal(2, Items(level.Player.InventoryController.PlayerInventory.QuickSlots).Length);
+
+            TapIsland(gameManager, "FarmIsland");
+
+            Assert.True(errors.Count == 0, string.Join("\n----\n", errors));
+            Assert.Equal("FarmIsland", SceneManager.GetActiveScene().name);
+            var placed = gameManager.LevelManager.GroundPlacedItemsManager.PlacedItems.Single();
+            Assert.Equal("campfire", placed.Value);
+            Assert.Equal(new Vector3(5f, 0f, 5f), placed.Key.transform.position);
+        }
+    }
+}
