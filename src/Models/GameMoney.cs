@@ -34,7 +34,7 @@ namespace Assets.Scripts.Models
         public void WriteMoney(int newMoneyAmount, int delta)
         {
             ParseUser user = _gameManager.GameServerApi.User;
-            user.Money = Tools.WorkWithFiles.AES.Encrypt(newMoneyAmount.ToString(), GameConstantData.MONEY_SAVE_KEY);
+            user.Money = Tools.WorkWithFiles.AES.Encrypt(newMoneyAmount.ToString(), "<MONEY_ENCRYPTION_KEY>");
             if (OnMoneyChanged != null)
             {
                 OnMoneyChanged.Invoke(newMoneyAmount);
@@ -56,7 +56,7 @@ namespace Assets.Scripts.Models
         /// <returns>Количество денег в виде числа</returns>
         public int GetMoneyAmount()
         {
-            string money = Tools.WorkWithFiles.AES.Decrypt(_gameManager.GameServerApi.User.Money, GameConstantData.MONEY_SAVE_KEY);
+            string money = Tools.WorkWithFiles.AES.Decrypt(_gameManager.GameServerApi.User.Money, "<MONEY_ENCRYPTION_KEY>");
             return int.Parse(money);
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for NGUI (Tasharen UI library): UIEventListener, the tap and press callbacks of a GameObject.
+// Stand-in for NGUI (Tasharen UI library): UIEventListener, the tap, press and drag callbacks of a GameObject.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
@@ -7,8 +7,11 @@ public class UIEventListener : MonoBehaviour
 
     public delegate void BoolDelegate(GameObject go, bool state);
 
+    public delegate void VectorDelegate(GameObject go, Vector2 delta);
+
     public VoidDelegate onClick;
     public BoolDelegate onPress;
+    public VectorDelegate onDrag;
 
     public static UIEventListener Get(GameObject go)
     {

@@ -7,6 +7,7 @@ using Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks;
 using Assets.Scripts.UI.GameUi.QuestSystem.QuestDebug;
 using Assets.Scripts.UI.GameUi.QuestSystem.Tutorial;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 namespace Game.Tests
@@ -22,7 +23,7 @@ namespace Game.Tests
 
         private Quest Quest => _game.QuestManager.TutorialQuest;
 
-        private TutorialCountdownDialog Dialog => (TutorialCountdownDialog)_game.DisplayManager.ShowDialogView("TutorialCountDownDialog");
+        private static TutorialCountdownDialog Dialog => Object.FindObjectsOfType<TutorialCountdownDialog>().First(dialog => dialog.name.StartsWith("TutorialCountDownDialog"));
 
         /// <summary>
         /// The id of the step that has started, null while the next one waits for its delay.
@@ -37,6 +38,30 @@ namespace Game.Tests
         private static void Tap(GameObject go)
         {
             UIEventListener.Get(go).onClick(go);
+        }
+
+        private static void CloseDialogs()
+        {
+            foreach (var dialog in Object.FindObjectsOfType<TutorialCountdownDialog>().Where(dialog => dialog.IsShown))
+            {
+                Tap(dialog.CloseButton);
+            }
+        }
+
+        private void Skip()
+        {
+            Tap(Object.FindObjectOfType<QuestHintPanel>().SkipTutorialButton.gameObject);
+            TestGame.Run(3);
+        }
+
+        private void AssertFinished()
+        {
+            Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
+            Assert.Equal(QuestStatus.Succes, Quest.Status);
+            Assert.Equal("ui_tutorial_finish", Dialog.Content.text);
+            Assert.True(Dialog.IsShown);
+            Assert.False(_game.QuestManager.TutorialPanel.IsShown);
+            Assert.False(Object.FindObjectOfType<QuestHintPanel>().IsShown);
         }
 
         private void Start(string dataPath = null)
@@ -62,7 +87,7 @@ namespace Game.Tests
             var step = Current;
             var player = _game.LevelManager.Player;
             var screen = player.PlayerUiController.GameScreenView;
-            Tap(Dialog.CloseButton);
+            CloseDialogs();
             switch (step)
             {
                 case "step 1":
@@ -75,8 +100,8 @@ namespace Game.Tests
                     var target = ((LocationTask)Quest.GetTasks()[step]).TargetLocation.Position;
                     RunUntil(() => Current != step, () =>
                     {
-                        var way = Quaternion.Inverse(player.transform.rotation) * (target - player.transform.position);
-                        player.PlayerMovementController.OnPlayerMove(new Vector2(way.x, way.z).normalized);
+                        var way = (Quaternion.Inverse(player.transform.rotation) * (target - player.transform.position)).normalized;
+                        player.PlayerMovementController.OnPlayerMove(new Vector2(way.x, way.z));
                     });
                     break;
             }
@@ -93,11 +118,34 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Explore()
+        public void EachStepStartsTwoSecondsAfterTheLastOneButThePickUpFollowsTheWalkAtOnce()
         {
             Start();
-            PlayTo("step 4");
-            Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
+            PlayStep();
+            TestGame.Run(1.8f);
+
+            Assert.Null(Current);
+            TestGame.Run(0.3f);
+            Assert.Equal("step 2", Current);
+
+            PlayTo("step 3");
+            PlayStep();
+            Assert.Equal("step 4", Current);
+        }
+
+        [Fact]
+        public void SkipFinishesTheTutorialFromAStartedStepAndFromTheDelayBeforeOne()
+        {
+            Start();
+            Skip();
+            AssertFinished();
+
+            Dispose();
+            Start();
+            PlayStep();
+            Skip();
+            Assert.Null(Current);
+            AssertFinished();
         }
     }
 }

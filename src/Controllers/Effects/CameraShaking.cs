@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.Effects
@@ -7,9 +8,34 @@ namespace Assets.Scripts.Controllers.Effects
     /// </summary>
     public class CameraShaking : MonoBehaviour
     {
+        public Transform ShakenTransform;
+        public float ShakeTime = 0.3f;
+        public float ShakeAmount = 0.05f;
+
+        private Vector3 _restPosition;
+
+        private void Start()
+        {
+            _restPosition = ShakenTransform.localPosition;
+        }
+
+        /// <summary>
+        /// A new hit restarts the shake.
+        /// </summary>
         public void Shake()
         {
-            throw new System.NotImplementedException();
+            StopAllCoroutines();
+            StartCoroutine(ShakeCoroutine());
+        }
+
+        private IEnumerator ShakeCoroutine()
+        {
+            for (float time = 0f; time < ShakeTime; time += Time.deltaTime)
+            {
+                ShakenTransform.localPosition = _restPosition + Random.insideUnitSphere * ShakeAmount;
+                yield return new WaitForEndOfFrame();
+            }
+            ShakenTransform.localPosition = _restPosition;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Controllers.MainManagers.GameReferences;
+using Assets.Scripts.Controllers.World.Farming;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.BaseBuildingModels;
 using Assets.Scripts.Models.GameWorldData;
@@ -8,8 +9,8 @@ using Assets.Scripts.Tools.WorkWithFiles;
 namespace Assets.Scripts.Controllers.MainManagers
 {
     /// <summary>
-    /// Models parsed from the references. Animals, BaseBuildings and ProducerTemplates are
-    /// objects keyed by name.
+    /// Models parsed from the references. Animals, BaseBuildings, ProducerTemplates and PlantsData
+    /// are objects keyed by name.
     /// </summary>
     public class ModelsData
     {
@@ -17,6 +18,7 @@ namespace Assets.Scripts.Controllers.MainManagers
         public Dictionary<string, AnimalTemplate> AnimalTemplates { get; private set; }
         public Dictionary<string, BaseBuildingModel> BaseBuildingModels { get; private set; }
         public Dictionary<string, ResourceProducerTemplate> ResourceProducerTemplates { get; private set; }
+        public Dictionary<string, PlantModel> PlantModels { get; private set; }
 
         public void Initialize(GameManager gameManager)
         {
@@ -39,6 +41,12 @@ namespace Assets.Scripts.Controllers.MainManagers
             foreach (var pair in GetObjects(references, ReferencesNames.ProducerTemplates))
             {
                 ResourceProducerTemplates[pair.Key] = new ResourceProducerTemplate(pair.Value);
+            }
+
+            PlantModels = new Dictionary<string, PlantModel>();
+            foreach (var pair in GetObjects(references, ReferencesNames.PlantsData))
+            {
+                PlantModels[pair.Key] = new PlantModel(pair.Value, pair.Key);
             }
 
             ModelsManager.ModelsData = this;

@@ -10,6 +10,12 @@ namespace Assets.Scripts.Controllers.PlayerControls
     /// </summary>
     public class InputPlayerBinder
     {
+        /// <summary>
+        /// Upward speed of a jump; the move's constant gravity of 9.81 takes its part, so the
+        /// player rises at about 4 and jumps about 0.9 high.
+        /// </summary>
+        private const float JumpSpeed = 14f;
+
         private PlayerViewController _player;
 
         public InputPlayerBinder(GameManager gameManager)
@@ -31,12 +37,43 @@ namespace Assets.Scripts.Controllers.PlayerControls
 
         public void InventoryButtonClicked(GameObject go)
         {
-            throw new System.NotImplementedException();
+            _player.PlayerUiController.GameScreenView.PlayerPanel.Show();
         }
 
         public void CraftButtonClicked(GameObject go)
         {
-            throw new System.NotImplementedException();
+            _player.PlayerUiController.GameScreenView.CraftPanel.Show();
+        }
+
+        public void AttackButtonClicked(GameObject go)
+        {
+            _player.PlayerEquipmentController.AttackClicked();
+        }
+
+        /// <summary>
+        /// A press longer than a second is a long tap; the world interaction decides it.
+        /// </summary>
+        public void UseButtonPressed(GameObject go, bool isPressed)
+        {
+            _player.WorldInteractionController.ChangeUseButtonState(isPressed);
+        }
+
+        public void GetItemFromGroundButtonClicked(GameObject go)
+        {
+            _player.WorldInteractionController.GetItemFromGroundButtonClicked();
+        }
+
+        public void JumpButtonClicked(GameObject go)
+        {
+            if (_player.PlayerMovementController.CharacterController.isGrounded)
+            {
+                _player.PlayerMovementController.OnPlayerJump(JumpSpeed);
+            }
+        }
+
+        public void RunButtonClicked(GameObject go)
+        {
+            _player.PlayerMovementController.SetRunMode(!_player.PlayerMovementController.RunMode);
         }
     }
 }

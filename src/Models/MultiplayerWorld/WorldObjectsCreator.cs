@@ -2,6 +2,7 @@ using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Models.Items;
+using Assets.Scripts.Utility;
 using UnityEngine;
 
 namespace Assets.Scripts.Models.MultiplayerWorld
@@ -19,14 +20,22 @@ namespace Assets.Scripts.Models.MultiplayerWorld
             _gameManager = gameManager;
         }
 
+        /// <summary>
+        /// The placed object is registered with the ground items, which save it.
+        /// </summary>
         public void CreateGroundPlacementObject(ItemGroundPlaced item, Vector3 position, Vector3 rotation)
         {
-            throw new System.NotImplementedException();
+            var groundObject = GameResourcesManager.InstantiateFromReferenceGlobal(item.Prefab, null, position, Vector3.one,
+                Quaternion.Euler(rotation));
+            groundObject.Initialize(_gameManager);
+            _gameManager.LevelManager.GroundPlacedItemsManager.ItemPlaced(item, groundObject);
         }
 
         public void CreateFarmingObject(ItemGroundPlaced item, Vector3 position, Vector3 rotation)
         {
-            throw new System.NotImplementedException();
+            var gardenBed = GameResourcesManager.InstantiateFromReferenceGlobal(item.Prefab, null, position, Vector3.one,
+                Quaternion.Euler(rotation));
+            _gameManager.LevelManager.FarmingManager.GardenBedPlaced(gardenBed, item.Names[0], 0f);
         }
 
         /// <summary>
@@ -50,9 +59,13 @@ namespace Assets.Scripts.Models.MultiplayerWorld
             Destroy(worldItem.gameObject);
         }
 
+        /// <summary>
+        /// The emptied producer leaves its placer, which spawns a new one when its cluster is
+        /// active again.
+        /// </summary>
         public void RemoveResourceSpawner(ResourceProducer resourceProducer)
         {
-            throw new System.NotImplementedException();
+            resourceProducer.transform.parent = null;
         }
     }
 }

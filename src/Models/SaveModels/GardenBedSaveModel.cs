@@ -4,13 +4,14 @@ using UnityEngine;
 namespace Assets.Scripts.Models.SaveModels
 {
     /// <summary>
-    /// Save model of a garden bed: its item and place.
+    /// Save model of a garden bed: its item, place and how long its plant has grown.
     /// </summary>
     public class GardenBedSaveModel
     {
         public string BaseItemName;
         public Vector3 Position;
         public Vector3 Rotation;
+        public float GrownHours;
 
         public GardenBedSaveModel()
         {
@@ -21,6 +22,7 @@ namespace Assets.Scripts.Models.SaveModels
             BaseItemName = MyJsonHelper.GetStringField(jsonObject, "BaseItemName");
             Position = MyJsonHelper.GetVector3Field(jsonObject, "Position");
             Rotation = MyJsonHelper.GetVector3Field(jsonObject, "Rotation");
+            GrownHours = MyJsonHelper.GetFloatField(jsonObject, "GrownHours");
         }
 
         public JSONObject GetSerializedJson()
@@ -29,6 +31,7 @@ namespace Assets.Scripts.Models.SaveModels
             json.AddField("BaseItemName", BaseItemName);
             MyJsonHelper.AddVector3(json, Position, "Position");
             MyJsonHelper.AddVector3(json, Rotation, "Rotation");
+            json.AddField("GrownHours", GrownHours);
             return json;
         }
     }

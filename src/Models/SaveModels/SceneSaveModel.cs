@@ -91,7 +91,7 @@ namespace Assets.Scripts.Models.SaveModels
                 foreach (var jsonObject in sceneSaveJsonObject["Enviroment"].list)
                 {
                     var model = FactoryManager.SaveModelFactory.GetSaveModel(jsonObject["type"].str);
-                    model.Deserialize(jsonObject);
+                    model.Deserialize(jsonObject["data"]);
                     EnviromentObjects.Add(model);
                 }
             }

@@ -308,7 +308,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
                 transform.rotation = Quaternion.Slerp(transform.rotation,
                     Quaternion.Euler(0f, _originalRotation + RotationX, 0f), 0.8f);
                 CameraPivot.localRotation = Quaternion.Slerp(CameraPivot.localRotation,
-                    Quaternion.Euler(CameraPivot.localRotation.x - RotationY, 0f, 0f), 0.8f);
+                    Quaternion.Euler(-RotationY, 0f, 0f), 0.8f);
             }
             RotateSkyCamera();
         }

@@ -8,19 +8,29 @@ namespace Assets.Scripts.Controllers.World.BaseBuildings
     /// </summary>
     public class BaseBuilding : MonoBehaviour
     {
+        public GameObject TemplateModel;
+        public GameObject ConstructionModel;
+
+        public BaseBuildingModel Model { get; private set; }
+
+        private GameManager _gameManager;
+
         public void Initialize(GameManager gameManager, BaseBuildingModel model)
         {
-            throw new System.NotImplementedException();
+            _gameManager = gameManager;
+            Model = model;
         }
 
         public void SwitchToTemplateState()
         {
-            throw new System.NotImplementedException();
+            TemplateModel.SetActive(true);
+            ConstructionModel.SetActive(false);
         }
 
         public void SwitchToConstructionState()
         {
-            throw new System.NotImplementedException();
+            TemplateModel.SetActive(false);
+            ConstructionModel.SetActive(true);
         }
     }
 }

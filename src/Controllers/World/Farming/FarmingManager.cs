@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Assets.Scripts.Controllers.MainManagers;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.SaveModels;
@@ -24,6 +25,15 @@ namespace Assets.Scripts.Controllers.World.Farming
             _gameManager = gameManager;
         }
 
+        /// <summary>
+        /// The bed grows the plant of the same name as its item.
+        /// </summary>
+        public void GardenBedPlaced(GameObject gardenBed, string itemName, float grownHours)
+        {
+            gardenBed.GetComponent<GardenBed>().Init(_gameManager, ModelsManager.ModelsData.PlantModels[itemName], grownHours);
+            _gardenBeds.Add(gardenBed, itemName);
+        }
+
         public List<GardenBedSaveModel> GetItemsToSerialize()
         {
             var models = new List<GardenBedSaveModel>();
@@ -35,7 +45,8 @@ namespace Assets.Scripts.Controllers.World.Farming
                 {
                     BaseItemName = gardenBed.Value,
                     Position = gardenBed.Key.transform.position,
-                    Rotation = gardenBed.Key.transform.rotation.eulerAngles
+                    Rotation = gardenBed.Key.transform.rotation.eulerAngles,
+                    GrownHours = gardenBed.Key.GetComponent<GardenBed>().GrownHours
                 });
             }
             return models;
@@ -53,10 +64,9 @@ namespace Assets.Scripts.Controllers.World.Farming
             foreach (var gardenBedModel in sceneModel.GardenBeds)
             {
                 var item = FactoryManager.ItemBasePool.GetItem(gardenBedModel.BaseItemName) as ItemGroundPlaced;
-                var gardenBed = GameResourcesManager.InstantiateFromReference(item.Prefab);
-                gardenBed.transform.position = gardenBedModel.Position;
-                gardenBed.transform.rotation = Quaternion.Euler(gardenBedModel.Rotation);
-                _gardenBeds.Add(gardenBed, gardenBedModel.BaseItemName);
+                var gardenBed = GameResourcesManager.InstantiateFromReferenceGlobal(item.Prefab, null, gardenBedModel.Position,
+                    Vector3.one, Quaternion.Euler(gardenBedModel.Rotation));
+                GardenBedPlaced(gardenBed, gardenBedModel.BaseItemName, gardenBedModel.GrownHours);
             }
         }
     }

@@ -49,7 +49,16 @@ namespace Assets.Scripts.Controllers.World.SpacePartitioning {
             AnimalSpawnZones.Add(zone);
         }
 
+        /// <summary>
+        /// Lets the cluster's mine sources and item placers respawn what was taken.
+        /// </summary>
         public void ManualUpdate(float timeDelta, bool debugMode = false) {
+            foreach (var mineSource in MineSources) {
+                mineSource.ManualUpdate(timeDelta);
+            }
+            foreach (var placer in ItemsPlacers) {
+                placer.ManualUpdate(timeDelta);
+            }
         }
     }
 }

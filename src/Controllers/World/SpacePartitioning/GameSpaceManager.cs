@@ -16,12 +16,24 @@ namespace Assets.Scripts.Controllers.World.SpacePartitioning
         private readonly Dictionary<(int, int), GameSpaceCluster> _clusters = new Dictionary<(int, int), GameSpaceCluster>();
 
         /// <summary>
-        /// Puts the scene's mine sources, item placers and animal spawn zones into the clusters
-        /// that hold them.
+        /// Puts the terrain's trees and the scene's mine sources, item placers and animal spawn
+        /// zones into the clusters that hold them.
         /// </summary>
         public void Initialize(GameManager gameManager)
         {
             _gameManager = gameManager;
+            var terrain = Terrain.activeTerrain;
+            if (terrain != null)
+            {
+                var terrainData = terrain.terrainData;
+                for (var i = 0; i < terrainData.treeInstanceCount; i++)
+                {
+                    var tree = terrainData.treeInstances[i];
+                    var size = terrainData.size;
+                    var position = terrain.GetPosition() + new Vector3(tree.position.x * size.x, tree.position.y * size.y, tree.position.z * size.z);
+                    GetCluster(position).AddTree(new BasicTreeData(position, tree.heightScale, i));
+                }
+            }
             foreach (var mineSource in FindObjectsOfType<ResourceProducerWorldPlacer>())
             {
                 GetCluster(mineSource.transform.position).AddMineSources(mineSource);

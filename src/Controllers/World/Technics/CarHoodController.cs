@@ -1,5 +1,6 @@
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Models.Interactive.Interfaces;
+using Assets.Scripts.UI.GameUi.InteractiveItemDialogs;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.World.Technics
@@ -27,7 +28,9 @@ namespace Assets.Scripts.Controllers.World.Technics
 
         public bool Use(PlayerViewController pvc = null)
         {
-            throw new System.NotImplementedException();
+            var dialog = (CarConditionDialogView)_gameManager.DisplayManager.ShowDialogView("CarConditionDialog");
+            dialog.Refresh(_car);
+            return true;
         }
     }
 }

@@ -24,6 +24,13 @@ namespace Assets.Scripts.UI.GameUi.HUD
         public QuickSlotsPanel QuickSlotsPanel;
         public PlayerPanel PlayerPanel;
         public CraftPanel CraftPanel;
+        public UiPlayerLifeStatsView LifeStatsView;
+        public UiMoneyAmountHudView MoneyView;
+        public UiGameTimeWidget GameTimeWidget;
+        public UiWeaponViewHud WeaponView;
+        public UiConstructionButtonsView ConstructionButtons;
+        public UiFishingWidget FishingWidget;
+        public UiJoystickController Joystick;
         /// <summary>
         /// One root a screen mode, named as the mode; only the current mode's root is active.
         /// </summary>
@@ -41,6 +48,14 @@ namespace Assets.Scripts.UI.GameUi.HUD
         {
             var player = gameManager.LevelManager.Player;
             ModeButtons.Initialize(gameManager);
+            ActionButtons.Initialize(gameManager);
+            LifeStatsView.Initialize(gameManager);
+            MoneyView.Initialize(gameManager);
+            GameTimeWidget.Initialize(gameManager);
+            WeaponView.Initialize(gameManager);
+            ConstructionButtons.Initialize(gameManager);
+            FishingWidget.Initialize(gameManager);
+            Joystick.Init(gameManager);
             CraftView.Initialize(gameManager);
             ScreenCenterView.Initialize(gameManager);
             ResourceIncomeWidget.Initialize(gameManager);

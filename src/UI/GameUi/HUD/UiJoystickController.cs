@@ -4,9 +4,17 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.GameUi.HUD
 {
+    /// <summary>
+    /// The virtual stick: MoveArea's touch drives the movement, LookArea's drag the look; the
+    /// stick shows under the moving thumb.
+    /// </summary>
     public class UiJoystickController : MonoBehaviour
     {
         public Transform ThumbSpriteTransform;
+
+        public GameObject MoveArea;
+
+        public GameObject LookArea;
 
         private Transform _cachedTransform;
 
@@ -24,7 +32,12 @@ namespace Assets.Scripts.UI.GameUi.HUD
             _cachedGameObject = gameObject;
 
             _playerMovementController = gameManager.LevelManager.Player.PlayerMovementController;
-            gameManager.LevelManager.Player.InputController.OnJoystickPositionChangedEvent += OnJoystickMove;
+            var inputController = gameManager.LevelManager.Player.InputController;
+            inputController.OnJoystickPositionChangedEvent += OnJoystickMove;
+            UIEventListener.Get(MoveArea).onPress += inputController.JoystickPressed;
+            UIEventListener.Get(MoveArea).onDrag += inputController.JoystickDragged;
+            UIEventListener.Get(LookArea).onDrag += inputController.LookDragged;
+            _cachedGameObject.SetActive(false);
             _pixelSizeAdj = gameManager.DisplayManager.UIRoot.pixelSizeAdjustment;
             // Thumb travel limit in UI pixels; the squared value avoids a square root in the
             // per-move check.

@@ -29,10 +29,9 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.StaticEnviroment
 
         public override void Deserialize(JSONObject json)
         {
-            var data = json["data"];
-            WorldId = MyJsonHelper.GetStringField(data, "WorldId");
-            Looted = MyJsonHelper.GetBoolField(data, "Looted");
-            LastOpentTime = DateTime.Parse(MyJsonHelper.GetStringField(data, "LastOpentTime"), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+            WorldId = MyJsonHelper.GetStringField(json, "WorldId");
+            Looted = MyJsonHelper.GetBoolField(json, "Looted");
+            LastOpentTime = DateTime.Parse(MyJsonHelper.GetStringField(json, "LastOpentTime"), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
         }
     }
 }
