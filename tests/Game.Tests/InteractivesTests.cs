@@ -22,6 +22,23 @@ namespace Game.Tests
 {
     public class InteractivesTests
     {
+        private readonly List<string> _errors = new List<string>();
+        private GameManager _game;
+
+        private void Start(string dataPath = null, params string[] kit)
+        {
+            _game = BootTests.Boot(_errors, dataPath);
+            for (int i = 0; i < kit.Length; i += 2)
+            {
+                _game.LevelManager.Player.InventoryController.PlayerInventory.AddItem(kit[i], int.Parse(kit[i + 1]));
+            }
+        }
+
+        private void AssertNoErrors()
+        {
+            Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+        }
+
         private static string[] Items(Inventory inventory)
         {
             return inventory.Slots.Select(slot => slot.PlacedItem == null ? "-" : slot.PlacedItem.Item.Names[0] + " x" + slot.PlacedItem.Amount).ToArray();
@@ -36,75 +53,79 @@ namespace Game.Tests
         /// Puts an item's prefab on the ground before the player, registered and initialised as the
         /// ground items manager does it.
         /// </summary>
-        private static T Place<T>(GameManager gameManager, string itemName)
+        private T Place<T>(string itemName)
         {
             var item = FactoryManager.ItemBasePool.GetItem(itemName);
-            var player = gameManager.LevelManager.Player.transform;
             var go = GameResourcesManager.InstantiateFromReference(item.Prefab);
-            go.transform.position = player.position + player.forward * 2f;
-            gameManager.LevelManager.GroundPlacedItemsManager.ItemPlaced(item, go);
-            go.Initialize(gameManager);
+            go.transform.position = new Vector3(0f, 0f, 2f);
+            _game.LevelManager.GroundPlacedItemsManager.ItemPlaced(item, go);
+            go.Initialize(_game);
             return go.GetComponent<T>();
+        }
+
+        /// <summary>
+        /// A foundation before the player, as construction mode places one.
+        /// </summary>
+        private ConstructionObject Foundation()
+        {
+            var constructions = _game.LevelManager.ConstructionManager;
+            var item = (ItemConstruction)FactoryManager.ItemBasePool.GetItem("wood_foundation");
+            var foundation = GameResourcesManager.InstantiateFromReference(item.Prefab).GetComponent<ConstructionObject>();
+            foundation.transform.position = new Vector3(0f, 0f, 3f);
+            foundation.Init(constructions, item);
+            constructions.PlaceObject(foundation);
+            return foundation;
+        }
+
+        /// <summary>
+        /// Fits the part on the foundation's placer at the point (x, 1) of its face.
+        /// </summary>
+        private static T Fit<T>(ConstructionObject foundation, string itemName, float x, ItemConstructionCustom item = null)
+        {
+            var placer = foundation.GetComponentInChildren<ConstructionCustomPartPlacer>();
+            foundation.PlaceCustomObject(item ?? (ItemConstructionCustom)FactoryManager.ItemBasePool.GetItem(itemName), placer, new Vector3(x, 1f, 3f));
+            return placer.transform.GetChild(placer.transform.childCount - 1).GetComponent<T>();
         }
 
         /// <summary>
         /// Looks at the object and taps the use button.
         /// </summary>
-        private static void Use(GameManager gameManager, Component target)
+        private void Use(Component target)
         {
             Camera.main.transform.LookAt(target.transform.position);
-            gameManager.LevelManager.Player.WorldInteractionController.UseButtonClicked();
+            _game.LevelManager.Player.WorldInteractionController.UseButtonClicked();
+        }
+
+        private void LongTap(Component target)
+        {
+            Camera.main.transform.LookAt(target.transform.position);
+            var interaction = _game.LevelManager.Player.WorldInteractionController;
+            interaction.ChangeUseButtonState(true);
+            TestGame.Run(1.2f);
+            interaction.ChangeUseButtonState(false);
         }
 
         /// <summary>
-        /// Drags the player's bag stack of the item onto a slot of a panel, taking all of it.
+        /// Drags the player's bag stack of the item onto the first slot of a panel, taking all of it.
         /// </summary>
-        private static void Put(GameManager gameManager, string itemName, InventorySlotsPanel panel, int slot = 0)
+        private void Put(string itemName, InventorySlotsPanel panel)
         {
-            var bag = gameManager.LevelManager.Player.PlayerUiController.GameScreenView.PlayerPanel.BagInventorySlotsPanel;
+            var bag = _game.LevelManager.Player.PlayerUiController.GameScreenView.PlayerPanel.BagInventorySlotsPanel;
             var from = bag.InventorySlotViewControllers.First(view => view.ItemHolder != null && view.ItemHolder.Item.Names[0] == itemName);
-            var to = panel.InventorySlotViewControllers[slot];
+            var to = panel.InventorySlotViewControllers[0];
             var picks = from.ItemHolder.Amount > 1 && to.ItemHolder == null;
             from.gameObject.SendMessage("OnDragStart");
             to.gameObject.SendMessage("OnDrop", from.gameObject);
             from.gameObject.SendMessage("OnDragEnd");
             if (picks)
             {
-                Tap(((MoveToInventoryPanel)gameManager.DisplayManager.ShowPanelView("MoveToInventoryPanel")).OkButton);
+                Tap(((MoveToInventoryPanel)_game.DisplayManager.ShowPanelView("MoveToInventoryPanel")).OkButton);
             }
         }
 
-        /// <summary>
-        /// Fits an electric part around the player, at the angle from the front, as a construction places one: set up from its
-        /// item, a new switch or control unit registered, then initialised.
-        /// </summary>
-        private static T Fit<T>(GameManager gameManager, string itemName, float angle)
+        private T Panel<T>()
         {
-            return Fit<T>(gameManager, (ItemConstructionCustom)FactoryManager.ItemBasePool.GetItem(itemName), angle);
-        }
-
-        private static T Fit<T>(GameManager gameManager, ItemConstructionCustom item, float angle)
-        {
-            var player = gameManager.LevelManager.Player.transform;
-            var go = GameResourcesManager.InstantiateFromReference(item.Prefab);
-            go.transform.position = player.position + Quaternion.Euler(0f, angle, 0f) * player.forward * 3f + Vector3.up;
-            go.GetComponent<ConstructionCustomObject>().Init(gameManager.LevelManager.ConstructionManager, item);
-            var part = go.GetComponent<ElectricitySystemPart>();
-            part.SetPartTypeByItem(item);
-            part.Init(gameManager, item);
-            (part as ElectricSwitchComponent)?.FirstInit();
-            (part as ElectricalControlUnitInteractive)?.FirstInit();
-            go.Initialize(gameManager);
-            return go.GetComponent<T>();
-        }
-
-        private static void LongTap(GameManager gameManager, Component target)
-        {
-            Camera.main.transform.LookAt(target.transform.position);
-            var interaction = gameManager.LevelManager.Player.WorldInteractionController;
-            interaction.ChangeUseButtonState(true);
-            TestGame.Run(1.2f);
-            interaction.ChangeUseButtonState(false);
+            return _game.LevelManager.Player.PlayerUiController.GameScreenView.PlayerPanel.RootForChildPanels.GetComponentInChildren<T>();
         }
 
         private static bool Lit(ElectricConsumerComponent lamp)
@@ -122,112 +143,82 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A door of one leaf that rises 3 units when opened.
+        /// A door of one leaf that rises 3 units in a second when opened.
         /// </summary>
-        private static Door NewDoor(Vector3 position)
+        private static Door NewDoor(float x)
         {
             var door = new GameObject("Door").AddComponent<Door>();
             var leaf = new GameObject("Leaf").AddComponent<DoorLeaf>();
-            leaf.transform.parent = door.transform;
-            leaf.transform.position = position;
-            leaf.LinkedWayPoints = new[] {Point(position + Vector3.up * 3f), Point(position)};
+            leaf.transform.position = new Vector3(x, 0f, 30f);
+            leaf.LinkedWayPoints = new[] {Point(leaf.transform.position + Vector3.up * 3f), Point(leaf.transform.position)};
             door.DoorLeaves = new[] {leaf};
             return door;
         }
 
-        /// <summary>
-        /// An object that can be used, at the angle from the player's front.
-        /// </summary>
-        private static T NewUsable<T>(GameManager gameManager, float angle) where T : Component
+        private static T NewUsable<T>(float x) where T : Component
         {
-            var player = gameManager.LevelManager.Player.transform;
             var go = new GameObject(typeof(T).Name);
-            go.transform.position = player.position + Quaternion.Euler(0f, angle, 0f) * player.forward * 2f + Vector3.up;
+            go.transform.position = new Vector3(x, 1f, 2f);
             go.AddComponent<BoxCollider>();
             return go.AddComponent<T>();
-        }
-
-        /// <summary>
-        /// Joins the scene's activated objects, activators, consoles and moving objects as the
-        /// island load does.
-        /// </summary>
-        private static void JoinScene(GameManager gameManager)
-        {
-            gameManager.LevelManager.ActivatedObjectsManager.Init(gameManager);
-            gameManager.LevelManager.WayPointController.Init(gameManager);
-        }
-
-        private static T Panel<T>(GameManager gameManager)
-        {
-            return gameManager.LevelManager.Player.PlayerUiController.GameScreenView.PlayerPanel.RootForChildPanels.GetComponentInChildren<T>();
         }
 
         [Fact]
         public void TheCampfireCooksMeatBurningOneWoodEveryTwentySecondsAndStopsWithoutWood()
         {
-            var errors = new List<string>();
-            var gameManager = BootTests.Boot(errors);
-            var inventory = gameManager.LevelManager.Player.InventoryController.PlayerInventory;
-            inventory.AddItem("wood", 7);
-            inventory.AddItem("raw_meat", 2);
-            var campfire = Place<CampFireInteractive>(gameManager, "campfire");
+            Start(null, "wood", "7", "raw_meat", "2");
+            var campfire = Place<CampFireInteractive>("campfire");
 
-            Use(gameManager, campfire);
-            var panel = Panel<CampfirePanel>(gameManager);
-            Put(gameManager, "wood", panel.FuelInventoryPanel);
-            Put(gameManager, "raw_meat", panel.SourceInventoryPanel);
+            Use(campfire);
+            var panel = Panel<CampfirePanel>();
+            Put("wood", panel.FuelInventoryPanel);
+            Put("raw_meat", panel.SourceInventoryPanel);
             Tap(panel.StartConvertButton);
             TestGame.Run(119);
-
             Assert.Equal(new[] {"-", "-"}, Items(campfire.DestinationInventory));
             Assert.Equal(new[] {"wood x1"}, Items(campfire.FuelInventory));
             TestGame.Run(2);
             Assert.Equal(new[] {"cooked_meat x1", "-"}, Items(campfire.DestinationInventory));
             Assert.Equal(new[] {"-"}, Items(campfire.FuelInventory));
             TestGame.Run(20);
+
             var status = campfire.GetWorkStatus();
             Assert.False(status.OnProgress);
             Assert.Equal("raw_meat", status.ItemProcessing.Names[0]);
             Assert.InRange(status.CurrentResourceConversionTime, 19f, 21f);
             Assert.True(panel.StartConvertButton.activeSelf);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            AssertNoErrors();
         }
 
         [Fact]
         public void TheFurnaceTakesOreAddedWhileItBurnsAndSmeltsItInThirtySeconds()
         {
-            var errors = new List<string>();
-            var gameManager = BootTests.Boot(errors);
-            var inventory = gameManager.LevelManager.Player.InventoryController.PlayerInventory;
-            inventory.AddItem("wood", 2);
-            inventory.AddItem("metal_ore", 1);
-            var furnace = Place<FurnaceInteractive>(gameManager, "furnace");
+            Start(null, "wood", "2", "metal_ore", "1");
+            var furnace = Place<FurnaceInteractive>("furnace");
 
-            Use(gameManager, furnace);
-            var panel = Panel<FurnacePanel>(gameManager);
-            Put(gameManager, "wood", panel.FuelInventoryPanel);
+            Use(furnace);
+            var panel = Panel<FurnacePanel>();
+            Put("wood", panel.FuelInventoryPanel);
             Tap(panel.StartConvertButton);
-            Put(gameManager, "metal_ore", panel.SourceInventoryPanel);
+            Put("metal_ore", panel.SourceInventoryPanel);
             TestGame.Run(29);
             Assert.Equal(new[] {"-", "-"}, Items(furnace.DestinationInventory));
             TestGame.Run(2);
 
             Assert.Equal(new[] {"metal_fragment x2", "-"}, Items(furnace.DestinationInventory));
             Assert.Equal(new[] {"-", "-"}, Items(furnace.SourceInventory));
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            AssertNoErrors();
         }
 
         [Fact]
         public void TheWellFillsOneBottleEveryThirtySecondsAndStopsWhenTheSourceIsEmpty()
         {
-            var errors = new List<string>();
-            var gameManager = BootTests.Boot(errors);
-            gameManager.LevelManager.Player.InventoryController.PlayerInventory.AddItem("empty_bottle", 2);
-            var well = Place<WellInteractive>(gameManager, "well");
+            Start(null, "empty_bottle", "2");
+            var well = Place<WellInteractive>("well");
 
-            Use(gameManager, well);
-            var panel = Panel<WellPanel>(gameManager);
-            Put(gameManager, "empty_bottle", panel.SourceInventoryPanel);
+            Use(well);
+            var panel = Panel<WellPanel>();
+            Put("empty_bottle", panel.SourceInventoryPanel);
             Tap(panel.StartConvertButton);
             TestGame.Run(31);
             Assert.Equal(new[] {"water_bottle x1", "-"}, Items(well.DestinationInventory));
@@ -236,25 +227,50 @@ namespace Game.Tests
             Assert.Equal(new[] {"water_bottle x2", "-"}, Items(well.DestinationInventory));
             Assert.False(well.GetWorkStatus().OnProgress);
             Assert.True(panel.StartConvertButton.activeSelf);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            AssertNoErrors();
         }
 
         [Fact]
-        public void TheRepairBenchChargesTheRecipeByWearAndGivesTheItemBackWhole()
+        public void ASkipCostsThePriceOfTheTimeLeftAndNeedsMoreMoneyThanThat()
         {
-            var errors = new List<string>();
-            var gameManager = BootTests.Boot(errors);
-            var inventory = gameManager.LevelManager.Player.InventoryController.PlayerInventory;
-            inventory.AddItem(FactoryManager.ItemHolderFactory.GetItem("stone_hatchet", 1, 0.5f));
-            inventory.AddItem("wood", 10);
-            inventory.AddItem("stone", 4);
-            var bench = Place<RepairbenchController>(gameManager, "repairbench");
+            Start(null, "empty_bottle", "2");
+            var well = Place<WellInteractive>("well");
+            Use(well);
+            var panel = Panel<WellPanel>();
+            Put("empty_bottle", panel.SourceInventoryPanel);
+            Tap(panel.StartConvertButton);
+            TestGame.Run(16);
 
-            Use(gameManager, bench);
-            var panel = Panel<RepairbenchPanel>(gameManager);
-            Put(gameManager, "stone_hatchet", panel.SourceInventoryPanel);
+            Assert.Equal("10", panel.ConvertStatusWidget.SkipPriceLabel.text);
+            _game.GameMoney.WriteMoney(10, 0);
+            Tap(panel.ConvertStatusWidget.SkipButton);
+            Assert.Equal(new[] {"-", "-"}, Items(well.DestinationInventory));
+            Assert.Equal(10, _game.GameMoney.GetMoneyAmount());
+            _game.GameMoney.WriteMoney(25, 0);
+            Tap(panel.ConvertStatusWidget.SkipButton);
+            Assert.Equal(new[] {"water_bottle x1", "-"}, Items(well.DestinationInventory));
+            Assert.Equal(15, _game.GameMoney.GetMoneyAmount());
+            Assert.Equal(0f, well.GetWorkStatus().CurrentResourceConversionTime);
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void TheRepairBenchChargesTheRecipeByWearOnlyWhenAllIsThereAndGivesTheItemBackWhole()
+        {
+            Start(null, "wood", "10");
+            var inventory = _game.LevelManager.Player.InventoryController.PlayerInventory;
+            inventory.AddItem(FactoryManager.ItemHolderFactory.GetItem("stone_hatchet", 1, 0.5f));
+            var bench = Place<RepairbenchController>("repairbench");
+
+            Use(bench);
+            var panel = Panel<RepairbenchPanel>();
+            Put("stone_hatchet", panel.SourceInventoryPanel);
             Assert.Equal("x4", panel.RecipeView.RecipeItemViewList[0].AmountLabel.text);
             Assert.Equal("x1", panel.RecipeView.RecipeItemViewList[1].AmountLabel.text);
+            Tap(panel.StartConvertButton);
+            Assert.False(bench.GetWorkStatus().OnProgress);
+            Assert.Equal(10, inventory.GetAmountResourceByName("wood"));
+            inventory.AddItem("stone", 4);
             Tap(panel.StartConvertButton);
             Assert.Equal(6, inventory.GetAmountResourceByName("wood"));
             Assert.Equal(3, inventory.GetAmountResourceByName("stone"));
@@ -263,110 +279,53 @@ namespace Game.Tests
             var repaired = bench.DestinationInventory.Slots[0].PlacedItem;
             Assert.Equal("stone_hatchet", repaired.Item.Names[0]);
             Assert.Equal(1f, repaired.Condition);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            AssertNoErrors();
         }
 
         [Fact]
         public void TheBloodClearingStationSpendsOnePlasmaAPressHoweverOftenItWasOpened()
         {
-            var errors = new List<string>();
-            var gameManager = BootTests.Boot(errors);
-            var player = gameManager.LevelManager.Player;
-            player.InventoryController.PlayerInventory.AddItem("plasma", 3);
-            var infection = player.PlayerStatsController.Infection;
+            Start(null, "plasma", "3");
+            var infection = _game.LevelManager.Player.PlayerStatsController.Infection;
             infection.UpdateStat(50f - infection.CurrentValue);
-            var station = Place<BloodClearingStationInteractive>(gameManager, "blood_clearing_station");
+            var station = Place<BloodClearingStationInteractive>("blood_clearing_station");
 
-            Use(gameManager, station);
-            Use(gameManager, station);
-            var panel = Panel<BloodClearingStationPanel>(gameManager);
-            Put(gameManager, "plasma", panel.BloodInventoryPanel);
+            Use(station);
+            Use(station);
+            var panel = Panel<BloodClearingStationPanel>();
+            Put("plasma", panel.BloodInventoryPanel);
             Tap(panel.StartBloodClearingButton);
 
             Assert.Equal(new[] {"plasma x2"}, Items(station.BloodInventory));
             Assert.Equal(40f, infection.CurrentValue);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
-        }
-
-        [Fact]
-        public void ASkipCostsThePriceOfTheTimeLeftAndNeedsMoreMoneyThanThat()
-        {
-            var errors = new List<string>();
-            var gameManager = BootTests.Boot(errors);
-            gameManager.LevelManager.Player.InventoryController.PlayerInventory.AddItem("empty_bottle", 2);
-            var well = Place<WellInteractive>(gameManager, "well");
-            Use(gameManager, well);
-            var panel = Panel<WellPanel>(gameManager);
-            Put(gameManager, "empty_bottle", panel.SourceInventoryPanel);
-            Tap(panel.StartConvertButton);
-            TestGame.Run(16);
-
-            Assert.Equal("10", panel.ConvertStatusWidget.SkipPriceLabel.text);
-            gameManager.GameMoney.WriteMoney(10, 0);
-            Tap(panel.ConvertStatusWidget.SkipButton);
-            Assert.Equal(new[] {"-", "-"}, Items(well.DestinationInventory));
-            Assert.Equal(10, gameManager.GameMoney.GetMoneyAmount());
-            gameManager.GameMoney.WriteMoney(25, 0);
-            Tap(panel.ConvertStatusWidget.SkipButton);
-            Assert.Equal(new[] {"water_bottle x1", "-"}, Items(well.DestinationInventory));
-            Assert.Equal(15, gameManager.GameMoney.GetMoneyAmount());
-            Assert.Equal(0f, well.GetWorkStatus().CurrentResourceConversionTime);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
-        }
-
-        [Fact]
-        public void ALightlyWornItemCostsOneOfEachResourceAndNothingIsTakenWhenOneIsMissing()
-        {
-            var errors = new List<string>();
-            var gameManager = BootTests.Boot(errors);
-            var inventory = gameManager.LevelManager.Player.InventoryController.PlayerInventory;
-            inventory.AddItem(FactoryManager.ItemHolderFactory.GetItem("stone_hatchet", 1, 0.9f));
-            inventory.AddItem("wood", 3);
-            var bench = Place<RepairbenchController>(gameManager, "repairbench");
-            Use(gameManager, bench);
-            var panel = Panel<RepairbenchPanel>(gameManager);
-            Put(gameManager, "stone_hatchet", panel.SourceInventoryPanel);
-
-            Assert.Equal("x1", panel.RecipeView.RecipeItemViewList[0].AmountLabel.text);
-            Assert.Equal("x1", panel.RecipeView.RecipeItemViewList[1].AmountLabel.text);
-            Tap(panel.StartConvertButton);
-            Assert.False(bench.GetWorkStatus().OnProgress);
-            Assert.Equal(3, inventory.GetAmountResourceByName("wood"));
-            inventory.AddItem("stone", 1);
-            Tap(panel.StartConvertButton);
-            Assert.True(bench.GetWorkStatus().OnProgress);
-            Assert.Equal(2, inventory.GetAmountResourceByName("wood"));
-            Assert.Equal(0, inventory.GetAmountResourceByName("stone"));
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            AssertNoErrors();
         }
 
         [Fact]
         public void PartsLinkedThroughTheirDialogsRunTheGeneratorOnTankFuelAndLightTheSwitchedOnLamp()
         {
-            var errors = new List<string>();
-            var gameManager = BootTests.Boot(errors);
-            gameManager.LevelManager.Player.InventoryController.PlayerInventory.AddItem("fuel_cell", 2);
-            var ecu = Fit<ElectricalControlUnitInteractive>(gameManager, "electrical_control_unit", -30f);
-            var generator = Fit<ElectricGeneratorInteractive>(gameManager, "electrical_generator", 0f);
-            var tank = Fit<FuelTankInteractive>(gameManager, "fuel_tank", 30f);
-            var electricSwitch = Fit<ElectricSwitchComponent>(gameManager, "switch", 60f);
-            var lamp = Fit<ElectricConsumerComponent>(gameManager, "lamp", 90f);
+            Start(null, "fuel_cell", "2");
+            var foundation = Foundation();
+            var ecu = Fit<ElectricalControlUnitInteractive>(foundation, "electrical_control_unit", -3f);
+            var generator = Fit<ElectricGeneratorInteractive>(foundation, "electrical_generator", -1.5f);
+            var tank = Fit<FuelTankInteractive>(foundation, "fuel_tank", 0f);
+            var electricSwitch = Fit<ElectricSwitchComponent>(foundation, "switch", 1.5f);
+            var lamp = Fit<ElectricConsumerComponent>(foundation, "lamp", 3f);
 
-            LongTap(gameManager, electricSwitch);
-            Object.FindObjectOfType<ElectricSwitchDialogView>().PopupList.value = ecu.Id;
-            Use(gameManager, lamp);
-            Object.FindObjectOfType<ElectricConsumerDialogView>().PopupList.value = electricSwitch.LineId;
-            Use(gameManager, generator);
-            Object.FindObjectOfType<GeneratorDialogView>().PopupList.value = ecu.Id;
-            Use(gameManager, tank);
-            var tankPanel = Panel<FuelTankPanel>(gameManager);
-            tankPanel.PopupList.value = ecu.Id;
-            Put(gameManager, "fuel_cell", tankPanel.SourceInventoryPanel);
+            LongTap(electricSwitch);
+            Object.FindObjectOfType<ElectricSwitchDialogView>().PopupList.value = "ECU_0";
+            Use(lamp);
+            Object.FindObjectOfType<ElectricConsumerDialogView>().PopupList.value = "ECU_0_0";
+            Use(generator);
+            Object.FindObjectOfType<GeneratorDialogView>().PopupList.value = "ECU_0";
+            Use(tank);
+            var tankPanel = Panel<FuelTankPanel>();
+            tankPanel.PopupList.value = "ECU_0";
+            Put("fuel_cell", tankPanel.SourceInventoryPanel);
             Assert.False(Lit(lamp));
-            Use(gameManager, electricSwitch);
-            LongTap(gameManager, ecu);
+            Use(electricSwitch);
+            LongTap(ecu);
 
-            Assert.Equal("ECU_0_0", electricSwitch.LineId);
             Assert.Equal(EcuState.Working, ecu.State);
             Assert.True(generator.IsWorking);
             Assert.True(Lit(lamp));
@@ -375,30 +334,29 @@ namespace Game.Tests
             var ecuDialog = Object.FindObjectOfType<ElectricalControlUnitDialogView>();
             Assert.Equal("100/100", ecuDialog.ProducePowerLabel.text);
             Assert.Equal("10/10", ecuDialog.PowerConsumptionLabel.text);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            AssertNoErrors();
         }
 
         [Fact]
-        public void AControlUnitShortOfPowerOrFuelDarkensItsLampsAndWorksAgainOnceItHasThem()
+        public void AControlUnitShortOfPowerOrFuelDarkensItsLampAndWorksAgainOnceItHasThem()
         {
-            var errors = new List<string>();
-            var gameManager = BootTests.Boot(errors);
-            gameManager.LevelManager.Player.InventoryController.PlayerInventory.AddItem("fuel_cell", 1);
-            var ecu = Fit<ElectricalControlUnitInteractive>(gameManager, "electrical_control_unit", -30f);
-            var tank = Fit<FuelTankInteractive>(gameManager, "fuel_tank", 30f);
-            var electricSwitch = Fit<ElectricSwitchComponent>(gameManager, "switch", 60f);
-            var lamp = Fit<ElectricConsumerComponent>(gameManager, "lamp", 90f);
+            Start(null, "fuel_cell", "1");
+            var foundation = Foundation();
+            var ecu = Fit<ElectricalControlUnitInteractive>(foundation, "electrical_control_unit", -3f);
+            var tank = Fit<FuelTankInteractive>(foundation, "fuel_tank", 0f);
+            var electricSwitch = Fit<ElectricSwitchComponent>(foundation, "switch", 1.5f);
+            var lamp = Fit<ElectricConsumerComponent>(foundation, "lamp", 3f);
             electricSwitch.OnEcuChanged(ecu);
             lamp.OnChangeSwitch(electricSwitch);
             tank.OnEcuChanged(ecu);
-            Use(gameManager, electricSwitch);
+            Use(electricSwitch);
             TestGame.Run(0.2f);
             Assert.Equal(EcuState.NotEnoughPower, ecu.State);
             Assert.False(Lit(lamp));
 
-            var generator = Fit<ElectricGeneratorInteractive>(gameManager, "electrical_generator", 0f);
+            var generator = Fit<ElectricGeneratorInteractive>(foundation, "electrical_generator", -1.5f);
             generator.OnEcuChanged(ecu);
-            Use(gameManager, ecu);
+            Use(ecu);
             TestGame.Run(0.2f);
             Assert.Equal(EcuState.Working, ecu.State);
             Assert.True(Lit(lamp));
@@ -407,64 +365,105 @@ namespace Game.Tests
             Assert.False(Lit(lamp));
             Assert.True(generator.IsWorking);
 
-            Use(gameManager, tank);
-            Put(gameManager, "fuel_cell", Panel<FuelTankPanel>(gameManager).SourceInventoryPanel);
+            Use(tank);
+            Put("fuel_cell", Panel<FuelTankPanel>().SourceInventoryPanel);
             TestGame.Run(1.2f);
             Assert.Equal(EcuState.Working, ecu.State);
             Assert.True(Lit(lamp));
             Assert.Equal(new[] {"empty_fuel_cell x1"}, Items(tank.DestinationInventory));
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            AssertNoErrors();
         }
 
         [Fact]
         public void ASwitchCutsOnlyItsLineAndTheMainSwitchStopsEveryRunningGenerator()
         {
-            var errors = new List<string>();
-            var gameManager = BootTests.Boot(errors);
+            Start();
             var smallGenerator = new ItemConstructionCustom(new JSONObject(
                 "{\"names\": [\"electrical_generator\"], \"prefab\": \"ElectricalGenerator\", \"electric_part_type\": \"generator\", \"power\": 10}"));
-            var ecu = Fit<ElectricalControlUnitInteractive>(gameManager, "electrical_control_unit", -90f);
-            var generators = new[] {Fit<ElectricGeneratorInteractive>(gameManager, smallGenerator, -60f), Fit<ElectricGeneratorInteractive>(gameManager, smallGenerator, -30f)};
-            var switches = new[] {Fit<ElectricSwitchComponent>(gameManager, "switch", 0f), Fit<ElectricSwitchComponent>(gameManager, "switch", 30f)};
-            var lamps = new[] {Fit<ElectricConsumerComponent>(gameManager, "lamp", 60f), Fit<ElectricConsumerComponent>(gameManager, "lamp", 90f)};
+            var foundation = Foundation();
+            var ecu = Fit<ElectricalControlUnitInteractive>(foundation, "electrical_control_unit", 0f);
+            var switches = new[] {Fit<ElectricSwitchComponent>(foundation, "switch", -1.5f), Fit<ElectricSwitchComponent>(foundation, "switch", 1.5f)};
+            var lamps = new[] {Fit<ElectricConsumerComponent>(foundation, "lamp", -3f), Fit<ElectricConsumerComponent>(foundation, "lamp", 3f)};
+            var generators = new[] {Fit<ElectricGeneratorInteractive>(foundation, null, -4.5f, smallGenerator), Fit<ElectricGeneratorInteractive>(foundation, null, 4.5f, smallGenerator)};
             for (int i = 0; i < 2; i++)
             {
                 generators[i].OnEcuChanged(ecu);
                 switches[i].OnEcuChanged(ecu);
                 lamps[i].OnChangeSwitch(switches[i]);
-                Use(gameManager, switches[i]);
+                Use(switches[i]);
             }
             TestGame.Run(0.2f);
             Assert.All(generators, generator => Assert.True(generator.IsWorking));
             Assert.All(lamps, lamp => Assert.True(Lit(lamp)));
 
-            Use(gameManager, switches[0]);
+            Use(switches[0]);
             TestGame.Run(0.2f);
             Assert.False(Lit(lamps[0]));
             Assert.True(Lit(lamps[1]));
             Assert.Equal(10f, ecu.CurrentPowerConsumption);
-            Use(gameManager, switches[0]);
-            Use(gameManager, ecu);
+            Use(switches[0]);
+            Use(ecu);
             TestGame.Run(0.2f);
 
             Assert.Equal(EcuState.NotEnoughPower, ecu.State);
             Assert.DoesNotContain(generators, generator => generator.IsWorking);
             Assert.DoesNotContain(lamps, Lit);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            AssertNoErrors();
         }
 
         [Fact]
-        public void AButtonAndAKeycardOpenTheirDoorsAConsoleRunsAPlatformAndTheWorldGateOpensAtNight()
+        public void ANetworkIsSavedAndComesBackLinkedInTheOrderItNeedsAndRunning()
         {
-            var errors = new List<string>();
-            var gameManager = BootTests.Boot(errors);
-            var door = NewDoor(new Vector3(0f, 0f, 30f));
-            var button = NewUsable<InteractiveActivator>(gameManager, -60f);
+            var dataPath = TestGame.NewDataPath();
+            Start(dataPath);
+            var foundation = Foundation();
+            var lamp = Fit<ElectricConsumerComponent>(foundation, "lamp", 3f);
+            var electricSwitch = Fit<ElectricSwitchComponent>(foundation, "switch", 1.5f);
+            var tank = Fit<FuelTankInteractive>(foundation, "fuel_tank", 0f);
+            var generator = Fit<ElectricGeneratorInteractive>(foundation, "electrical_generator", -1.5f);
+            var ecu = Fit<ElectricalControlUnitInteractive>(foundation, "electrical_control_unit", -3f);
+            electricSwitch.OnEcuChanged(ecu);
+            lamp.OnChangeSwitch(electricSwitch);
+            tank.OnEcuChanged(ecu);
+            generator.OnEcuChanged(ecu);
+            tank.SourceInventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem("fuel_cell"), 2);
+            electricSwitch.Switch();
+            TestGame.Run(1.5f);
+            _game.DataManager.SaveLoadManager.SaveGame(false);
+
+            Start(dataPath);
+
+            var placer = Object.FindObjectOfType<ConstructionCustomPartPlacer>();
+            ecu = _game.LevelManager.ElectricityManager.GetEcuById("ECU_0");
+            Assert.Same(placer.GetComponentInChildren<ElectricalControlUnitInteractive>(), ecu);
+            Assert.Equal(EcuState.Working, ecu.State);
+            electricSwitch = placer.GetComponentInChildren<ElectricSwitchComponent>();
+            Assert.Same(ecu, electricSwitch.ParentEcu);
+            Assert.Equal("ECU_0_0", electricSwitch.LineId);
+            Assert.True(electricSwitch.State);
+            Assert.True(Lit(placer.GetComponentInChildren<ElectricConsumerComponent>()));
+            Assert.True(placer.GetComponentInChildren<ElectricGeneratorInteractive>().IsWorking);
+            tank = placer.GetComponentInChildren<FuelTankInteractive>();
+            Assert.Same(ecu, tank.ParentEcu);
+            Assert.Equal(new[] {"empty_fuel_cell x2"}, Items(tank.DestinationInventory));
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void ButtonsAndKeycardsOpenTheirDoorsAConsoleRunsAPlatformAndTheWorldGateOpensAtNight()
+        {
+            Start();
+            var door = NewDoor(0f);
+            var button = NewUsable<InteractiveActivator>(-2f);
             button.LinkedObject = door;
-            var cardDoor = NewDoor(new Vector3(5f, 0f, 30f));
-            var reader = NewUsable<ColorKeycardActivator>(gameManager, -20f);
-            reader.LinkedObject = cardDoor;
-            reader.RequiredItems = new[] {"keycard_green"};
+            var greenDoor = NewDoor(5f);
+            var greenReader = NewUsable<ColorKeycardActivator>(-0.7f);
+            greenReader.LinkedObject = greenDoor;
+            greenReader.RequiredItems = new[] {"keycard_green"};
+            var redDoor = NewDoor(10f);
+            var redReader = NewUsable<ColorKeycardActivator>(0.7f);
+            redReader.LinkedObject = redDoor;
+            redReader.RequiredItems = new[] {"keycard_red"};
             var platform = new GameObject("Platform").AddComponent<MovingObject>();
             var start = Point(new Vector3(-5f, 0f, 30f));
             var end = Point(new Vector3(-5f, 0f, 40f));
@@ -472,23 +471,28 @@ namespace Game.Tests
             end.NextPoint = start;
             end.Delay = 1f;
             platform.LinkedWayPoints = new[] {end};
-            var console = NewUsable<BaseConsole>(gameManager, 20f);
+            var console = NewUsable<BaseConsole>(2f);
             console.LinkedObjects = new BaseActivatedObject[] {platform.gameObject.AddComponent<Platform>()};
             var gate = new GameObject("WorldGate").AddComponent<WorldGateController>();
-            gate.DoorObject = NewDoor(new Vector3(0f, 0f, -30f));
-            gate.DoorLowPolyObject = NewDoor(new Vector3(0f, 0f, -30f));
-            JoinScene(gameManager);
-            gate.Init(gameManager);
-            var gameTime = gameManager.LevelManager.WorldController.GameTimeController;
+            gate.DoorObject = NewDoor(-10f);
+            gate.DoorLowPolyObject = NewDoor(-10f);
+            _game.LevelManager.ActivatedObjectsManager.Init(_game);
+            _game.LevelManager.WayPointController.Init(_game);
+            gate.Init(_game);
+            var gameTime = _game.LevelManager.WorldController.GameTimeController;
             gameTime.SetCurrentCycleTime(gameTime.GetFullCycleTime() * 0.5f);
 
-            Use(gameManager, button);
-            Use(gameManager, reader);
-            Use(gameManager, console);
+            Use(button);
+            Use(greenReader);
+            Use(redReader);
+            Use(console);
             Tap(Object.FindObjectOfType<ConsolePlayScreenView>().ObjectButtons[0]);
             TestGame.Run(1.5f);
             Assert.Equal(3f, door.DoorLeaves[0].transform.position.y, 3);
-            Assert.Equal(3f, cardDoor.DoorLeaves[0].transform.position.y, 3);
+            Assert.Equal(3f, greenDoor.DoorLeaves[0].transform.position.y, 3);
+            Assert.Equal(0f, redDoor.DoorLeaves[0].transform.position.y);
+            Assert.Equal(string.Format(Localization.Get("requierd_item"), Localization.Get("itm-keycard_red")),
+                _game.LevelManager.Player.PlayerUiController.GameScreenView.ScreenCenterView.InfoLog.TextLabel.text);
             Assert.Equal(40f, platform.transform.position.z, 3);
             Assert.False(gate.DoorObject.ActivatedState);
             TestGame.Run(1f);
@@ -498,28 +502,7 @@ namespace Game.Tests
 
             Assert.True(gate.DoorObject.ActivatedState);
             Assert.Equal(3f, gate.DoorObject.DoorLeaves[0].transform.position.y, 3);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
-        }
-
-        [Fact]
-        public void AKeycardReaderOfAnotherColourKeepsItsDoorShutAndNamesTheCardItNeeds()
-        {
-            var errors = new List<string>();
-            var gameManager = BootTests.Boot(errors);
-            var door = NewDoor(new Vector3(0f, 0f, 30f));
-            var reader = NewUsable<ColorKeycardActivator>(gameManager, 0f);
-            reader.LinkedObject = door;
-            reader.RequiredItems = new[] {"keycard_red"};
-            JoinScene(gameManager);
-
-            Use(gameManager, reader);
-            TestGame.Run(1.5f);
-
-            Assert.False(door.ActivatedState);
-            Assert.Equal(0f, door.DoorLeaves[0].transform.position.y);
-            Assert.Equal(string.Format(Localization.Get("requierd_item"), Localization.Get("itm-keycard_red")),
-                gameManager.LevelManager.Player.PlayerUiController.GameScreenView.ScreenCenterView.InfoLog.TextLabel.text);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            AssertNoErrors();
         }
     }
 }

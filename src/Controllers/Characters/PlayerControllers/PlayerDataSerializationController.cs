@@ -179,6 +179,10 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 				}
 			}
 
+			_player.InventoryController.PlayerInventory.BagInventory.NotifyInventoryChanged();
+			_player.InventoryController.PlayerInventory.QuickSlots.NotifyInventoryChanged();
+			_player.InventoryController.PlayerInventory.EquipmentInventory.NotifyInventoryChanged();
+
 			// Resumed at standard speed, since no speed coefficient is passed.
 			if (!string.IsNullOrEmpty(saveModel.CurrentCraft.ItemName))
 			{
@@ -197,6 +201,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
             }
 
 			_player.PlayerStatsController.BlueprintsData.SetLearnedBlueprints(res);
+			_player.PlayerUiController.GameScreenView.CraftPanel.AddLearnedItems(new ListItemBaseSaveModel(res));
             _gameManager.QuestManager.SetModel(saveModel.Quests);
         }
 	}

@@ -350,9 +350,9 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
                     }
                     float tmp = _moveInputVector.sqrMagnitude;
                     float sp = tmp * Speed;
-                    // Input close to full length (squared length within 0.1 of 1) counts as
-                    // running and uses RunFactor; otherwise it counts as walking and uses
-                    // WalkFactor, which gives longer gaps between steps.
+                    // Input close to full length (squared length within 0.1 of 1) uses
+                    // RunFactor; shorter input uses the larger WalkFactor, which makes up for
+                    // its smaller squared length.
                     _stepSoundTime = Math.Abs(tmp - 1.0f) < BackMoveCcoefficient ? (3.0f / (sp * RunFactor)) : (3.0f / (sp * WalkFactor));
                 }
             }

@@ -28,7 +28,7 @@ namespace Assets.Scripts.Controllers.World.Farming
             Grow(0f);
         }
 
-        public bool IsGrown()
+        private bool IsGrown()
         {
             return GrownHours >= _plantModel.HoursToGrow;
         }

@@ -14,7 +14,6 @@ namespace Assets.Scripts.UI.GameUi.Electricity
 
         public UIPopupList PopupList;
         public UILabel SelectedItemLabel;
-        public UILabel PowerLabel;
 
         private ElectricityManager _manager;
         private ElectricGeneratorInteractive _generator;
@@ -29,7 +28,6 @@ namespace Assets.Scripts.UI.GameUi.Electricity
         {
             _generator = generator;
             _manager = manager;
-            PowerLabel.text = _generator.Power.ToString();
 
             // The label is set before the value, so the onChange that follows sees no change.
             SelectedItemLabel.text = _generator.ParentEcu != null ? _generator.ParentEcu.Id : Localization.Get("ui-not_connected_to_ecu");

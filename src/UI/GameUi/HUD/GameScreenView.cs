@@ -60,6 +60,8 @@ namespace Assets.Scripts.UI.GameUi.HUD
             ScreenCenterView.Initialize(gameManager);
             ResourceIncomeWidget.Initialize(gameManager);
             CompassView.Initialize(player);
+            // A tap on the compass opens the island map.
+            UIEventListener.Get(CompassView.gameObject).onClick += go => gameManager.DisplayManager.ShowDialogView("MapDialog");
             NoConstructionMarker.SetActive(false);
             QuickSlotsPanel.Init(gameManager);
             QuickSlotsPanel.SetInventory(player.InventoryController.PlayerInventory.QuickSlots);

@@ -1,4 +1,5 @@
 using Assets.Scripts.UI.GameUi.QuestSystem.Tutorial;
+using Assets.Scripts.UI.UiBaseControllers;
 
 namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.TutorialSpecialTasks
 {
@@ -25,19 +26,25 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
             if (_dialog != null)
             {
                 _dialog.SetData(TaskTitle, Description);
-                // Movement is locked only after the dialog closes, so the player stays near the
-                // item while learning the button.
-                _dialog.OnCloseAction += view => gameManager.LevelManager.Player.ForceLockMovement(true);
-                _dialog.OnCloseAction += view =>
-                {
-                    _widget = this.GameManager.QuestManager.TutorialPanel.PickUpItemTutorialWidget.GetComponent<UIWidget>();
-                    _widget.CalculateBounds();
-
-                    _widget.transform.position = this.GameManager.LevelManager.Player.PlayerUiController
-                        .GameScreenView.ActionButtons.GetItemFromGroundButton.transform.position;
-                    this.GameManager.QuestManager.TutorialPanel.PickUpItemTutorialWidget.Show();
-                };
+                _dialog.OnCloseAction += OnCloseTutorialDialog;
             }
+        }
+
+        /// <summary>
+        /// Movement is locked only after the dialog closes, so the player stays near the item
+        /// while learning the button. The dialog is shown again by later steps, so the handler
+        /// removes itself.
+        /// </summary>
+        private void OnCloseTutorialDialog(UiBaseView view)
+        {
+            _dialog.OnCloseAction -= OnCloseTutorialDialog;
+            GameManager.LevelManager.Player.ForceLockMovement(true);
+            _widget = this.GameManager.QuestManager.TutorialPanel.PickUpItemTutorialWidget.GetComponent<UIWidget>();
+            _widget.CalculateBounds();
+
+            _widget.transform.position = this.GameManager.LevelManager.Player.PlayerUiController
+                .GameScreenView.ActionButtons.GetItemFromGroundButton.transform.position;
+            this.GameManager.QuestManager.TutorialPanel.PickUpItemTutorialWidget.Show();
         }
 
         public override void CompleteTask()

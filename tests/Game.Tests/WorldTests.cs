@@ -1,0 +1,453 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Controllers;
+using Assets.Scripts.Controllers.MainManagers.InApps;
+using Assets.Scripts.Controllers.World;
+using Assets.Scripts.Controllers.World.Base;
+using Assets.Scripts.Controllers.World.BaseBuildings;
+using Assets.Scripts.Controllers.World.Farming;
+using Assets.Scripts.Controllers.World.Spawn;
+using Assets.Scripts.Controllers.World.Technics;
+using Assets.Scripts.Controllers.World.Technics.Turret;
+using Assets.Scripts.Controllers.World.Underwater;
+using Assets.Scripts.Controllers.World.Wheather;
+using Assets.Scripts.Models;
+using Assets.Scripts.Models.MapConstructions;
+using Assets.Scripts.Models.SaveModels;
+using Assets.Scripts.Models.SaveModels.NewSaveSystem;
+using Assets.Scripts.Models.SaveModels.NewSaveSystem.StaticEnviroment;
+using Assets.Scripts.UI.GameUi.InteractiveItemDialogs;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class WorldTests
+    {
+        /// <summary>
+        /// Starts the game with the island scene's objects (prefab descriptions under
+        /// Prefabs/World, kept through the scene load) and collects the errors logged.
+        /// </summary>
+        private static GameManager Boot(List<string> errors, string dataPath = null, params (string, Vector3)[] sceneObjects)
+        {
+            return Boot(errors, dataPath, () =>
+            {
+                foreach (var (name, position) in sceneObjects)
+                {
+                    Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/" + name), position, Quaternion.identity));
+                }
+            });
+        }
+
+        private static GameManager Boot(List<string> errors, string dataPath, System.Action buildScene)
+        {
+            OihInAppController.m_StoreController = null;
+            var gameManager = TestGame.Start(dataPath, 0);
+            buildScene();
+            Application.logMessageReceived += (condition, stackTrace, type) =>
+            {
+                if (type == LogType.Exception || type == LogType.Error)
+                {
+                    errors.Add(condition + stackTrace);
+                }
+            };
+            TestGame.Run(4);
+            return gameManager;
+        }
+
+        private static void Tap(GameObject go)
+        {
+            UIEventListener.Get(go).onClick(go);
+        }
+
+        /// <summary>
+        /// Puts the item into a free quick slot and taps it.
+        /// </summary>
+        private static void Select(GameManager gameManager, string itemName, int amount = 1)
+        {
+            var player = gameManager.LevelManager.Player;
+            player.InventoryController.PlayerInventory.QuickSlots.Add(FactoryManager.ItemHolderFactory.GetItem(itemName, amount));
+            var slots = player.PlayerUiController.GameScreenView.QuickSlotsPanel.InventorySlotViewControllers;
+            Tap(slots.First(slot => slot.ItemHolder != null && slot.ItemHolder.Item.Names[0] == itemName).gameObject);
+        }
+
+        private static void Attack(GameManager gameManager)
+        {
+            Tap(gameManager.LevelManager.Player.PlayerUiController.GameScreenView.ActionButtons.AttackButton);
+        }
+
+        /// <summary>
+        /// The camera stands at eye height over the player and looks at the point.
+        /// </summary>
+        private static void LookAt(GameManager gameManager, Vector3 point)
+        {
+            gameManager.LevelManager.Player.PlayerMovementController.CameraPivot.localPosition = new Vector3(0f, 1.7f, 0f);
+            Camera.main.transform.LookAt(point);
+        }
+
+        private static void Save(GameManager gameManager)
+        {
+            gameManager.DataManager.SaveLoadManager.SaveGame(false);
+        }
+
+        [Fact]
+        public void TheClockTurnsADayOf1200SecondsIntoTheNextMonthAndTheSkyAndTheSunFollow()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors);
+            var world = gameManager.LevelManager.WorldController;
+            var time = world.GameTimeController;
+            time.SetCurrentGameDay(59);
+            time.SetCurrentCycleTime(1199.5f);
+
+            TestGame.Run(1);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal(60, time.GetCurrentGameDay());
+            Assert.Equal("March", time.MonthName);
+            Assert.Equal(1, time.MonthDay);
+            Assert.InRange(time.GetCurrentCycleTime(), 0.4f, 0.6f);
+            time.SetCurrentCycleTime(630f);
+            TestGame.Run(0.1f);
+            Assert.Equal((12, 36, 5), (time.Hours, time.Minutes, time.CurrentTemp));
+            Assert.Equal(12.6f, world.SkyTimeChangeController.SkyController.Cycle.Hour, 1);
+            var player = gameManager.LevelManager.Player.transform;
+            Assert.Equal((player.position + new Vector3(0f, 0f, -10000f)).ToString(), Object.FindObjectOfType<RealSunPlaceController>().transform.position.ToString());
+            // The year of 365 days starts again at day 0.
+            time.SetCurrentGameDay(365);
+            time.SetCurrentCycleTime(1199.95f);
+            TestGame.Run(0.1f);
+            Assert.Equal((0, "January", 1), (time.GetCurrentGameDay(), time.MonthName, time.MonthDay));
+        }
+
+        [Fact]
+        public void ARainFadesInHoldsWithLightningAndFadesOutWithinItsSpanOfTheDay()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors);
+            var world = gameManager.LevelManager.WorldController;
+            var weather = world.WeatherManager;
+            var sky = weather.SkyController;
+            var sounds = gameManager.SoundManager.AudioSources;
+            world.GameTimeController.SetCurrentCycleTime(600f);
+            var rain = new NormalRainWeatherEvent();
+            // Starts a second on, fades in for 60 game minutes (50 s), holds 120, fades out 60.
+            rain.Initialize(gameManager, 601f / 1200f, 60, 120, 60);
+            weather.AddWeatherEvent(rain);
+
+            TestGame.Run(26f);
+
+            Assert.Equal(WeatherStatus.Starting, rain.Status);
+            Assert.True(weather.RainObject.activeSelf);
+            Assert.Equal(0.5f, sky.Clouds.Coverage, 1);
+            Assert.InRange(weather.RainDropsEmitter.maxEmission, 480f, 520f);
+            world.GameTimeController.SetCurrentCycleTime(700f);
+            // Lightning at full power: after 5 s a flash, then the thunder.
+            Assert.Contains(Enumerable.Range(0, 80), _ =>
+            {
+                Frames.Step(0.1f);
+                return sounds.AtmosphereFxSources.Any(source => source.IsBusy && source.SoundName.StartsWith("thunder_"));
+            });
+            Assert.Equal(0.9f, sky.Clouds.Coverage, 2);
+            world.GameTimeController.SetCurrentCycleTime(860f);
+            TestGame.Run(0.2f);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal(WeatherStatus.Stopped, rain.Status);
+            Assert.False(weather.RainObject.activeSelf);
+        }
+
+        [Fact]
+        public void AFoundationOnTheGroundAndAWallOnItsPlacerAreSavedRebuiltAndBrokenByACrowbar()
+        {
+            var errors = new List<string>();
+            var dataPath = TestGame.NewDataPath();
+            var gameManager = Boot(errors, dataPath);
+            Select(gameManager, "wood_foundation");
+            LookAt(gameManager, new Vector3(0f, 0f, 2f));
+            TestGame.Run(0.2f);
+            Attack(gameManager);
+            Select(gameManager, "wood_wall");
+            LookAt(gameManager, new Vector3(0f, 2f, 2f));
+            TestGame.Run(0.2f);
+            Attack(gameManager);
+            var constructions = gameManager.LevelManager.ConstructionManager.Constructions;
+            Assert.Equal(new[] {"WoodFoundation(Clone)", "WoodWall(Clone)"}, constructions.Select(c => c.name));
+            Assert.Same(constructions[0], constructions[1].Parent);
+            var ids = constructions.Select(c => c.GetCommonId()).ToArray();
+            Save(gameManager);
+
+            gameManager = Boot(errors, dataPath);
+
+            constructions = gameManager.LevelManager.ConstructionManager.Constructions;
+            Assert.Equal(ids, constructions.Select(c => c.GetCommonId()));
+            Assert.Same(constructions[0], constructions[1].Parent);
+            Assert.Equal("(0.0, 2.0, 2.0)", constructions[1].transform.position.ToString());
+            Assert.Equal(300f, constructions[1].GetHp());
+            var placer = constructions[0].GetComponentsInChildren<ConstructionPartPlacer>(true)[0];
+            Assert.False(placer.gameObject.activeSelf);
+            Select(gameManager, "crowbar");
+            LookAt(gameManager, new Vector3(0f, 2f, 2f));
+            Attack(gameManager);
+            TestGame.Run(1f);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Single(constructions);
+            Assert.True(placer.gameObject.activeSelf);
+            Assert.Contains(Object.FindObjectsOfType<WorldItem>(), item => item.ItemHolder.Item.Names[0] == "wood_plank");
+        }
+
+        [Fact]
+        public void ACampfirePlacedByItsTemplateIsRegisteredSavedAndRestored()
+        {
+            var errors = new List<string>();
+            var dataPath = TestGame.NewDataPath();
+            var gameManager = Boot(errors, dataPath);
+            Select(gameManager, "campfire", 2);
+            LookAt(gameManager, new Vector3(0f, 0f, 2f));
+            TestGame.Run(0.2f);
+            Attack(gameManager);
+            var placed = gameManager.LevelManager.GroundPlacedItemsManager.PlacedItems.Single();
+            Assert.Equal("campfire", placed.Value);
+            Assert.Equal("(0.0, 0.0, 2.0)", placed.Key.transform.position.ToString());
+            Assert.Equal("campfire x1", Items(gameManager).Single(item => item.StartsWith("campfire")));
+            Save(gameManager);
+
+            gameManager = Boot(errors, dataPath);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            placed = gameManager.LevelManager.GroundPlacedItemsManager.PlacedItems.Single();
+            Assert.Equal("campfire", placed.Value);
+            Assert.Equal("(0.0, 0.0, 2.0)", placed.Key.transform.position.ToString());
+        }
+
+        [Fact]
+        public void TheCarAtItsPlacerIsRightedShowsAndRepairsItsPartsBurnsFuelAndWearsWhileDrivenAndIsSaved()
+        {
+            var errors = new List<string>();
+            var dataPath = TestGame.NewDataPath();
+            var gameManager = Boot(errors, dataPath, ("CarPlacer", new Vector3(0f, 0f, 6f)));
+            var player = gameManager.LevelManager.Player;
+            var car = Object.FindObjectOfType<OihCarController>();
+            Assert.Equal("(0.0, 0.0, 6.0)", car.transform.position.ToString());
+            car.transform.localEulerAngles = new Vector3(0f, 0f, 90f);
+            TestGame.Run(3.5f);
+            Assert.True(car.NeedRespawn);
+            player.transform.position = new Vector3(0f, 0f, 11f);
+            LookAt(gameManager, new Vector3(0f, 0.5f, 8.5f));
+            player.WorldInteractionController.UseButtonClicked();
+            Assert.False(car.NeedRespawn);
+            Assert.Equal(0f, car.transform.localEulerAngles.z, 1);
+
+            // The hood shows the parts; a gas can fills the tank up.
+            player.WorldInteractionController.UseButtonClicked();
+            var dialog = Object.FindObjectOfType<CarConditionDialogView>();
+            Assert.Equal(("ui-car_part-gasoline", "50%"), (dialog.GasolineWidget.PartNameLabel.text, dialog.GasolineWidget.ConditionLabel.text));
+            var gasCan = (LiquidCanItemHolder)FactoryManager.ItemHolderFactory.GetItem("gas_can_medium");
+            gasCan.FluidAmount = 20f;
+            player.InventoryController.PlayerInventory.AddItem(gasCan);
+            Tap(dialog.GasolineWidget.RepairButton);
+            Assert.Equal("83%", dialog.GasolineWidget.ConditionLabel.text);
+            Assert.Equal(0f, gasCan.FluidAmount);
+
+            player.transform.position = new Vector3(3f, 0f, 6f);
+            LookAt(gameManager, car.transform.position);
+            player.WorldInteractionController.UseButtonClicked();
+            Assert.Same(car, player.WorldInteractionController.CarController);
+            car.AccelModifier = 0.1f;
+            TestGame.Run(5f);
+            Assert.InRange(car.VehicleContr.speed, 1f, 40f);
+            Assert.InRange(car.GasLevel, 49f, 49.99f);
+            Assert.True(car.CarPartsConditions[CarPartType.Oil] < 60f);
+            Assert.True(player.PlayerStatsController.Ratings.PlayerDrived > 0f);
+            car.TrunkInventory.GetInventoryList()[0].AddItemsPack(FactoryManager.ItemBasePool.GetItem("wood"), 5);
+            var gas = car.GasLevel;
+            var position = car.transform.position;
+            Save(gameManager);
+
+            Boot(errors, dataPath, ("CarPlacer", new Vector3(0f, 0f, 6f)));
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            car = Object.FindObjectsOfType<OihCarController>().Single();
+            Assert.InRange(car.GasLevel, gas - 0.1f, gas);
+            Assert.Equal(position.ToString(), car.transform.position.ToString());
+            Assert.Equal(5, car.TrunkInventory.GetInventoryList()[0].GetAmountResource(FactoryManager.ItemBasePool.GetItem("wood")));
+        }
+
+        [Fact]
+        public void AnEnabledTurretShootsThePlayerInRangeIsSwitchedByItsActivatorAndBlowsUpWhenDestroyed()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors, null, ("BunkerTurret", new Vector3(0f, 0f, 8f)));
+            var health = gameManager.LevelManager.Player.PlayerStatsController.Health;
+            var turret = Object.FindObjectOfType<BunkerTurret>();
+            var activator = turret.GetComponent<TurrelActivator>();
+            activator.Activate();
+            var full = health.CurrentValue;
+            TestGame.Run(3f);
+            Assert.Equal(full, health.CurrentValue);
+
+            activator.Activate();
+            TestGame.Run(3f);
+            // A pistol bullet's 20 points at 0.1 every half second.
+            Assert.InRange(full - health.CurrentValue, 10f, 12f);
+            gameManager.LevelManager.Player.transform.position = new Vector3(0f, 0f, 5f);
+            var ammo = FactoryManager.ItemBasePool.GetItem("ammo_rifle");
+            var beforeBlast = health.CurrentValue;
+            turret.Hit(ammo, 1f);
+            turret.Hit(ammo, 1f);
+            var afterBlast = health.CurrentValue;
+            TestGame.Run(2f);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal(TurrelState.Destroyed, turret.State);
+            Assert.True(turret.BrokenTurelModel.activeSelf);
+            Assert.Equal(10f, beforeBlast - afterBlast, 1);
+            Assert.Equal(afterBlast, health.CurrentValue);
+        }
+
+        [Fact]
+        public void TheWaterVolumeSwitchesSwimmingAndTheUnderwaterModeAndItsFishSwimWhileThePlayerIsNear()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors, null, ("WaterVolume", new Vector3(0f, 0f, 30f)), ("FishSpawn", new Vector3(0f, -3f, 30f)));
+            var player = gameManager.LevelManager.Player;
+            var water = Object.FindObjectOfType<WaterVolumeController>();
+            var fish = Object.FindObjectsOfType<FishController>();
+            Assert.Equal(3, fish.Length);
+            Assert.All(fish, f => Assert.Equal(Vector3.zero, f.transform.position));
+
+            player.transform.position = new Vector3(0f, 0f, 30f);
+            TestGame.Run(1f);
+
+            Assert.True(player.PlayerMovementController.InWaterMode);
+            Assert.True(player.PlayerStatsController.IsUnderWater);
+            Assert.True(player.GetComponentInChildren<PlayerHeadObject>().UnderWaterEffect.activeSelf);
+            Assert.Equal(180f, water.WaterMeshHiQuality.transform.localEulerAngles.z, 1);
+            Assert.All(fish, f => Assert.InRange((f.transform.position - new Vector3(0f, -3f, 30f)).magnitude, 0.01f, 10f));
+            player.transform.position = Vector3.zero;
+            TestGame.Run(1f);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.False(player.PlayerMovementController.InWaterMode);
+            Assert.False(player.PlayerStatsController.IsUnderWater);
+            Assert.Equal(0f, water.WaterMeshHiQuality.transform.localEulerAngles.z, 1);
+            Assert.All(fish, f => Assert.Equal(Vector3.zero, f.transform.position));
+            water.SetWaterQuality(0);
+            Assert.True(water.WaterMeshOld.gameObject.activeSelf);
+            Assert.False(water.WaterMeshHiQuality.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AGardenBedGrowsItsPlantAcrossASaveToHarvestAndAHutPlanTurnsFromTemplateToConstruction()
+        {
+            var errors = new List<string>();
+            var dataPath = TestGame.NewDataPath();
+            var gameManager = Boot(errors, dataPath);
+            Select(gameManager, "potato_bed");
+            LookAt(gameManager, new Vector3(0f, 0f, 2f));
+            TestGame.Run(0.2f);
+            Attack(gameManager);
+            var bed = Object.FindObjectOfType<GardenBed>();
+            Assert.Equal("(0.0, 0.0, 2.0)", bed.transform.position.ToString());
+            // A game hour of 50 s grows the plant from 0.2 to 1.
+            TestGame.Run(25f);
+            Assert.Equal(0.6f, bed.Plant.localScale.x, 1);
+            Save(gameManager);
+
+            gameManager = Boot(errors, dataPath);
+            bed = Object.FindObjectOfType<GardenBed>();
+            Assert.InRange(bed.GrownHours, 0.5f, 0.6f);
+            TestGame.Run(25f);
+            Assert.Equal(Vector3.one, bed.Plant.localScale);
+            LookAt(gameManager, bed.transform.position);
+            gameManager.LevelManager.Player.WorldInteractionController.UseButtonClicked();
+            Assert.Equal(4, gameManager.LevelManager.Player.InventoryController.PlayerInventory.GetAmountResourceByName("potato"));
+            Assert.Equal(0.2f, bed.Plant.localScale.x, 2);
+
+            Select(gameManager, "plan_hut");
+            LookAt(gameManager, new Vector3(2f, 0f, 3f));
+            TestGame.Run(0.2f);
+            var hut = Object.FindObjectOfType<BaseBuilding>();
+            Assert.Equal("(2.0, 0.0, 3.0)", hut.transform.position.ToString());
+            Assert.True(hut.TemplateModel.activeSelf);
+            Attack(gameManager);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.True(hut.ConstructionModel.activeSelf);
+            Assert.False(hut.TemplateModel.activeSelf);
+            Assert.DoesNotContain(Items(gameManager), item => item.StartsWith("plan_hut"));
+        }
+
+        [Fact]
+        public void TheAirplaneDropsABoxOnANewGameAndAgainOnEveryOtherDayPlayed()
+        {
+            var errors = new List<string>();
+            var dataPath = TestGame.NewDataPath();
+            var gameManager = Boot(errors, dataPath, ("PassingAirplane", Vector3.zero));
+            TestGame.Run(12f);
+            var box = Object.FindObjectOfType<AirdropBoxController>();
+            Assert.Equal(0f, box.transform.position.y, 1);
+            Assert.False(box.ParachuteObj.activeSelf);
+            Assert.NotEmpty(box.GetComponent<InventoryBox>().GetInventoryList()[0].Slots.Where(slot => slot.PlacedItem != null));
+            var player = gameManager.LevelManager.Player;
+            player.PlayerStatsController.TotalSecondsPlayed = 2 * 1200;
+            Save(gameManager);
+
+            gameManager = Boot(errors, dataPath, ("PassingAirplane", Vector3.zero));
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal(2, gameManager.LevelManager.Player.PlayerStatsController.LastAirDropDay);
+            Assert.True(gameManager.LevelManager.AirplaneManager.Airplane.activeSelf);
+        }
+
+        [Fact]
+        public void TheActiveClustersPlacersRespawnWhatIsTakenAndTheTreeSpawnerMovesToTheNearestTerrainTree()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors, null, () =>
+            {
+                Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/ResourceSpawnZones"), new Vector3(10f, 0f, 10f), Quaternion.identity));
+                var terrain = new GameObject("Terrain").AddComponent<Terrain>();
+                terrain.terrainData.treeInstances = new[] {new TreeInstance {position = new Vector3(0.02f, 0f, 0.01f), heightScale = 2f}};
+                Object.DontDestroyOnLoad(terrain.gameObject);
+            });
+            var zones = Object.FindObjectOfType<ResourceSpawnZonesAgregator>();
+            Assert.Equal(ResourceProducerType.石头, zones.GetComponentInChildren<ResourceProducer>().ProducerType);
+            var stones = zones.GetComponentInChildren<WorldItem>();
+            Assert.Equal(("stone", 3), (stones.ItemHolder.Item.Names[0], stones.ItemHolder.Amount));
+            var player = gameManager.LevelManager.Player;
+            player.transform.position = new Vector3(10f, 0f, 12f);
+            TestGame.Run(0.2f);
+            player.WorldInteractionController.GetItemFromGroundButtonClicked();
+            TestGame.Run(0.2f);
+            Assert.Null(zones.GetComponentInChildren<WorldItem>());
+            TestGame.Run(5f);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal(3, player.InventoryController.PlayerInventory.GetAmountResourceByName("stone"));
+            Assert.NotNull(zones.GetComponentInChildren<WorldItem>());
+            var tree = Object.FindObjectsOfType<ResourceProducer>().Single(producer => producer.ProducerType == ResourceProducerType.树);
+            Assert.Equal("(20.0, 2.0, 10.0)", tree.transform.position.ToString());
+            Assert.NotEmpty(tree.Products);
+        }
+
+        [Fact]
+        public void AnEnvironmentModelReadsBackFromTheSceneSaveItIsWrittenTo()
+        {
+            var looted = new LootPointSaveModel {WorldId = "crate-1", Looted = true, LastOpentTime = new System.DateTime(2020, 1, 2, 3, 4, 5)};
+            var json = new SceneSaveModel {EnviromentObjects = new List<BaseSceneSaveModel> {looted}}.GetSerializedJson();
+
+            var loaded = (LootPointSaveModel)new SceneSaveModel(new JSONObject(json.ToString()), "FarmIsland").EnviromentObjects.Single();
+
+            Assert.Equal((looted.WorldId, true, looted.LastOpentTime), (loaded.WorldId, loaded.Looted, loaded.LastOpentTime));
+        }
+
+        private static string[] Items(GameManager gameManager)
+        {
+            return gameManager.LevelManager.Player.InventoryController.PlayerInventory.QuickSlots.Slots
+                .Where(slot => slot.PlacedItem != null)
+                .Select(slot => slot.PlacedItem.Item.Names[0] + " x" + slot.PlacedItem.Amount).ToArray();
+        }
+    }
+}
