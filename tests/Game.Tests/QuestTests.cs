@@ -2,19 +2,27 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Controllers.Characters;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks;
+using Assets.Scripts.Controllers.World;
+using Assets.Scripts.Controllers.World.Spawn;
+using Assets.Scripts.Models;
+using Assets.Scripts.Models.Items;
+using Assets.Scripts.UI.GameUi.Craft;
+using Assets.Scripts.UI.GameUi.GameDialogs;
+using Assets.Scripts.UI.GameUi.GameInventory;
 using Assets.Scripts.UI.GameUi.QuestSystem.QuestDebug;
 using Assets.Scripts.UI.GameUi.QuestSystem.Tutorial;
 using UnityEngine;
-using Object = UnityEngine.Object;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The tutorial of a new game, played through its steps. The quest leaves the (static) event
-    /// bus after each test, as it does when the level is left.
+    /// The tutorial of a new game, played step by step. Each test's quest leaves the event bus
+    /// (which outlives the engine's reset) at its end, as it does when its level is left.
     /// </summary>
     public class QuestTests : IDisposable
     {
@@ -26,13 +34,35 @@ namespace Game.Tests
         private static TutorialCountdownDialog Dialog => Object.FindObjectsOfType<TutorialCountdownDialog>().First(dialog => dialog.name.StartsWith("TutorialCountDownDialog"));
 
         /// <summary>
-        /// The id of the step that has started, null while the next one waits for its delay.
+        /// The step that has started and is not done; null while the next one waits.
         /// </summary>
-        private string Current => Quest.CurrentTaskFromQueue?.GameManager == null || Quest.CurrentTaskFromQueue.IsTaskComplete ? null : Quest.CurrentTaskFromQueue.TaskId;
+        private string Current
+        {
+            get
+            {
+                var task = Quest.CurrentTaskFromQueue;
+                return task == null || task.GameManager == null || task.IsTaskComplete ? null : task.TaskId;
+            }
+        }
 
         public void Dispose()
         {
             _game.QuestManager.Clear();
+        }
+
+        private void Start(string dataPath = null)
+        {
+            _game = BootTests.Boot(_errors, dataPath);
+            RunUntil(() => Current != null);
+        }
+
+        private static void RunUntil(Func<bool> done, Action eachFrame = null)
+        {
+            for (var time = 0f; time < 30f && !done(); time += 0.1f)
+            {
+                eachFrame?.Invoke();
+                Frames.Step(0.1f);
+            }
         }
 
         private static void Tap(GameObject go)
@@ -48,61 +78,160 @@ namespace Game.Tests
             }
         }
 
-        private void Skip()
+        /// <summary>
+        /// Drags a slot onto another as NGUI sends it, moving the whole stack when asked how many.
+        /// </summary>
+        private static void Drag(Component from, Component to)
         {
-            Tap(Object.FindObjectOfType<QuestHintPanel>().SkipTutorialButton.gameObject);
-            TestGame.Run(3);
-        }
-
-        private void AssertFinished()
-        {
-            Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
-            Assert.Equal(QuestStatus.Succes, Quest.Status);
-            Assert.Equal("ui_tutorial_finish", Dialog.Content.text);
-            Assert.True(Dialog.IsShown);
-            Assert.False(_game.QuestManager.TutorialPanel.IsShown);
-            Assert.False(Object.FindObjectOfType<QuestHintPanel>().IsShown);
-        }
-
-        private void Start(string dataPath = null)
-        {
-            _game = BootTests.Boot(_errors, dataPath);
-            RunUntil(() => Current == "step 1");
-        }
-
-        private static void RunUntil(Func<bool> done, Action eachFrame = null)
-        {
-            for (var time = 0f; time < 30f && !done(); time += 0.1f)
+            from.gameObject.SendMessage("OnDragStart");
+            to.gameObject.SendMessage("OnDrop", from.gameObject);
+            from.gameObject.SendMessage("OnDragEnd");
+            var picker = Object.FindObjectOfType<MoveToInventoryPanel>();
+            if (picker != null && picker.IsShown)
             {
-                eachFrame?.Invoke();
+                Tap(picker.OkButton);
+            }
+        }
+
+        private static InventorySlotViewController Slot(InventorySlotsPanel panel, string itemName)
+        {
+            return panel.InventorySlotViewControllers.First(slot => slot.ItemHolder?.Item.Names[0] == itemName);
+        }
+
+        /// <summary>
+        /// Looks at the object and taps the use button.
+        /// </summary>
+        private void Use(Component target)
+        {
+            var button = _game.LevelManager.Player.PlayerUiController.GameScreenView.ActionButtons.UseButton.gameObject;
+            foreach (var pressed in new[] {true, false})
+            {
+                UIEventListener.Get(button).onPress(button, pressed);
+                Camera.main.transform.LookAt(target.transform.position);
                 Frames.Step(0.1f);
             }
         }
 
         /// <summary>
-        /// Plays the current step as a player does: reads its dialog, closes it and does what it asks.
+        /// Strikes the object with what is in hand, standing beside it.
+        /// </summary>
+        private void Strike(Component target, Vector3 from)
+        {
+            var player = _game.LevelManager.Player;
+            player.transform.position = target.transform.position + from;
+            Camera.main.transform.LookAt(target.transform.position);
+            Tap(player.PlayerUiController.GameScreenView.ActionButtons.AttackButton);
+            TestGame.Run(0.7f);
+        }
+
+        private void Hit(Component target, Vector3 from)
+        {
+            var step = Current;
+            for (var hits = 0; hits < 40 && Current == step; hits++)
+            {
+                Strike(target, from);
+            }
+        }
+
+        /// <summary>
+        /// A tree or a rock before the player; the scenes that hold them are not written.
+        /// </summary>
+        private ResourceProducer Producer(ResourceProducerType type)
+        {
+            var producer = new GameObject("Producer");
+            producer.AddComponent<BoxCollider>();
+            producer.transform.position = _game.LevelManager.Player.transform.position + new Vector3(0f, 0f, 3f);
+            var resourceProducer = producer.AddComponent<ResourceProducer>();
+            resourceProducer.ProducerType = type;
+            resourceProducer.Init(_game);
+            return resourceProducer;
+        }
+
+        /// <summary>
+        /// Plays the current step as a player does: closes its dialog and does what it asks.
         /// </summary>
         private void PlayStep()
         {
             var step = Current;
             var player = _game.LevelManager.Player;
             var screen = player.PlayerUiController.GameScreenView;
+            var joystick = screen.Joystick;
             CloseDialogs();
             switch (step)
             {
                 case "step 1":
-                    RunUntil(() => Current != step, () => player.PlayerMovementController.OnRotation(new Vector2(1f, 1f)));
+                    RunUntil(() => Current != step, () => UIEventListener.Get(joystick.LookArea).onDrag(joystick.LookArea, new Vector2(60f, 30f)));
                     break;
                 case "step 2":
-                    Tap(screen.QuickSlotsPanel.InventorySlotViewControllers.First(slot => slot.ItemHolder?.Item.Names[0] == "water_bottle").gameObject);
+                    Tap(Slot(screen.QuickSlotsPanel, "water_bottle").gameObject);
                     break;
                 case "step 3":
                     var target = ((LocationTask)Quest.GetTasks()[step]).TargetLocation.Position;
                     RunUntil(() => Current != step, () =>
                     {
                         var way = (Quaternion.Inverse(player.transform.rotation) * (target - player.transform.position)).normalized;
-                        player.PlayerMovementController.OnPlayerMove(new Vector2(way.x, way.z));
+                        UIEventListener.Get(joystick.MoveArea).onPress(joystick.MoveArea, true);
+                        UIEventListener.Get(joystick.MoveArea).onDrag(joystick.MoveArea, new Vector2(way.x * 100f, way.z * 100f));
                     });
+                    UIEventListener.Get(joystick.MoveArea).onPress(joystick.MoveArea, false);
+                    break;
+                case "step 4":
+                    Tap(screen.ActionButtons.GetItemFromGroundButton.gameObject);
+                    break;
+                case "step 5":
+                    Tap(screen.ModeButtons.InventoryButton);
+                    Tap(screen.PlayerPanel.CloseButton);
+                    break;
+                case "step 6":
+                    // The crate stands on the island's hill, which is not written: the player is
+                    // put beside it and opens it before he falls.
+                    var crate = Object.FindObjectsOfType<InventoryBox>().Single(box => box.Undestroyable);
+                    player.transform.position = crate.transform.position + new Vector3(0f, -1f, -1f);
+                    Use(crate);
+                    CloseDialogs();
+                    Tap(screen.PlayerPanel.CloseButton);
+                    break;
+                case "step 7":
+                    player.transform.position = new Vector3(407f, 0f, -261f);
+                    break;
+                case "step 8":
+                    Tap(Slot(screen.QuickSlotsPanel, "knife").gameObject);
+                    Tap(screen.ModeButtons.AutoAimButton);
+                    var zone = new GameObject("Zone").AddComponent<AnimalsSpawnZone>();
+                    zone.transform.position = player.transform.position + new Vector3(0f, 0f, 20f);
+                    zone.AnimalType = AnimalType.兔子;
+                    zone.AnimalsCount = 1;
+                    zone.TrackPlayerDistance = 50;
+                    zone.Init(_game);
+                    Hit(zone.GetComponentInChildren<BasicLifeForm>(), new Vector3(-1.5f, 0f, 0f));
+                    break;
+                case "step 9":
+                    Use(Object.FindObjectOfType<BasicLifeForm>());
+                    var loot = screen.PlayerPanel.RootForChildPanels.GetComponentInChildren<InventorySlotsPanel>();
+                    Drag(Slot(loot, "raw_meat"), screen.PlayerPanel.BagInventorySlotsPanel.InventorySlotViewControllers.Last());
+                    Tap(screen.PlayerPanel.CloseButton);
+                    break;
+                case "step 10":
+                    Hit(Producer(ResourceProducerType.树), new Vector3(0f, 0f, -2f));
+                    break;
+                case "step 11":
+                    Hit(Producer(ResourceProducerType.石头), new Vector3(0f, 0f, -2f));
+                    break;
+                case "step 12":
+                    Tap(screen.ModeButtons.CraftButton);
+                    Tap(screen.CraftPanel.CraftCategoryButtonsRoot.GetComponentsInChildren<CraftCategoryController>().Single(button => button.Category == CraftCategory.Common).gameObject);
+                    Tap(screen.CraftPanel.GetComponentsInChildren<CraftSlotController>().Single(slot => slot.NameLabel.text == "itm-campfire").gameObject);
+                    Tap(screen.CraftPanel.CraftDescriptionView.StartCraftButton);
+                    break;
+                case "step 13":
+                    Tap(screen.ModeButtons.InventoryButton);
+                    Drag(Slot(screen.PlayerPanel.BagInventorySlotsPanel, "campfire"), screen.QuickSlotsPanel.GetFreeSlotView());
+                    Tap(screen.PlayerPanel.CloseButton);
+                    CloseDialogs();
+                    Tap(Slot(screen.QuickSlotsPanel, "campfire").gameObject);
+                    CloseDialogs();
+                    TestGame.Run(0.5f);
+                    Tap(screen.ActionButtons.AttackButton);
                     break;
             }
             RunUntil(() => Current != step);
@@ -115,6 +244,53 @@ namespace Game.Tests
                 PlayStep();
                 RunUntil(() => Current != null);
             }
+        }
+
+        private void Skip()
+        {
+            Tap(Object.FindObjectOfType<QuestHintPanel>().SkipTutorialButton.gameObject);
+            TestGame.Run(3);
+        }
+
+        private void AssertFinished()
+        {
+            Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
+            Assert.Equal(QuestStatus.Succes, Quest.Status);
+            Assert.True(Dialog.IsShown);
+            Assert.Equal("ui_tutorial_finish", Dialog.Content.text);
+            Assert.False(_game.QuestManager.TutorialPanel.IsShown);
+            Assert.False(Object.FindObjectOfType<QuestHintPanel>().IsShown);
+            Assert.False(_game.LevelManager.Player.PlayerMovementController.Locked);
+        }
+
+        [Fact]
+        public void ThePlayerPlaysTheThirteenStepsWithTheirHintsAndHighlightsToTheFinishDialog()
+        {
+            Start();
+            var panel = _game.QuestManager.TutorialPanel;
+            var highlights = new Dictionary<string, PulseTutorialWidget>
+            {
+                {"step 1", panel.LookAroundTutorialWidget}, {"step 2", panel.QuickSlotsTutorialWidget},
+                {"step 3", panel.MovingTutorialWidget}, {"step 5", panel.OpenInventoryTutorialWidget},
+                {"step 8", panel.KillEnemyTutorialWidget}, {"step 12", panel.CraftItemTutorialWidget},
+                {"step 13", panel.PlaceItemTutorialWidget}
+            };
+            Assert.Equal("quest_verb_look_around", Object.FindObjectOfType<QuestHintPanel>().Label.text);
+
+            while (Quest.Status != QuestStatus.Succes)
+            {
+                var step = Current;
+                var task = Quest.GetTasks()[step];
+                Assert.True(step == "step 7" || Dialog.IsShown, step);
+                Assert.True(!highlights.ContainsKey(step) || highlights[step].IsShowing, step);
+                PlayStep();
+                Assert.True(task.IsTaskComplete, step);
+                Assert.True(!highlights.ContainsKey(step) || !highlights[step].IsShowing, step);
+                RunUntil(() => Current != null || Quest.Status == QuestStatus.Succes);
+            }
+            TestGame.Run(1);
+
+            AssertFinished();
         }
 
         [Fact]
@@ -133,10 +309,20 @@ namespace Game.Tests
             Assert.Equal("step 4", Current);
         }
 
+        /// <summary>
+        /// Step 1 reports its own completion, step 8 (like 9, 12 and 13) does not, and between
+        /// steps the next one has not started.
+        /// </summary>
         [Fact]
-        public void SkipFinishesTheTutorialFromAStartedStepAndFromTheDelayBeforeOne()
+        public void SkipFinishesTheTutorialFromEachKindOfStepAndFromTheDelayBeforeOne()
         {
             Start();
+            Skip();
+            AssertFinished();
+
+            Dispose();
+            Start();
+            PlayTo("step 8");
             Skip();
             AssertFinished();
 
@@ -146,6 +332,34 @@ namespace Game.Tests
             Skip();
             Assert.Null(Current);
             AssertFinished();
+        }
+
+        [Fact]
+        public void ASavedTutorialContinuesAtItsStepWithItsCount()
+        {
+            var dataPath = TestGame.NewDataPath();
+            Start(dataPath);
+            PlayTo("step 10");
+            CloseDialogs();
+            Strike(Producer(ResourceProducerType.树), new Vector3(0f, 0f, -2f));
+            var wood = ((GatherOrBuyItemTask)Quest.CurrentTaskFromQueue).CurrentCount;
+            var worldMap = (WorldMapDialogView)_game.DisplayManager.ShowDialogView("WorldMapDialog");
+            Tap(worldMap.MainIsland);
+            TestGame.Run(1);
+            Dispose();
+
+            Start(dataPath);
+
+            Assert.Equal("step 10", Current);
+            Assert.InRange(wood, 1, 19);
+            Assert.Equal(wood, ((GatherOrBuyItemTask)Quest.CurrentTaskFromQueue).CurrentCount);
+            Assert.All(Quest.GetTasks().Values.Take(9), task => Assert.True(task.IsTaskComplete));
+            var quickSlots = _game.LevelManager.Player.PlayerUiController.GameScreenView.QuickSlotsPanel;
+            Tap(Slot(quickSlots, "knife").gameObject);
+            PlayStep();
+            RunUntil(() => Current != null);
+            Assert.Equal("step 11", Current);
+            Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
         }
     }
 }
