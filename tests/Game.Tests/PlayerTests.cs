@@ -4,9 +4,11 @@ using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters;
 using Assets.Scripts.Controllers.Characters.Behaviours;
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
+using Assets.Scripts.Controllers.MainManagers.InApps;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.Spawn;
+using Assets.Scripts.Controllers.World.Underwater;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.PlayerItems.ItemControllers;
@@ -48,11 +50,6 @@ namespace Game.Tests
             TestGame.Run(0.2f);
         }
 
-        private static T Dialog<T>() where T : UiBaseView
-        {
-            return Object.FindObjectOfType<T>();
-        }
-
         private static bool Shown(string name)
         {
             var view = Object.FindObjectsOfType<UiBaseView>().SingleOrDefault(v => v.name.StartsWith(name));
@@ -77,11 +74,11 @@ namespace Game.Tests
         /// <summary>
         /// Takes the item of a quick slot in hand, as a tap on its slot does.
         /// </summary>
-        private static BaseItemController TakeInHand(PlayerViewController player, string itemName, int amount = 1)
+        private static BaseItemController TakeInHand(PlayerViewController player, string itemName)
         {
             var quickSlots = player.PlayerUiController.GameScreenView.QuickSlotsPanel;
             var inventory = player.InventoryController.PlayerInventory.QuickSlots;
-            inventory.Add(FactoryManager.ItemHolderFactory.GetItem(itemName, amount, 1f));
+            inventory.Add(FactoryManager.ItemHolderFactory.GetItem(itemName, 1, 1f));
             var slot = inventory.Slots.FindIndex(s => s.PlacedItem != null && s.PlacedItem.Item.Names[0] == itemName);
             Tap(quickSlots.InventorySlotViewControllers[slot].gameObject);
             return player.PlayerEquipmentController.GetCurrentItemController();
@@ -147,7 +144,7 @@ namespace Game.Tests
             TestGame.Run(2);
             Assert.True(Shown("AfterDeathDialog"));
 
-            Tap(Dialog<AfterDeathDialogView>().RespawnButton);
+            Tap(Object.FindObjectOfType<AfterDeathDialogView>().RespawnButton);
             TestGame.Run(2);
 
             Assert.False(stats.IsDead);
@@ -168,7 +165,7 @@ namespace Game.Tests
 
             PressUse(player, 0.3f);
             Assert.True(Shown("SleepInBedDialog"));
-            Tap(Dialog<SleepInBedDialogView>().SleepButton);
+            Tap(Object.FindObjectOfType<SleepInBedDialogView>().SleepButton);
             TestGame.Run(0.2f);
 
             Assert.True(stats.IsSleeping);
@@ -179,7 +176,7 @@ namespace Game.Tests
             TestGame.Run(2);
             Assert.Equal(hunger, stats.Hunger.CurrentValue);
 
-            Tap(Dialog<FellAsleepDialogView>().WakeUpButton);
+            Tap(Object.FindObjectOfType<FellAsleepDialogView>().WakeUpButton);
             TestGame.Run(0.2f);
 
             Assert.False(stats.IsSleeping);
@@ -228,6 +225,15 @@ namespace Game.Tests
             TestGame.Run(2);
             Assert.Equal(0f, player.transform.position.y);
             Assert.Equal(100f, player.PlayerStatsController.Health.CurrentValue);
+
+            // Swimming at the surface goes where the camera looks, flat, at half the speed.
+            player.GetComponentInChildren<PlayerHeadObject>().InWaterMode(true);
+            var from = player.transform.position;
+            UIEventListener.Get(moveArea).onPress(moveArea, true);
+            UIEventListener.Get(moveArea).onDrag(moveArea, new Vector2(0f, 100f));
+            TestGame.Run(1);
+            Assert.Equal(from.y, player.transform.position.y);
+            Assert.Equal(2f, (player.transform.position - from).magnitude, 0);
             AssertNoErrors();
         }
 
@@ -390,6 +396,44 @@ namespace Game.Tests
             Tap(screen.PlayerPanel.CloseButton);
             Tap(screen.ModeButtons.CraftButton);
             Assert.True(screen.CraftPanel.IsShown);
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void TheRodHeldOverTheWaterHooksANearFishIntoTheBag()
+        {
+            OihInAppController.m_StoreController = null;
+            TestGame.Start(null, 0);
+            // The sea from z = 80 on, its fish by the shore, far from where the player starts.
+            Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/WaterVolume"), new Vector3(0f, 0f, 100f), Quaternion.identity));
+            Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/FishSpawn"), new Vector3(0f, 0.5f, 81f), Quaternion.identity));
+            Application.logMessageReceived += (condition, stackTrace, type) =>
+            {
+                if (type == LogType.Exception || type == LogType.Error)
+                {
+                    _errors.Add(condition + stackTrace);
+                }
+            };
+            TestGame.Run(4);
+            var player = Object.FindObjectOfType<PlayerViewController>();
+            var screen = player.PlayerUiController.GameScreenView;
+            var fishSpawn = player.GameManager.LevelManager.FishSpawnController;
+            // The rod's tip as its rig holds it, above and before the eyes (the rig's art is not written).
+            player.PlayerEquipmentController.RodHands.WeaponPlacer.transform.localPosition = new Vector3(0f, 2f, 3f);
+
+            Assert.IsType<RodItemController>(TakeInHand(player, "fishing_rod"));
+            player.transform.position = new Vector3(0f, 0f, 78f);
+            for (var taps = 0; taps < 20 && fishSpawn.FishSpawnCount == 3; taps++)
+            {
+                TestGame.Run(0.1f);
+                Tap(screen.ActionButtons.AttackButton);
+            }
+            TestGame.Run(1.2f);
+
+            Assert.Equal("HUD_Simple", screen.CurrentScreenMode);
+            Assert.Equal(2, fishSpawn.FishSpawnCount);
+            Assert.Equal(1, player.InventoryController.PlayerInventory.GetAmountResourceByName("raw_sea_bream"));
+            Assert.Equal(2, Object.FindObjectsOfType<FishController>().Length);
             AssertNoErrors();
         }
     }

@@ -45,6 +45,8 @@ namespace UnityEngine
             return new GameObject(name);
         }
 
+        public int layer { get; set; }
+
         public Transform transform
         {
             get { return (Transform)_components[0]; }

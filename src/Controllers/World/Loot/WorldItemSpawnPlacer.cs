@@ -1,3 +1,4 @@
+using Assets.Scripts.Controllers.World.Spawn;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.MultiplayerWorld;
 using UnityEngine;
@@ -5,43 +6,23 @@ using UnityEngine;
 namespace Assets.Scripts.Controllers.World.Loot
 {
     /// <summary>
-    /// A place in the level where a world item is spawned. The item is its child; once it is
-    /// picked up a new one comes after RespawnTime.
+    /// A place in the level where a world item is spawned.
     /// </summary>
-    public class WorldItemSpawnPlacer : MonoBehaviour
+    public class WorldItemSpawnPlacer : RespawnPlacer
     {
         public string ItemName;
         public int Amount = 1;
-        public float RespawnTime = 600f;
 
-        private GameManager _gameManager;
-        private float _respawnTimer;
-
-        public void Init(GameManager gameManager)
+        protected override bool HasSpawned()
         {
-            _gameManager = gameManager;
-            Spawn();
+            return GetComponentInChildren<WorldItem>() != null;
         }
 
-        public void ManualUpdate(float deltaTime)
+        protected override void Spawn()
         {
-            if (_gameManager == null || GetComponentInChildren<WorldItem>() != null)
-            {
-                return;
-            }
-            _respawnTimer -= deltaTime;
-            if (_respawnTimer <= 0f)
-            {
-                Spawn();
-            }
-        }
-
-        private void Spawn()
-        {
-            _respawnTimer = RespawnTime;
             var worldItem = GameResourcesManager.InstantiateFromReferenceLocal("WorldItem", gameObject, Vector3.zero,
                 Vector3.one, Quaternion.identity).GetComponent<WorldItem>();
-            worldItem.Init(_gameManager, FactoryManager.ItemHolderFactory.GetItem(ItemName, Amount));
+            worldItem.Init(GameManager, FactoryManager.ItemHolderFactory.GetItem(ItemName, Amount));
             WorldObjectsPool.AddWorldItem(worldItem);
         }
     }

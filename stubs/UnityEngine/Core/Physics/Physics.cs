@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (the Unity engine): Physics, a flat ground at y = 0, box colliders, raycasts and triggers.
+// Stand-in for UnityEngine (the Unity engine): Physics, a flat ground at y = 0, box colliders, raycasts (hitting triggers, not layer 2 "Ignore Raycast") and triggers.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -35,7 +35,7 @@ namespace UnityEngine
             Collider hit = null;
             foreach (var c in LiveColliders())
             {
-                if (!c.isTrigger && !(c is TerrainCollider) && HitBox(ray, c.bounds, out var distance) && distance <= best)
+                if (c.gameObject.layer != 2 && !(c is TerrainCollider) && HitBox(ray, c.bounds, out var distance) && distance <= best)
                 {
                     best = distance;
                     hit = c;
