@@ -109,7 +109,7 @@ namespace Assets.Scripts.Controllers
         {
             foreach (var source in sources)
             {
-                if (source.IsBusy && source.SoundName == soundName)
+                if (IsPlaying(source, soundName))
                 {
                     source.FadeSound(0, 0, true);
                 }
@@ -118,7 +118,12 @@ namespace Assets.Scripts.Controllers
 
         private SoundSourceController FindPlaying(List<SoundSourceController> sources, string soundName)
         {
-            return sources.Find(s => s.IsBusy && s.SoundName == soundName);
+            return sources.Find(s => IsPlaying(s, soundName));
+        }
+
+        private static bool IsPlaying(SoundSourceController source, string soundName)
+        {
+            return source.IsBusy && source.SoundName == soundName;
         }
 
         private AudioClip GetClip(string soundName)

@@ -17,14 +17,11 @@ namespace Assets.Scripts.Controllers
             None
         }
 
-        private GameManager _gameManager;
-
         /// <summary>
         /// Prepares the waypoints and moving objects of the scene.
         /// </summary>
         public void Init(GameManager gameManager)
         {
-            _gameManager = gameManager;
             foreach (var wayPoint in FindObjectsOfType<WayPoint>())
             {
                 wayPoint.Init();

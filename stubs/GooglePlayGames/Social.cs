@@ -21,17 +21,9 @@ namespace UnityEngine
 {
     public static class Social
     {
-        private static ISocialPlatform _active;
-
-        static Social()
-        {
-            Frames.ResetDone += () => _active = null;
-        }
-
         public static ISocialPlatform Active
         {
-            get { return _active ?? PlayGamesPlatform.Instance; }
-            set { _active = value; }
+            get { return PlayGamesPlatform.Instance; }
         }
 
         public static ILocalUser localUser

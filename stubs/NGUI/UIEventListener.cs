@@ -22,20 +22,4 @@ public class UIEventListener : MonoBehaviour
         }
         return listener;
     }
-
-    private void OnClick()
-    {
-        if (onClick != null)
-        {
-            onClick(gameObject);
-        }
-    }
-
-    private void OnPress(bool isPressed)
-    {
-        if (onPress != null)
-        {
-            onPress(gameObject, isPressed);
-        }
-    }
 }

@@ -22,6 +22,7 @@ namespace Game.Tests
         public static GameManager Start(string dataPath = null, float seconds = 1f)
         {
             Frames.Reset();
+            UnityEngine.Random.InitState(1);
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dataPath ?? NewDataPath());
             var gameManager = new GameObject("GameManager").AddComponent<GameManager>();
             Run(seconds);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Assets.Scripts.Controllers.MainManagers.GameReferences;
 using Assets.Scripts.Controllers.World.Farming;
@@ -25,36 +26,24 @@ namespace Assets.Scripts.Controllers.MainManagers
             var references = gameManager.ReferencesManager;
             GameWorldData = new GameWorldTimeData(new JSONObject(references.GetReference(ReferencesNames.GameWorldTimeData)));
 
-            AnimalTemplates = new Dictionary<string, AnimalTemplate>();
-            foreach (var pair in GetObjects(references, ReferencesNames.Animals))
-            {
-                AnimalTemplates[pair.Key] = new AnimalTemplate(pair.Value);
-            }
-
-            BaseBuildingModels = new Dictionary<string, BaseBuildingModel>();
-            foreach (var pair in GetObjects(references, ReferencesNames.BaseBuildings))
-            {
-                BaseBuildingModels[pair.Key] = new BaseBuildingModel(pair.Value, pair.Key);
-            }
-
-            ResourceProducerTemplates = new Dictionary<string, ResourceProducerTemplate>();
-            foreach (var pair in GetObjects(references, ReferencesNames.ProducerTemplates))
-            {
-                ResourceProducerTemplates[pair.Key] = new ResourceProducerTemplate(pair.Value);
-            }
-
-            PlantModels = new Dictionary<string, PlantModel>();
-            foreach (var pair in GetObjects(references, ReferencesNames.PlantsData))
-            {
-                PlantModels[pair.Key] = new PlantModel(pair.Value, pair.Key);
-            }
+            AnimalTemplates = GetModels(references, ReferencesNames.Animals, (json, name) => new AnimalTemplate(json));
+            BaseBuildingModels = GetModels(references, ReferencesNames.BaseBuildings, (json, name) => new BaseBuildingModel(json, name));
+            ResourceProducerTemplates = GetModels(references, ReferencesNames.ProducerTemplates,
+                (json, name) => new ResourceProducerTemplate(json));
+            PlantModels = GetModels(references, ReferencesNames.PlantsData, (json, name) => new PlantModel(json, name));
 
             ModelsManager.ModelsData = this;
         }
 
-        private static Dictionary<string, JSONObject> GetObjects(ReferencesManager references, ReferencesNames name)
+        private static Dictionary<string, T> GetModels<T>(ReferencesManager references, ReferencesNames name,
+            Func<JSONObject, string, T> create)
         {
-            return MyJsonHelper.ConvertToDictStringObject(new JSONObject(references.GetReference(name)));
+            var models = new Dictionary<string, T>();
+            foreach (var pair in MyJsonHelper.ConvertToDictStringObject(new JSONObject(references.GetReference(name))))
+            {
+                models[pair.Key] = create(pair.Value, pair.Key);
+            }
+            return models;
         }
     }
 }

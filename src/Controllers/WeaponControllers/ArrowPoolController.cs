@@ -8,12 +8,10 @@ namespace Assets.Scripts.Controllers.WeaponControllers
     /// </summary>
     public class ArrowPoolController : MonoBehaviour
     {
-        private GameManager _gameManager;
         private readonly List<ArrowController> _arrows = new List<ArrowController>();
 
         public void Initialize(GameManager gameManager)
         {
-            _gameManager = gameManager;
         }
 
         /// <summary>

@@ -7,11 +7,8 @@ namespace Assets.Scripts.Controllers.WeaponControllers
     /// </summary>
     public class LaserBulletPoolController : MonoBehaviour
     {
-        private GameManager _gameManager;
-
         public void Initialize(GameManager gameManager)
         {
-            _gameManager = gameManager;
         }
     }
 }

@@ -12,8 +12,6 @@ namespace Assets.Scripts.Controllers.World
         public SkyTimeChangeController SkyTimeChangeController { get; private set; }
         public WeatherManager WeatherManager { get; private set; }
 
-        private bool _initialized;
-
         /// <summary>
         /// The sky is initialised before the weather, which reads it.
         /// </summary>
@@ -32,12 +30,11 @@ namespace Assets.Scripts.Controllers.World
             {
                 sunPlaceController.Initialize(gameManager);
             }
-            _initialized = true;
         }
 
         private void Update()
         {
-            if (!_initialized)
+            if (GameTimeController == null)
             {
                 return;
             }

@@ -24,7 +24,14 @@ namespace Assets.Scripts.Models.Items
         public Dictionary<string, int> Recipe = new Dictionary<string, int>();
         public CraftCategory CraftCategory;
 
-        public bool IsStackable;
+        /// <summary>
+        /// An item stacks when more than one fits in a slot.
+        /// </summary>
+        public bool IsStackable
+        {
+            get { return MaxInSlot > 1; }
+        }
+
         /// <summary>
         /// Divisor of the slot count, so it must not be 0.
         /// </summary>
@@ -48,8 +55,7 @@ namespace Assets.Scripts.Models.Items
         }
 
         /// <summary>
-        /// Reads the keys common to all items; null keeps the defaults. An item stacks when more
-        /// than one fits in a slot.
+        /// Reads the keys common to all items; null keeps the defaults.
         /// </summary>
         public ItemBase(JSONObject jsonObj)
         {
@@ -74,7 +80,6 @@ namespace Assets.Scripts.Models.Items
             CraftCategory = MyJsonHelper.GetEnumField<CraftCategory>(jsonObj, "craft_category");
             CategoryIcon = MyJsonHelper.GetStringField(jsonObj, "category_icon", string.Empty);
             MaxInSlot = MyJsonHelper.GetIntField(jsonObj, "max_in_slot", 1);
-            IsStackable = MaxInSlot > 1;
             IsUsedUnderwater = MyJsonHelper.GetBoolField(jsonObj, "is_used_underwater", false);
             DamagePoints = MyJsonHelper.GetFloatField(jsonObj, "damage_points", 0.0f);
             ElectricPartType = MyJsonHelper.GetStringField(jsonObj, "electric_part_type", string.Empty);

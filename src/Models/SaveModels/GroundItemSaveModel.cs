@@ -42,13 +42,7 @@ namespace Assets.Scripts.Models.SaveModels
         /// </summary>
         private static BaseSceneSaveModel GetSaveModel(JSONObject jsonObject, string key)
         {
-            if (!jsonObject.HasField(key))
-            {
-                return null;
-            }
-            var model = FactoryManager.SaveModelFactory.GetSaveModel(jsonObject[key]["type"].str);
-            model.Deserialize(jsonObject[key]["data"]);
-            return model;
+            return jsonObject.HasField(key) ? FactoryManager.SaveModelFactory.GetSaveModel(jsonObject[key]) : null;
         }
 
         public JSONObject GetSerializedJson()

@@ -54,8 +54,7 @@ namespace Assets.Scripts.Models.SaveModels
             var quests = jsonObject["Quests"];
             if (quests != null && !quests.IsNull)
             {
-                Quests = FactoryManager.SaveModelFactory.GetSaveModel(quests["type"].str);
-                Quests.Deserialize(quests);
+                Quests = FactoryManager.SaveModelFactory.GetSaveModel(quests);
             }
         }
 

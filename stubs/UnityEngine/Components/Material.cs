@@ -28,8 +28,6 @@ namespace UnityEngine
         {
             _floats[name] = value;
         }
-
-        public float GetFloat(string name) => _floats.TryGetValue(name, out float value) ? value : 0f;
     }
 
     public sealed class Shader : Object

@@ -33,11 +33,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool Has(Component c, string name)
-        {
-            return FindMethod(c.GetType(), name, 0) != null;
-        }
-
         internal static void Send(Component c, string name, params object[] args)
         {
             var method = FindMethod(c.GetType(), name, args.Length);

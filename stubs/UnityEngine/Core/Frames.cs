@@ -1,6 +1,5 @@
 // Stand-in only (not a Unity API): advances the engine stand-in by one frame; the host and the tests drive the game with it.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -17,7 +16,7 @@ namespace UnityEngine
             Time.time += deltaTime;
             Time.frameCount++;
             SceneManagement.SceneManager.FinishLoad();
-            var behaviours = ActiveBehaviours();
+            var behaviours = Array.FindAll(Object.FindObjectsOfType<Behaviour>(), b => b.enabled);
             foreach (var b in behaviours)
             {
                 if (!b._started && b.isActiveAndEnabled)
@@ -51,26 +50,7 @@ namespace UnityEngine
             ResetDone?.Invoke();
         }
 
-        private static List<Behaviour> ActiveBehaviours()
-        {
-            var list = new List<Behaviour>();
-            foreach (var go in Engine.Objects.ToArray())
-            {
-                if (go.activeInHierarchy)
-                {
-                    foreach (var c in go._components)
-                    {
-                        if (c is Behaviour b && b.enabled)
-                        {
-                            list.Add(b);
-                        }
-                    }
-                }
-            }
-            return list;
-        }
-
-        private static void SendToStarted(List<Behaviour> behaviours, string message)
+        private static void SendToStarted(Behaviour[] behaviours, string message)
         {
             foreach (var b in behaviours)
             {

@@ -28,7 +28,6 @@ namespace UnityEngine
         public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
         public static Color grey => gray;
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
 
         public static Color Lerp(Color a, Color b, float t)
         {

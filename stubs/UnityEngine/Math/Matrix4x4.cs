@@ -30,12 +30,6 @@ namespace UnityEngine
             return new Vector3(v.X, v.Y, v.Z);
         }
 
-        public Vector3 MultiplyVector(Vector3 vector)
-        {
-            N.Vector3 v = N.Vector3.TransformNormal(new N.Vector3(vector.x, vector.y, vector.z), _m);
-            return new Vector3(v.X, v.Y, v.Z);
-        }
-
         public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs) => new Matrix4x4(rhs._m * lhs._m);
     }
 }

@@ -21,11 +21,6 @@ namespace UnityEngine.SceneManagement
             return _active;
         }
 
-        public static void LoadScene(string sceneName)
-        {
-            LoadSceneAsync(sceneName);
-        }
-
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var operation = new AsyncOperation();

@@ -11,14 +11,8 @@ namespace Assets.Scripts.Controllers.World.BaseBuildings
         public GameObject TemplateModel;
         public GameObject ConstructionModel;
 
-        public BaseBuildingModel Model { get; private set; }
-
-        private GameManager _gameManager;
-
         public void Initialize(GameManager gameManager, BaseBuildingModel model)
         {
-            _gameManager = gameManager;
-            Model = model;
         }
 
         public void SwitchToTemplateState()

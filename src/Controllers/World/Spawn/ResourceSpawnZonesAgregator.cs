@@ -1,4 +1,3 @@
-using Assets.Scripts.Controllers.World.Loot;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.World.Spawn
@@ -10,11 +9,7 @@ namespace Assets.Scripts.Controllers.World.Spawn
     {
         public void Init(GameManager gameManager)
         {
-            foreach (var mineSource in GetComponentsInChildren<ResourceProducerWorldPlacer>())
-            {
-                mineSource.Init(gameManager);
-            }
-            foreach (var placer in GetComponentsInChildren<WorldItemSpawnPlacer>())
+            foreach (var placer in GetComponentsInChildren<RespawnPlacer>())
             {
                 placer.Init(gameManager);
             }

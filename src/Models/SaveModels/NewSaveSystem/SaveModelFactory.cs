@@ -35,5 +35,15 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem
             }
             return null;
         }
+
+        /// <summary>
+        /// Rebuilds the model from the {"type", "data"} that SerializeToJson wrote.
+        /// </summary>
+        public BaseSceneSaveModel GetSaveModel(JSONObject json)
+        {
+            var model = GetSaveModel(json["type"].str);
+            model.Deserialize(json["data"]);
+            return model;
+        }
     }
 }

@@ -82,23 +82,9 @@ namespace UnityEngine
             return near <= far && near >= 0f;
         }
 
-        internal static List<Collider> LiveColliders()
+        internal static Collider[] LiveColliders()
         {
-            var list = new List<Collider>();
-            foreach (var go in Engine.Objects)
-            {
-                if (go.activeInHierarchy)
-                {
-                    foreach (var c in go._components)
-                    {
-                        if (c is Collider collider && collider.enabled)
-                        {
-                            list.Add(collider);
-                        }
-                    }
-                }
-            }
-            return list;
+            return System.Array.FindAll(Object.FindObjectsOfType<Collider>(), c => c.enabled);
         }
 
         internal static void StepBodies(float deltaTime)

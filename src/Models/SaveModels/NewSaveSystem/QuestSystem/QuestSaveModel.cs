@@ -42,22 +42,19 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.QuestSystem
 
         public override void Deserialize(JSONObject json)
         {
-            var data = json["data"];
-            Id = MyJsonHelper.GetStringField(data, "Id");
-            Status = (QuestStatus) MyJsonHelper.GetIntField(data, "Status");
-            if (data.HasField("LastTaskFromQueueSaveModel"))
+            Id = MyJsonHelper.GetStringField(json, "Id");
+            Status = (QuestStatus) MyJsonHelper.GetIntField(json, "Status");
+            if (json.HasField("LastTaskFromQueueSaveModel"))
             {
                 LastTaskFromQueueSaveModel = new TaskSaveModel();
-                LastTaskFromQueueSaveModel.Deserialize(data["LastTaskFromQueueSaveModel"]);
+                LastTaskFromQueueSaveModel.Deserialize(json["LastTaskFromQueueSaveModel"]["data"]);
             }
-            if (data.HasField("ParallelTasksSaveModels"))
+            if (json.HasField("ParallelTasksSaveModels"))
             {
                 ParallelTasksSaveModels = new List<BaseSceneSaveModel>();
-                foreach (var jsonObject in data["ParallelTasksSaveModels"].list)
+                foreach (var jsonObject in json["ParallelTasksSaveModels"].list)
                 {
-                    var model = FactoryManager.SaveModelFactory.GetSaveModel(jsonObject["type"].str);
-                    model.Deserialize(jsonObject);
-                    ParallelTasksSaveModels.Add(model);
+                    ParallelTasksSaveModels.Add(FactoryManager.SaveModelFactory.GetSaveModel(jsonObject));
                 }
             }
         }

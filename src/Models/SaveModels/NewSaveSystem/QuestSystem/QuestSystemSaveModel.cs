@@ -32,11 +32,9 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.QuestSystem
         public override void Deserialize(JSONObject json)
         {
             Quests = new List<BaseSceneSaveModel>();
-            foreach (var jsonObject in json["data"]["Quests"].list)
+            foreach (var jsonObject in json["Quests"].list)
             {
-                var model = FactoryManager.SaveModelFactory.GetSaveModel(jsonObject["type"].str);
-                model.Deserialize(jsonObject);
-                Quests.Add(model);
+                Quests.Add(FactoryManager.SaveModelFactory.GetSaveModel(jsonObject));
             }
         }
     }

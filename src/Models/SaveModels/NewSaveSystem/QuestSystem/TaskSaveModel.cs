@@ -27,10 +27,9 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.QuestSystem
 
         public override void Deserialize(JSONObject json)
         {
-            var data = json["data"];
-            Id = MyJsonHelper.GetStringField(data, "Id");
-            IsComplete = MyJsonHelper.GetBoolField(data, "IsComplete");
-            CurrentValue = MyJsonHelper.GetIntField(data, "CurrentValue");
+            Id = MyJsonHelper.GetStringField(json, "Id");
+            IsComplete = MyJsonHelper.GetBoolField(json, "IsComplete");
+            CurrentValue = MyJsonHelper.GetIntField(json, "CurrentValue");
         }
     }
 }
