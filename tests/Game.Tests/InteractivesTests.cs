@@ -210,16 +210,24 @@ namespace Game.Tests
             AssertNoErrors();
         }
 
-        [Fact]
-        public void TheWellFillsOneBottleEveryThirtySecondsAndStopsWhenTheSourceIsEmpty()
+        /// <summary>
+        /// A placed well opened by use, with two empty bottles put in and started.
+        /// </summary>
+        private WellInteractive StartTheWellWithTwoBottles(out WellPanel panel)
         {
             Start(null, "empty_bottle", "2");
             var well = Place<WellInteractive>("well");
-
             Use(well);
-            var panel = Panel<WellPanel>();
+            panel = Panel<WellPanel>();
             Put("empty_bottle", panel.SourceInventoryPanel);
             Tap(panel.StartConvertButton);
+            return well;
+        }
+
+        [Fact]
+        public void TheWellFillsOneBottleEveryThirtySecondsAndStopsWhenTheSourceIsEmpty()
+        {
+            var well = StartTheWellWithTwoBottles(out var panel);
             TestGame.Run(31);
             Assert.Equal(new[] {"water_bottle x1", "-"}, Items(well.DestinationInventory));
             TestGame.Run(30);
@@ -233,12 +241,7 @@ namespace Game.Tests
         [Fact]
         public void ASkipCostsThePriceOfTheTimeLeftAndNeedsMoreMoneyThanThat()
         {
-            Start(null, "empty_bottle", "2");
-            var well = Place<WellInteractive>("well");
-            Use(well);
-            var panel = Panel<WellPanel>();
-            Put("empty_bottle", panel.SourceInventoryPanel);
-            Tap(panel.StartConvertButton);
+            var well = StartTheWellWithTwoBottles(out var panel);
             TestGame.Run(16);
 
             Assert.Equal("10", panel.ConvertStatusWidget.SkipPriceLabel.text);
