@@ -104,7 +104,8 @@ namespace Assets.Scripts.Controllers
 
         /// <summary>
         /// The sky and the HUD, which the island scene holds, are made first. The tutorial quest is
-        /// built before the player's save is applied, since that sets the quest's model.
+        /// built before the player's save is applied, since that sets the quest's model. The crates
+        /// are filled once that save has given the days survived.
         /// </summary>
         private void InitLevel()
         {
@@ -118,6 +119,7 @@ namespace Assets.Scripts.Controllers
             if (_loadManagerState == LoadManagerState.CreatingNewGame)
             {
                 levelManager.SetNewGameSettings();
+                levelManager.EnviromentManager.Init(_gameManager);
                 levelManager.TransportManager.RefreshCarsData(true);
             }
             else
@@ -130,6 +132,7 @@ namespace Assets.Scripts.Controllers
                     playerSaveModel.Position = levelManager.Player.CachedTransform.localPosition;
                 }
                 levelManager.Player.DataSerializationController.RestoreDataFromSaveModel(playerSaveModel);
+                levelManager.EnviromentManager.Init(_gameManager);
                 levelManager.RestoreFromModel(GameWorldSaveModel);
                 levelManager.TransportManager.RefreshCarsData();
             }

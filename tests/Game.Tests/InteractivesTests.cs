@@ -211,14 +211,19 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A placed well opened by use, with two empty bottles put in and started.
+        /// A placed well opened by use, with two empty bottles put in and started, or first
+        /// started empty.
         /// </summary>
-        private WellInteractive StartTheWellWithTwoBottles(out WellPanel panel)
+        private WellInteractive StartTheWellWithTwoBottles(out WellPanel panel, bool startedEmpty = false)
         {
             Start(null, "empty_bottle", "2");
             var well = Place<WellInteractive>("well");
             Use(well);
             panel = Panel<WellPanel>();
+            if (startedEmpty)
+            {
+                Tap(panel.StartConvertButton);
+            }
             Put("empty_bottle", panel.SourceInventoryPanel);
             Tap(panel.StartConvertButton);
             return well;
@@ -235,6 +240,16 @@ namespace Game.Tests
             Assert.Equal(new[] {"water_bottle x2", "-"}, Items(well.DestinationInventory));
             Assert.False(well.GetWorkStatus().OnProgress);
             Assert.True(panel.StartConvertButton.activeSelf);
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void AWellStartedEmptyStaysStoppedAndTakesTheBottlesOnTheNextStart()
+        {
+            var well = StartTheWellWithTwoBottles(out _, true);
+            TestGame.Run(31);
+
+            Assert.Equal(new[] {"water_bottle x1", "-"}, Items(well.DestinationInventory));
             AssertNoErrors();
         }
 
@@ -337,6 +352,45 @@ namespace Game.Tests
             var ecuDialog = Object.FindObjectOfType<ElectricalControlUnitDialogView>();
             Assert.Equal("100/100", ecuDialog.ProducePowerLabel.text);
             Assert.Equal("10/10", ecuDialog.PowerConsumptionLabel.text);
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void TheDialogsLinkASecondSwitchAndLampToTheUnitAndLineTheFirstWereLinkedTo()
+        {
+            Start();
+            var foundation = Foundation();
+            var ecu = Fit<ElectricalControlUnitInteractive>(foundation, "electrical_control_unit", -3f);
+            var switches = new[] {Fit<ElectricSwitchComponent>(foundation, "switch", -1.5f), Fit<ElectricSwitchComponent>(foundation, "switch", 0f)};
+            var lamps = new[] {Fit<ElectricConsumerComponent>(foundation, "lamp", 1.5f), Fit<ElectricConsumerComponent>(foundation, "lamp", 3f)};
+            foreach (var electricSwitch in switches)
+            {
+                LongTap(electricSwitch);
+                Object.FindObjectOfType<ElectricSwitchDialogView>().PopupList.value = "ECU_0";
+            }
+            foreach (var lamp in lamps)
+            {
+                Use(lamp);
+                Object.FindObjectOfType<ElectricConsumerDialogView>().PopupList.value = "ECU_0_0";
+            }
+
+            Assert.All(switches, electricSwitch => Assert.Same(ecu, electricSwitch.ParentEcu));
+            Assert.All(lamps, lamp => Assert.Same(switches[0], lamp.ParentSwitch));
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void AFoundationHoldingAGeneratorIsBrokenWithItByACrowbar()
+        {
+            Start();
+            var foundation = Foundation();
+            var generator = Fit<ElectricGeneratorInteractive>(foundation, "electrical_generator", 0f);
+
+            foundation.Hit(FactoryManager.ItemBasePool.GetItem("crowbar"), 0f);
+            TestGame.Run(0.2f);
+
+            Assert.Empty(_game.LevelManager.ConstructionManager.Constructions);
+            Assert.True(generator == null);
             AssertNoErrors();
         }
 

@@ -45,7 +45,7 @@ namespace Game.Tests
 
         /// <summary>
         /// A loot point with its crate, as the island's scene holds them; the environment manager
-        /// finds and initialises them.
+        /// finds and initialises them, at once in a started level or else when the level loads.
         /// </summary>
         private static LootInventoryBox[] AddCrates(GameManager gameManager, int count)
         {
@@ -53,13 +53,14 @@ namespace Game.Tests
             for (int i = 0; i < count; i++)
             {
                 var point = new GameObject("LootPoint");
+                Object.DontDestroyOnLoad(point);
                 point.AddComponent<GlobalIDComponent>().GenerateWorldId();
                 point.AddComponent<LootPoint>();
                 var crate = new GameObject("Crate");
                 crate.transform.parent = point.transform;
                 crates[i] = crate.AddComponent<LootInventoryBox>();
             }
-            gameManager.LevelManager.EnviromentManager.Init(gameManager);
+            gameManager?.LevelManager.EnviromentManager.Init(gameManager);
             return crates;
         }
 
@@ -106,6 +107,7 @@ namespace Game.Tests
             TestGame.Run(0.5f);
 
             Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Empty(Object.FindObjectsOfType<InventoryDraggableItem>());
             Assert.Equal(new[] {"knife x1", "water_bottle x5", "canned_food_fish x4", "-", "-"}, Items(inventory.QuickSlots));
             Assert.Equal(new[] {"-", "-", "antidote x3"}, Items(inventory.BagInventory).Take(3));
             var dropped = Object.FindObjectsOfType<WorldItem>().Single();
@@ -247,6 +249,21 @@ namespace Game.Tests
             Assert.Contains(Items(crates[1].GetInventoryList()[0]), slot => slot != "-");
             var saved = (LootPointSaveModel)gameManager.LevelManager.EnviromentManager.GetModels().Single();
             Assert.Equal(points[0].GlobalId.WorldId, saved.WorldId);
+        }
+
+        [Fact]
+        public void TheCratesOfAContinuedGameAreFilledForItsDaysSurvived()
+        {
+            var errors = new List<string>();
+            var dataPath = TestGame.NewDataPath();
+            var gameManager = BootTests.Boot(errors, dataPath);
+            gameManager.LevelManager.Player.PlayerStatsController.TotalSecondsPlayed = 6 * 1200;
+            gameManager.DataManager.SaveLoadManager.SaveGame(false);
+
+            BootTests.Boot(errors, dataPath, () => AddCrates(null, 6));
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Contains(Object.FindObjectsOfType<LootInventoryBox>(), crate => crate.GetInventoryList()[0].GetAmountResourceByName("wood_plank") > 0);
         }
 
         [Fact]

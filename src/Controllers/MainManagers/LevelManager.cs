@@ -114,7 +114,6 @@ namespace Assets.Scripts.Controllers.MainManagers
             TargetManager.Init(_gameManager);
 
             EnviromentManager = _scriptsCarrierGo.AddComponent<EnviromentManager>();
-            EnviromentManager.Init(_gameManager);
 
             InitializeGroundItemsController();
             InitializeTransportManager();

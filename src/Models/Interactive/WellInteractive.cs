@@ -64,9 +64,7 @@ namespace Assets.Scripts.Models.Interactive
                 return;
 
             ProcessSourceItem();
-            // Progress is set even when no item was found; Update then does nothing until an item
-            // is assigned.
-            _processStatus.OnProgress = true;
+            _processStatus.OnProgress = _processStatus.ItemProcessing != null;
 
             if (_processStatus.ItemProcessing != null)
                 EventBus.Instance.Publish(Topic.OnConvertItemStarted, new ConvertItemMessage(Topic.OnConvertItemStarted,

@@ -431,7 +431,7 @@ namespace Assets.Scripts.Models.MapConstructions
             {
                 if (customPlacedObject != null)
                 {
-                    foreach (var customObject in customPlacedObject)
+                    foreach (var customObject in customPlacedObject.ToArray())
                     {
                         customObject.DestroyCustomObject();
                     }

@@ -75,13 +75,17 @@ namespace Assets.Scripts.UI.GameUi.Electricity
             RefreshList();
 
             // Preselects the current switch only if it is still in the list; otherwise the label
-            // keeps its default localized text.
+            // and the value of the consumer shown before are cleared.
             if (_consumer.ParentSwitch != null && PopupList.items.Contains(_consumer.ParentSwitch.LineId))
             {
                 // Localization is turned off so it does not overwrite the raw line id.
                 SelectedItemLabel.GetComponent<UILocalize>().enabled = false;
                 SelectedItemLabel.text = _consumer.ParentSwitch.LineId;
                 PopupList.value = _consumer.ParentSwitch.LineId;
+            }
+            else
+            {
+                SelectedItemLabel.text = PopupList.value = null;
             }
             _refreshListFlag = false;
         }

@@ -107,6 +107,7 @@ namespace Assets.Scripts.UI.GameUi.Electricity
             {
                 IdLabelLocalize.enabled = true;
                 IdLabel.text = Localization.Get("ui-not_connected_to_ecu");
+                PopupList.value = null;
             }
             _refreshListFlag = false;
         }

@@ -185,10 +185,6 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
 
         private void OnDragEnd()
         {
-            if (ItemHolder == null)
-            {
-                return;
-            }
             // The drag icon is destroyed and the real view is restored whether or not the drop
             // moved the item.
             Destroy(DragObject);
