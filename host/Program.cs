@@ -6,8 +6,8 @@ namespace Host
 {
     /// <summary>
     /// The start: does the engine's part and no more. Makes the first scene's object carrying
-    /// GameManager, then runs frames at a fixed step for the seconds given (default 10); the game's
-    /// log is printed by the engine stand-in's Debug.
+    /// GameManager, then runs frames at a fixed step for the seconds given (default 10) and quits
+    /// as the engine does; the game's log is printed by the engine stand-in's Debug.
     /// </summary>
     public static class Program
     {
@@ -21,6 +21,7 @@ namespace Host
             {
                 Frames.Step(Step);
             }
+            Frames.Quit();
         }
     }
 }

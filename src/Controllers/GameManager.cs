@@ -72,6 +72,32 @@ namespace Assets.Scripts.Controllers
             DataManager.SaveLoadManager.StartGame();
         }
 
+        private void Update()
+        {
+            GameServerApi.WriteUserIfDirty();
+        }
+
+        private void OnApplicationPause(bool paused)
+        {
+            if (paused)
+            {
+                OnApplicationQuit();
+            }
+        }
+
+        /// <summary>
+        /// A mobile game is left by pausing it: a running island is saved to the user record,
+        /// which is written at once.
+        /// </summary>
+        private void OnApplicationQuit()
+        {
+            if (LevelManager != null && LevelManager.Player != null)
+            {
+                DataManager.SaveLoadManager.SaveGame(true);
+            }
+            GameServerApi.WriteUserIfDirty();
+        }
+
         private T AddChild<T>(string prefabPath) where T : Component
         {
             var go = Instantiate(Resources.Load<GameObject>(prefabPath));

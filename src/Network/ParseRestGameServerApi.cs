@@ -115,6 +115,19 @@ namespace Assets.Scripts.Network
             Update(fields);
         }
 
+        /// <summary>
+        /// A user changed here (money, settings, save) is written to the server and the local copy.
+        /// A user that is not logged in stays dirty: it has no server record to write to.
+        /// </summary>
+        public void WriteUserIfDirty()
+        {
+            if (User.IsDirty && User.IsLoggedIn && Update(User.GetSerializedJsonToServer()))
+            {
+                SaveLocalUserData();
+                User.IsDirty = false;
+            }
+        }
+
         private bool Update(JSONObject fields)
         {
             if (ParseUserStore.UpdateUser(User.Id, User.SessionToken, fields.ToString()))

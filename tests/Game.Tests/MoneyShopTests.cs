@@ -4,6 +4,7 @@ using Assets.Scripts.Controllers.GiveawaySystem;
 using Assets.Scripts.Tools.WorkWithFiles;
 using Assets.Scripts.UI.GameUi.GameDialogs;
 using Assets.Scripts.UI.MainMenuUi.MainMenuDialogs;
+using GameServer;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -54,7 +55,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TodaysBonusIsClaimedOnceAndRemembered()
+        public void TodaysBonusIsClaimedOnceAndRememberedWithItsMoney()
         {
             var errors = new List<string>();
             var dataPath = TestGame.NewDataPath();
@@ -67,7 +68,10 @@ namespace Game.Tests
 
             Assert.Equal(100, gameManager.GameMoney.GetMoneyAmount());
             Assert.False(dialog.IsShown);
-            var giveaway = BootTests.Boot(errors, dataPath).DataManager.GiveawayManager;
+            gameManager = BootTests.Boot(errors, dataPath);
+            var giveaway = gameManager.DataManager.GiveawayManager;
+            Assert.Equal(100, gameManager.GameMoney.GetMoneyAmount());
+            Assert.Equal("100", (string)ParseUserStore.StandInUsers[0]["Money"]);
             Assert.False(giveaway.DailyBonusAvailable);
             Assert.Equal(DailyBonusState.Taked, giveaway.DailyBonusesModels[0].State);
             Assert.Null(Object.FindObjectOfType<UiDailyBonusPanel>());

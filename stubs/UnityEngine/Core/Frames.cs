@@ -35,6 +35,22 @@ namespace UnityEngine
             Engine.FlushDestroys();
         }
 
+        /// <summary>
+        /// Sends what the engine sends to the scripts when the player leaves the game (true) or comes back (false).
+        /// </summary>
+        public static void Pause(bool paused)
+        {
+            SendToActive("OnApplicationPause", paused);
+        }
+
+        /// <summary>
+        /// Sends what the engine sends to the scripts before it quits.
+        /// </summary>
+        public static void Quit()
+        {
+            SendToActive("OnApplicationQuit");
+        }
+
         public static void Reset()
         {
             Engine.Clear();
@@ -57,6 +73,17 @@ namespace UnityEngine
                 if (b._started && b.isActiveAndEnabled && !b._destroyed)
                 {
                     Engine.Send(b, message);
+                }
+            }
+        }
+
+        private static void SendToActive(string message, params object[] args)
+        {
+            foreach (var b in Object.FindObjectsOfType<Behaviour>())
+            {
+                if (b.isActiveAndEnabled)
+                {
+                    Engine.Send(b, message, args);
                 }
             }
         }
