@@ -378,6 +378,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheControlUnitsDialogClosesOnItsSecondOpeningToo()
+        {
+            Start();
+            var ecu = Fit<ElectricalControlUnitInteractive>(Foundation(), "electrical_control_unit", 0f);
+            for (var opening = 1; opening <= 2; opening++)
+            {
+                LongTap(ecu);
+                var dialog = Object.FindObjectOfType<ElectricalControlUnitDialogView>();
+                Tap(dialog.CloseButton);
+                Assert.False(dialog.IsShown);
+            }
+            AssertNoErrors();
+        }
+
+        [Fact]
         public void ASwitchCutsOnlyItsLineAndTheMainSwitchStopsEveryRunningGenerator()
         {
             Start();

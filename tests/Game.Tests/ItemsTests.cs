@@ -342,6 +342,7 @@ namespace Game.Tests
             Assert.Equal(15, inventory.GetAmountResourceByName("ticket"));
             TestGame.Run(5f);
             elevator.Use(player);
+            dialog = Object.FindObjectOfType<UiLootElevatorDialog>();
             Tap(dialog.PremiumButton);
 
             Assert.True(errors.Count == 0, string.Join("\n", errors));

@@ -259,7 +259,7 @@ namespace Game.Tests
             Assert.True(Dialog.IsShown);
             Assert.Equal("ui_tutorial_finish", Dialog.Content.text);
             Assert.False(_game.QuestManager.TutorialPanel.IsShown);
-            Assert.False(Object.FindObjectOfType<QuestHintPanel>().IsShown);
+            Assert.Null(Object.FindObjectOfType<QuestHintPanel>());
             Assert.False(_game.LevelManager.Player.PlayerMovementController.Locked);
         }
 

@@ -6,8 +6,9 @@ using UnityEngine;
 namespace Assets.Scripts.Controllers.MainManagers.DisplayManagers
 {
     /// <summary>
-    /// Shows dialogs and panels by name. A view is made once from its reference under UIRoot and
-    /// kept; shown views get OnUpdate each frame.
+    /// Shows dialogs and panels by name. A view is made from its reference under UIRoot and kept
+    /// until it is closed, so each opening after a close initializes a new one, whose OnInitialize
+    /// sets again what the last OnClose undid; shown views get OnUpdate each frame.
     /// </summary>
     public class DisplayManager : MonoBehaviour
     {
@@ -39,6 +40,11 @@ namespace Assets.Scripts.Controllers.MainManagers.DisplayManagers
             {
                 view = GameResourcesManager.AddChildFromReference(UIRoot.gameObject, viewName).GetComponent<UiBaseView>();
                 _views[viewName] = view;
+                view.OnCloseAction += closed =>
+                {
+                    _views.Remove(viewName);
+                    Destroy(closed.gameObject);
+                };
             }
             view.Init(_gameManager, args);
             view.Show();
@@ -47,7 +53,7 @@ namespace Assets.Scripts.Controllers.MainManagers.DisplayManagers
 
         private void Update()
         {
-            foreach (var view in _views.Values)
+            foreach (var view in new List<UiBaseView>(_views.Values))
             {
                 if (view.IsShown)
                 {

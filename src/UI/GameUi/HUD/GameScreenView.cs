@@ -31,6 +31,7 @@ namespace Assets.Scripts.UI.GameUi.HUD
         public UiConstructionButtonsView ConstructionButtons;
         public UiFishingWidget FishingWidget;
         public UiJoystickController Joystick;
+        public GameObject WorldMapButton;
         /// <summary>
         /// One root a screen mode, named as the mode; only the current mode's root is active.
         /// </summary>
@@ -62,6 +63,7 @@ namespace Assets.Scripts.UI.GameUi.HUD
             CompassView.Initialize(player);
             // A tap on the compass opens the island map.
             UIEventListener.Get(CompassView.gameObject).onClick += go => gameManager.DisplayManager.ShowDialogView("MapDialog");
+            UIEventListener.Get(WorldMapButton).onClick += go => gameManager.DisplayManager.ShowDialogView("WorldMapDialog");
             NoConstructionMarker.SetActive(false);
             QuickSlotsPanel.Init(gameManager);
             QuickSlotsPanel.SetInventory(player.InventoryController.PlayerInventory.QuickSlots);
