@@ -80,9 +80,8 @@ namespace Assets.Scripts.Models
                     AchievementType.RabbitLover, _gameManager));
 
             Debug.Log("PlayerPrefs.HasKey(NOT_UPLOADED_ACHIEVEMENTS) " + PlayerPrefs.HasKey(NOT_UPLOADED_ACHIEVEMENTS));
-            // if we have unsent achievements and user is logged in
-            if (PlayerPrefs.HasKey(NOT_UPLOADED_ACHIEVEMENTS) &&
-                _gameManager.GameServerApi.User.IsLoggedIn)
+            // if we have unsent achievements
+            if (PlayerPrefs.HasKey(NOT_UPLOADED_ACHIEVEMENTS))
             {
                 string achs = PlayerPrefs.GetString(NOT_UPLOADED_ACHIEVEMENTS);
 
@@ -92,9 +91,12 @@ namespace Assets.Scripts.Models
 
                 FillData();
 
-                // we have unsent achievements (to the game and to the server)
-                SendParseAchievements();
-                SendSocialAchievements();
+                // we have unsent achievements (to the game and to the server), sent when user is logged in
+                if (_gameManager.GameServerApi.User.IsLoggedIn)
+                {
+                    SendParseAchievements();
+                    SendSocialAchievements();
+                }
             }
         }
 

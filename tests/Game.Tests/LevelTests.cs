@@ -19,14 +19,20 @@ namespace Game.Tests
                 .Select(slot => slot.PlacedItem.Item.Names[0] + " x" + slot.PlacedItem.Amount).ToArray();
         }
 
+        private static void Tap(GameObject button)
+        {
+            UIEventListener.Get(button).onClick(button);
+        }
+
         /// <summary>
-        /// Taps an island on the world map, as the HUD's map does; the current island only saves.
+        /// Opens the world map with the HUD's button and taps an island; the current island only saves.
         /// </summary>
         private static void TapIsland(GameManager gameManager, string island)
         {
-            var worldMap = (WorldMapDialogView)gameManager.DisplayManager.ShowDialogView("WorldMapDialog");
+            Tap(gameManager.LevelManager.Player.PlayerUiController.GameScreenView.WorldMapButton);
+            var worldMap = Object.FindObjectOfType<WorldMapDialogView>();
             var islandButton = island == "HarborIsland" ? worldMap.HarborIsland : worldMap.MainIsland;
-            UIEventListener.Get(islandButton).onClick(islandButton);
+            Tap(islandButton);
             TestGame.Run(1);
         }
 
@@ -49,14 +55,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASaveAfterPlayIsContinuedOnTheNextStart()
+        public void AQuitSavesThePlayAndTheNextStartContinuesItFacingTheSameWay()
         {
             var dataPath = TestGame.NewDataPath();
             var errors = new List<string>();
             var gameManager = BootTests.Boot(errors, dataPath);
-            var inventory = gameManager.LevelManager.Player.InventoryController.PlayerInventory;
+            var player = gameManager.LevelManager.Player;
+            var inventory = player.InventoryController.PlayerInventory;
             inventory.AddItem("wood", 3);
-            TapIsland(gameManager, "FarmIsland");
+            player.PlayerMovementController.RotationX = 61f;
+            TestGame.Run(1);
+            Frames.Quit();
             var gameTime = gameManager.LevelManager.WorldController.GameTimeController;
             var day = gameTime.GetCurrentGameDay();
             var cycleTime = gameTime.GetCurrentCycleTime();
@@ -70,6 +79,7 @@ namespace Game.Tests
             Assert.Contains("wood x3", bag);
             Assert.Equal(bag, Items(inventory.BagInventory));
             Assert.Equal(quickSlots, Items(inventory.QuickSlots));
+            Assert.Equal(61f, gameManager.LevelManager.Player.transform.eulerAngles.y, 0.01f);
             gameTime = gameManager.LevelManager.WorldController.GameTimeController;
             Assert.Equal(day, gameTime.GetCurrentGameDay());
             // The continued clock has run on for the frames after the load and the seconds offline.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Assets.Scripts.Models;
 using GameServer;
@@ -51,6 +52,7 @@ namespace Game.Tests
 
             settings = BootTests.Boot(errors, dataPath).DataManager.SettingsManager;
             Assert.Equal("Russian", settings.GetCurrentLanguage());
+            Assert.Equal("Russian", Localization.language);
             Assert.Equal(0.8f, settings.CurrentPreset.SoundVolume);
             Assert.Empty(errors);
         }
@@ -70,7 +72,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnAchievementIsKeptLocallyAndSentOnTheNextLogin()
+        public void AnAchievementIsKeptLocallySentOnTheNextLoginAndKeptOnAStartThatCannotLogIn()
         {
             var errors = new List<string>();
             var dataPath = TestGame.NewDataPath();
@@ -80,6 +82,12 @@ namespace Game.Tests
             var achievements = BootTests.Boot(errors, dataPath).DataManager.SocialManager.AchievementsController;
             Assert.Equal(5, (int)ParseUserStore.StandInUsers[0]["Achievements"]["Lumberjack"]);
             Assert.Equal(5f, achievements.GetSerializedJson()["Lumberjack"]["current_value"].n);
+
+            File.Delete(Path.Combine(dataPath, "GameServerUsers.json"));
+            var game = BootTests.Boot(errors, dataPath);
+            TestGame.Run(10);
+            Assert.False(game.GameServerApi.User.IsLoggedIn);
+            Assert.Equal(5f, game.DataManager.SocialManager.AchievementsController.GetSerializedJson()["Lumberjack"]["current_value"].n);
             Assert.Empty(errors);
         }
 

@@ -105,6 +105,7 @@ namespace Assets.Scripts.Models.GameSettings {
                 Terrain.activeTerrain.detailObjectDensity = CurrentPreset.GrassAmount;
             _gameManager.SoundManager.SetCommonFxVolume(CurrentPreset.SoundVolume);
             _gameManager.SoundManager.SetCommonMusicVolume(CurrentPreset.MusicVolume);
+            Localization.language = CurrentPreset.CurrentLanguage;
         }
 
         /// <summary>

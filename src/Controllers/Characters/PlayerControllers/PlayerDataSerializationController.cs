@@ -105,6 +105,8 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 			_player.PlayerStatsController.TotalInGameDays = Mathf.FloorToInt((float)saveModel.TotalSecondsPlayed / (float)_gameManager.LevelManager.WorldController.GameTimeController.GetFullCycleTime());
 
             _player.CachedTransform.localPosition = saveModel.Position;
+			// The movement controller turns the body to its spawn yaw, which the body still has, plus RotationX.
+			_player.PlayerMovementController.RotationX = saveModel.Rotation.y - _player.CachedTransform.localEulerAngles.y;
 			_player.CachedTransform.localEulerAngles = saveModel.Rotation;
 			_player.PlayerMovementController.InBunker = saveModel.InBunker;
 			_player.PlayerCameraFxController.ScreenEffects.GlobalLight.SetActive(!saveModel.InBunker);
