@@ -74,6 +74,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BearsDeerFoxesAndZombiesSpawnFromTheirTemplatesTheHuntersAsPredators()
+        {
+            var errors = new List<string>();
+            var gameManager = BootTests.Boot(errors);
+
+            var animals = new[] {AnimalType.熊, AnimalType.鹿, AnimalType.狐狸, AnimalType.僵尸}
+                .Select((type, i) => Spawn(gameManager, type, new Vector3(500f + 50f * i, 0f, 500f), 10f)).ToArray();
+            TestGame.Run(1);
+
+            Assert.True(errors.Count == 0, string.Join("\n----\n", errors));
+            Assert.Equal(new[] {250f, 60f, 40f, 100f}, animals.Select(animal => animal.MaxHealth));
+            Assert.Equal(new[] {true, false, true, true}, animals.Select(animal => animal is PredatorAnimal));
+        }
+
+        [Fact]
         public void ARabbitFleesWhenThePlayerNearsAndCalmsDownWhenHeLeaves()
         {
             var gameManager = BootTests.Boot(new List<string>());

@@ -10,12 +10,14 @@ namespace Game.Tests
     {
         /// <summary>
         /// Starts the game as the host does and runs past the loader's fade, collecting the errors
-        /// and exceptions logged from the first frame on.
+        /// and exceptions logged from the first frame on. The island scene's objects that a test
+        /// needs are built before its load and kept through it.
         /// </summary>
-        internal static GameManager Boot(List<string> errors, string dataPath = null)
+        internal static GameManager Boot(List<string> errors, string dataPath = null, System.Action buildScene = null)
         {
             OihInAppController.m_StoreController = null;
             var gameManager = TestGame.Start(dataPath, 0);
+            buildScene?.Invoke();
             Application.logMessageReceived += (condition, stackTrace, type) =>
             {
                 if (type == LogType.Exception || type == LogType.Error)

@@ -120,21 +120,25 @@ namespace Game.Tests
             var player = gameManager.LevelManager.Player;
             var quickSlots = player.PlayerUiController.GameScreenView.QuickSlotsPanel;
             var inventory = player.InventoryController.PlayerInventory;
-            inventory.QuickSlots.Add(FactoryManager.ItemHolderFactory.GetItem("blueprint_wood_plank", 2));
+            inventory.QuickSlots.Add(FactoryManager.ItemHolderFactory.GetItem("blueprint_metal_hatchet", 2));
+            inventory.QuickSlots.Add(FactoryManager.ItemHolderFactory.GetItem("stone_hatchet", 1, 1f));
             player.PlayerStatsController.Thirst.CurrentValue = 50f;
 
             Tap(quickSlots.InventorySlotViewControllers[1].gameObject);
             Tap(quickSlots.InventorySlotViewControllers[2].gameObject);
             Tap(quickSlots.InventorySlotViewControllers[2].gameObject);
-            Tap(quickSlots.InventorySlotViewControllers[0].gameObject);
+            Tap(quickSlots.InventorySlotViewControllers[3].gameObject);
 
             Assert.True(errors.Count == 0, string.Join("\n", errors));
             Assert.Equal(80f, player.PlayerStatsController.Thirst.CurrentValue, 1);
-            Assert.Equal(new[] {"knife x1", "water_bottle x4", "blueprint_wood_plank x1", "-", "-"}, Items(inventory.QuickSlots));
-            Assert.Equal(new[] {"wood_plank"}, player.PlayerStatsController.BlueprintsData.LearnedBlueprints);
+            Assert.Equal(new[] {"knife x1", "water_bottle x4", "blueprint_metal_hatchet x1", "stone_hatchet x1", "-"}, Items(inventory.QuickSlots));
+            Assert.Equal(new[] {"metal_hatchet"}, player.PlayerStatsController.BlueprintsData.LearnedBlueprints);
+            // The learned recipe joins the eight default ones.
+            Assert.Equal(9, player.PlayerUiController.GameScreenView.CraftPanel.GetComponentsInChildren<CraftSlotController>(true).Length);
             var hands = player.PlayerEquipmentController.GetCurrentItemController();
             Assert.IsType<MeleeItemController>(hands);
-            Assert.Equal("knife", hands.SelectedItem.Item.Names[0]);
+            Assert.Equal("stone_hatchet", hands.SelectedItem.Item.Names[0]);
+            Assert.Equal("StoneHatchet(Clone)", hands.HandsController.InstantiatedWeapon.name);
             Assert.True(quickSlots.HasActiveItem());
         }
 
@@ -150,6 +154,9 @@ namespace Game.Tests
 
             Tap(screen.ModeButtons.CraftButton);
             SelectRecipe(screen.CraftPanel, CraftCategory.Resource);
+            var recipe = screen.CraftPanel.CraftDescriptionView.RecipeView.RecipeItemViewList;
+            Assert.Equal(("itm-wood", "x2", "(5)"), (recipe[0].ItemNameLabel.text, recipe[0].AmountLabel.text, recipe[0].AmountInInventoryLabel.text));
+            Assert.False(recipe[1].gameObject.activeSelf);
             Tap(screen.CraftPanel.CraftDescriptionView.StartCraftButton);
             TestGame.Run(1f);
             var progress = screen.CraftView.CraftProgressWidget;

@@ -4,7 +4,6 @@ using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters;
 using Assets.Scripts.Controllers.Characters.Behaviours;
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using Assets.Scripts.Controllers.MainManagers.InApps;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.Spawn;
@@ -23,9 +22,9 @@ namespace Game.Tests
     {
         private readonly List<string> _errors = new List<string>();
 
-        private PlayerViewController Start()
+        private PlayerViewController Start(System.Action buildScene = null)
         {
-            return BootTests.Boot(_errors).LevelManager.Player;
+            return BootTests.Boot(_errors, null, buildScene).LevelManager.Player;
         }
 
         private void AssertNoErrors()
@@ -57,7 +56,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The bed a player places, in front of the player's camera.
+        /// The bed a player places, before the player, who looks at it.
         /// </summary>
         private static BedInteractive PlaceBed(PlayerViewController player)
         {
@@ -68,6 +67,7 @@ namespace Game.Tests
             bed.transform.position = player.transform.position + new Vector3(0f, 0f, 2f);
             var bedInteractive = bed.AddComponent<BedInteractive>();
             bedInteractive.Init(player.GameManager);
+            Camera.main.transform.LookAt(bed.transform.position);
             return bedInteractive;
         }
 
@@ -261,6 +261,7 @@ namespace Game.Tests
             var screen = player.PlayerUiController.GameScreenView;
             var bag = player.InventoryController.PlayerInventory;
             level.WorldObjectsCreator.CreateWorldItem(FactoryManager.ItemHolderFactory.GetItem("wood", 3), new Vector3(0f, 0f, 2f), Vector3.zero);
+            Camera.main.transform.LookAt(new Vector3(0f, 0f, 2f));
 
             TestGame.Run(1.2f);
             Assert.Equal("itm-wood", screen.ScreenCenterView.CentralInfoLabel.text);
@@ -291,7 +292,7 @@ namespace Game.Tests
         [Fact]
         public void KnifeHitsKillARabbitThatAutoAimFollowsAndMineATree()
         {
-            var player = Start();
+            var player = Start(() => TestGame.PlantTree(new Vector3(0f, 0f, 2f)));
             var gameManager = player.GameManager;
             var screen = player.PlayerUiController.GameScreenView;
             var zone = new GameObject("Zone").AddComponent<AnimalsSpawnZone>();
@@ -316,14 +317,12 @@ namespace Game.Tests
             Assert.IsType<BasicLifeFormBehavior.BaseDeadState>(rabbit.Behaviour.CurrentState);
             Assert.Null(player.WorldInteractionController.NearAnimal);
 
-            var tree = new GameObject("Tree");
-            tree.AddComponent<BoxCollider>();
-            tree.transform.position = new Vector3(0f, 0f, 2f);
-            var producer = tree.AddComponent<ResourceProducer>();
-            producer.ProducerType = ResourceProducerType.树;
-            producer.Init(gameManager);
-            var wood = producer.Products[0].Value;
+            // Back by the terrain's tree, the tree spawner moves onto it at its next refresh.
             player.transform.position = Vector3.zero;
+            TestGame.Run(1.2f);
+            var producer = Object.FindObjectsOfType<ResourceProducer>().Single(p => p.ProducerType == ResourceProducerType.树);
+            var wood = producer.Products[0].Value;
+            Camera.main.transform.LookAt(producer.transform.position);
             Tap(screen.ActionButtons.AttackButton);
             TestGame.Run(0.7f);
 
@@ -362,6 +361,7 @@ namespace Game.Tests
             target.transform.position = new Vector3(0f, 0f, 50f);
             var bed = target.AddComponent<BedInteractive>();
             bed.Init(player.GameManager);
+            Camera.main.transform.LookAt(target.transform.position);
             Tap(screen.ActionButtons.AttackButton);
             Assert.Equal(4, held.AmmoAmount);
             Assert.Equal(250f - 60f, bed.GetHp());
@@ -402,24 +402,14 @@ namespace Game.Tests
         [Fact]
         public void TheRodHeldOverTheWaterHooksANearFishIntoTheBag()
         {
-            OihInAppController.m_StoreController = null;
-            TestGame.Start(null, 0);
             // The sea from z = 80 on, its fish by the shore, far from where the player starts.
-            Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/WaterVolume"), new Vector3(0f, 0f, 100f), Quaternion.identity));
-            Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/FishSpawn"), new Vector3(0f, 0.5f, 81f), Quaternion.identity));
-            Application.logMessageReceived += (condition, stackTrace, type) =>
+            var player = Start(() =>
             {
-                if (type == LogType.Exception || type == LogType.Error)
-                {
-                    _errors.Add(condition + stackTrace);
-                }
-            };
-            TestGame.Run(4);
-            var player = Object.FindObjectOfType<PlayerViewController>();
+                Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/WaterVolume"), new Vector3(0f, 0f, 100f), Quaternion.identity));
+                Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/FishSpawn"), new Vector3(0f, 0.5f, 81f), Quaternion.identity));
+            });
             var screen = player.PlayerUiController.GameScreenView;
             var fishSpawn = player.GameManager.LevelManager.FishSpawnController;
-            // The rod's tip as its rig holds it, above and before the eyes (the rig's art is not written).
-            player.PlayerEquipmentController.RodHands.WeaponPlacer.transform.localPosition = new Vector3(0f, 2f, 3f);
 
             Assert.IsType<RodItemController>(TakeInHand(player, "fishing_rod"));
             player.transform.position = new Vector3(0f, 0f, 78f);

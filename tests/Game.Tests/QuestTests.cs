@@ -50,9 +50,14 @@ namespace Game.Tests
             _game.QuestManager.Clear();
         }
 
+        /// <summary>
+        /// The island's tree near where the player hunts.
+        /// </summary>
+        private static readonly Vector3 TreeAt = new Vector3(410f, 0f, -250f);
+
         private void Start(string dataPath = null)
         {
-            _game = BootTests.Boot(_errors, dataPath);
+            _game = BootTests.Boot(_errors, dataPath, () => TestGame.PlantTree(TreeAt));
             RunUntil(() => Current != null);
         }
 
@@ -113,12 +118,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Strikes the object with what is in hand, standing beside it.
+        /// Strikes the object with what is in hand, standing on the ground beside it.
         /// </summary>
         private void Strike(Component target, Vector3 from)
         {
             var player = _game.LevelManager.Player;
-            player.transform.position = target.transform.position + from;
+            var at = target.transform.position + from;
+            player.transform.position = new Vector3(at.x, 0f, at.z);
             Camera.main.transform.LookAt(target.transform.position);
             Tap(player.PlayerUiController.GameScreenView.ActionButtons.AttackButton);
             TestGame.Run(0.7f);
@@ -134,17 +140,24 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A tree or a rock before the player; the scenes that hold them are not written.
+        /// The tree spawner, once it has moved onto the island's tree.
         /// </summary>
-        private ResourceProducer Producer(ResourceProducerType type)
+        private static ResourceProducer Tree()
         {
-            var producer = new GameObject("Producer");
-            producer.AddComponent<BoxCollider>();
-            producer.transform.position = _game.LevelManager.Player.transform.position + new Vector3(0f, 0f, 3f);
-            var resourceProducer = producer.AddComponent<ResourceProducer>();
-            resourceProducer.ProducerType = type;
-            resourceProducer.Init(_game);
-            return resourceProducer;
+            var spawner = Object.FindObjectsOfType<ResourceProducer>().Single(producer => producer.ProducerType == ResourceProducerType.树);
+            RunUntil(() => (spawner.transform.position - TreeAt).sqrMagnitude < 2f);
+            return spawner;
+        }
+
+        /// <summary>
+        /// A rock of the island's resource zones before the player; the scene that holds it is not written.
+        /// </summary>
+        private ResourceProducer Rock()
+        {
+            var rock = Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/StoneResSpawner"),
+                _game.LevelManager.Player.transform.position + new Vector3(0f, 0f, 3f), Quaternion.identity).GetComponent<ResourceProducer>();
+            rock.Init(_game);
+            return rock;
         }
 
         /// <summary>
@@ -212,10 +225,10 @@ namespace Game.Tests
                     Tap(screen.PlayerPanel.CloseButton);
                     break;
                 case "step 10":
-                    Hit(Producer(ResourceProducerType.树), new Vector3(0f, 0f, -2f));
+                    Hit(Tree(), new Vector3(0f, 0f, -2f));
                     break;
                 case "step 11":
-                    Hit(Producer(ResourceProducerType.石头), new Vector3(0f, 0f, -2f));
+                    Hit(Rock(), new Vector3(0f, 0f, -2f));
                     break;
                 case "step 12":
                     Tap(screen.ModeButtons.CraftButton);
@@ -230,6 +243,7 @@ namespace Game.Tests
                     CloseDialogs();
                     Tap(Slot(screen.QuickSlotsPanel, "campfire").gameObject);
                     CloseDialogs();
+                    Camera.main.transform.LookAt(player.transform.position + player.transform.forward * 2f);
                     TestGame.Run(0.5f);
                     Tap(screen.ActionButtons.AttackButton);
                     break;
@@ -341,7 +355,7 @@ namespace Game.Tests
             Start(dataPath);
             PlayTo("step 10");
             CloseDialogs();
-            Strike(Producer(ResourceProducerType.树), new Vector3(0f, 0f, -2f));
+            Strike(Tree(), new Vector3(0f, 0f, -2f));
             var wood = ((GatherOrBuyItemTask)Quest.CurrentTaskFromQueue).CurrentCount;
             var worldMap = (WorldMapDialogView)_game.DisplayManager.ShowDialogView("WorldMapDialog");
             Tap(worldMap.MainIsland);

@@ -29,6 +29,17 @@ namespace Game.Tests
             return gameManager;
         }
 
+        /// <summary>
+        /// The island's terrain with one tree at the position, kept through the scene load.
+        /// </summary>
+        public static void PlantTree(Vector3 position, float heightScale = 1f)
+        {
+            var terrain = new GameObject("Terrain").AddComponent<Terrain>();
+            terrain.transform.position = position;
+            terrain.terrainData.treeInstances = new[] {new TreeInstance {heightScale = heightScale}};
+            UnityEngine.Object.DontDestroyOnLoad(terrain.gameObject);
+        }
+
         public static void Run(float seconds, float step = 0.1f)
         {
             for (var time = 0f; time < seconds; time += step)

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Controllers.MainManagers.InApps;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.BaseBuildings;
@@ -30,29 +29,13 @@ namespace Game.Tests
         /// </summary>
         private static GameManager Boot(List<string> errors, string dataPath = null, params (string, Vector3)[] sceneObjects)
         {
-            return Boot(errors, dataPath, () =>
+            return BootTests.Boot(errors, dataPath, () =>
             {
                 foreach (var (name, position) in sceneObjects)
                 {
                     Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/" + name), position, Quaternion.identity));
                 }
             });
-        }
-
-        private static GameManager Boot(List<string> errors, string dataPath, System.Action buildScene)
-        {
-            OihInAppController.m_StoreController = null;
-            var gameManager = TestGame.Start(dataPath, 0);
-            buildScene();
-            Application.logMessageReceived += (condition, stackTrace, type) =>
-            {
-                if (type == LogType.Exception || type == LogType.Error)
-                {
-                    errors.Add(condition + stackTrace);
-                }
-            };
-            TestGame.Run(4);
-            return gameManager;
         }
 
         private static void Tap(GameObject go)
@@ -77,12 +60,33 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The camera stands at eye height over the player and looks at the point.
+        /// Takes the item in hand, looks at the point and taps attack to place it there.
         /// </summary>
-        private static void LookAt(GameManager gameManager, Vector3 point)
+        private static void PlaceAt(GameManager gameManager, string itemName, Vector3 point, int amount = 1)
         {
-            gameManager.LevelManager.Player.PlayerMovementController.CameraPivot.localPosition = new Vector3(0f, 1.7f, 0f);
+            Select(gameManager, itemName, amount);
+            LookAt(point);
+            TestGame.Run(0.2f);
+            Attack(gameManager);
+        }
+
+        /// <summary>
+        /// The player's camera, at his eyes, looks at the point.
+        /// </summary>
+        private static void LookAt(Vector3 point)
+        {
             Camera.main.transform.LookAt(point);
+        }
+
+        /// <summary>
+        /// Holds the use button down past the long tap's second.
+        /// </summary>
+        private static void LongTap(GameManager gameManager)
+        {
+            var button = gameManager.LevelManager.Player.PlayerUiController.GameScreenView.ActionButtons.UseButton.gameObject;
+            UIEventListener.Get(button).onPress(button, true);
+            TestGame.Run(1.2f);
+            UIEventListener.Get(button).onPress(button, false);
         }
 
         private static void Save(GameManager gameManager)
@@ -112,12 +116,18 @@ namespace Game.Tests
             Assert.Equal((12, 36, 5), (time.Hours, time.Minutes, time.CurrentTemp));
             Assert.Equal(12.6f, world.SkyTimeChangeController.SkyController.Cycle.Hour, 1);
             var player = gameManager.LevelManager.Player.transform;
-            Assert.Equal((player.position + new Vector3(0f, 0f, -10000f)).ToString(), Object.FindObjectOfType<RealSunPlaceController>().transform.position.ToString());
+            var sun = Object.FindObjectOfType<RealSunPlaceController>().transform;
+            TestGame.Run(0.2f);
+            // Past noon the sun stands high over the player, a little to the west.
+            Assert.InRange(sun.position.y - player.position.y, 9800f, 10000f);
+            Assert.InRange(sun.position.x - player.position.x, -2000f, -1000f);
             // The year of 365 days starts again at day 0.
             time.SetCurrentGameDay(365);
             time.SetCurrentCycleTime(1199.95f);
             TestGame.Run(0.1f);
             Assert.Equal((0, "January", 1), (time.GetCurrentGameDay(), time.MonthName, time.MonthDay));
+            TestGame.Run(0.2f);
+            Assert.InRange(sun.position.y - player.position.y, -10001f, -9800f);
         }
 
         [Fact]
@@ -163,14 +173,8 @@ namespace Game.Tests
             var errors = new List<string>();
             var dataPath = TestGame.NewDataPath();
             var gameManager = Boot(errors, dataPath);
-            Select(gameManager, "wood_foundation");
-            LookAt(gameManager, new Vector3(0f, 0f, 2f));
-            TestGame.Run(0.2f);
-            Attack(gameManager);
-            Select(gameManager, "wood_wall");
-            LookAt(gameManager, new Vector3(0f, 2f, 2f));
-            TestGame.Run(0.2f);
-            Attack(gameManager);
+            PlaceAt(gameManager, "wood_foundation", new Vector3(0f, 0f, 2f));
+            PlaceAt(gameManager, "wood_wall", new Vector3(0f, 2f, 2f));
             var constructions = gameManager.LevelManager.ConstructionManager.Constructions;
             Assert.Equal(new[] {"WoodFoundation(Clone)", "WoodWall(Clone)"}, constructions.Select(c => c.name));
             Assert.Same(constructions[0], constructions[1].Parent);
@@ -187,7 +191,7 @@ namespace Game.Tests
             var placer = constructions[0].GetComponentsInChildren<ConstructionPartPlacer>(true)[0];
             Assert.False(placer.gameObject.activeSelf);
             Select(gameManager, "crowbar");
-            LookAt(gameManager, new Vector3(0f, 2f, 2f));
+            LookAt(new Vector3(0f, 2f, 2f));
             Attack(gameManager);
             TestGame.Run(1f);
 
@@ -203,10 +207,7 @@ namespace Game.Tests
             var errors = new List<string>();
             var dataPath = TestGame.NewDataPath();
             var gameManager = Boot(errors, dataPath);
-            Select(gameManager, "campfire", 2);
-            LookAt(gameManager, new Vector3(0f, 0f, 2f));
-            TestGame.Run(0.2f);
-            Attack(gameManager);
+            PlaceAt(gameManager, "campfire", new Vector3(0f, 0f, 2f), 2);
             var placed = gameManager.LevelManager.GroundPlacedItemsManager.PlacedItems.Single();
             Assert.Equal("campfire", placed.Value);
             Assert.Equal("(0.0, 0.0, 2.0)", placed.Key.transform.position.ToString());
@@ -215,10 +216,49 @@ namespace Game.Tests
 
             gameManager = Boot(errors, dataPath);
 
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
             placed = gameManager.LevelManager.GroundPlacedItemsManager.PlacedItems.Single();
             Assert.Equal("campfire", placed.Value);
             Assert.Equal("(0.0, 0.0, 2.0)", placed.Key.transform.position.ToString());
+            // A long tap carries it where the player looks, the next one puts it down there.
+            LookAt(placed.Key.transform.position);
+            LongTap(gameManager);
+            LookAt(new Vector3(1f, 0f, 3f));
+            TestGame.Run(0.2f);
+            LongTap(gameManager);
+            TestGame.Run(1f);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            var dropped = placed.Key.transform.position;
+            Assert.Equal(0f, dropped.y);
+            Assert.InRange((dropped - new Vector3(1f, 0f, 3f)).magnitude, 0f, 0.6f);
+        }
+
+        [Fact]
+        public void AWellTheFittingsAndADoorWallTakenInHandShowTheirTemplatesAndArePlaced()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors);
+            PlaceAt(gameManager, "well", new Vector3(3f, 0f, 2f));
+            PlaceAt(gameManager, "wood_foundation", new Vector3(0f, 0f, 2f));
+            var hands = gameManager.LevelManager.Player.PlayerEquipmentController;
+            var templates = new List<string>();
+            // The switch goes on the door wall; the foundation's part placer is behind them.
+            foreach (var item in new[] {"wood_wall_door", "switch", "electrical_generator", "fuel_tank"})
+            {
+                Select(gameManager, item);
+                LookAt(new Vector3(0f, 2f, 2f));
+                TestGame.Run(0.2f);
+                templates.Add(hands.GetCurrentItemController().HandsController.InstantiatedWeapon.name);
+                Attack(gameManager);
+            }
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal(new[] {"WoodWallTemplate(Clone)", "SwitchTemplate(Clone)", "ElectricalGeneratorTemplate(Clone)", "FuelTankTemplate(Clone)"}, templates);
+            var well = gameManager.LevelManager.GroundPlacedItemsManager.PlacedItems.Single();
+            Assert.Equal(("well", "(3.0, 0.0, 2.0)"), (well.Value, well.Key.transform.position.ToString()));
+            var constructions = gameManager.LevelManager.ConstructionManager.Constructions;
+            Assert.Equal(new[] {"wood_foundation", "wood_wall_door"}, constructions.Select(c => c.GetSerializedObject().BaseItemName));
+            Assert.Equal("Switch(Clone)", Object.FindObjectOfType<ConstructionCustomObject>().name);
         }
 
         [Fact]
@@ -234,7 +274,7 @@ namespace Game.Tests
             TestGame.Run(3.5f);
             Assert.True(car.NeedRespawn);
             player.transform.position = new Vector3(0f, 0f, 11f);
-            LookAt(gameManager, new Vector3(0f, 0.5f, 8.5f));
+            LookAt(new Vector3(0f, 0.5f, 8.5f));
             player.WorldInteractionController.UseButtonClicked();
             Assert.False(car.NeedRespawn);
             Assert.Equal(0f, car.transform.localEulerAngles.z, 1);
@@ -251,7 +291,7 @@ namespace Game.Tests
             Assert.Equal(0f, gasCan.FluidAmount);
 
             player.transform.position = new Vector3(3f, 0f, 6f);
-            LookAt(gameManager, car.transform.position);
+            LookAt(car.transform.position);
             player.WorldInteractionController.UseButtonClicked();
             Assert.Same(car, player.WorldInteractionController.CarController);
             car.AccelModifier = 0.1f;
@@ -278,7 +318,9 @@ namespace Game.Tests
         public void AnEnabledTurretShootsThePlayerInRangeIsSwitchedByItsActivatorAndBlowsUpWhenDestroyed()
         {
             var errors = new List<string>();
-            var gameManager = Boot(errors, null, ("BunkerTurret", new Vector3(0f, 0f, 8f)));
+            // Away from the origin, where the terrain's tree spawner waits for a tree.
+            var gameManager = Boot(errors, null, ("BunkerTurret", new Vector3(10f, 0f, 8f)));
+            gameManager.LevelManager.Player.transform.position = new Vector3(10f, 0f, 0f);
             var health = gameManager.LevelManager.Player.PlayerStatsController.Health;
             var turret = Object.FindObjectOfType<BunkerTurret>();
             var activator = turret.GetComponent<TurrelActivator>();
@@ -291,7 +333,7 @@ namespace Game.Tests
             TestGame.Run(3f);
             // A pistol bullet's 20 points at 0.1 every half second.
             Assert.InRange(full - health.CurrentValue, 10f, 12f);
-            gameManager.LevelManager.Player.transform.position = new Vector3(0f, 0f, 5f);
+            gameManager.LevelManager.Player.transform.position = new Vector3(10f, 0f, 5f);
             var ammo = FactoryManager.ItemBasePool.GetItem("ammo_rifle");
             var beforeBlast = health.CurrentValue;
             turret.Hit(ammo, 1f);
@@ -344,10 +386,7 @@ namespace Game.Tests
             var errors = new List<string>();
             var dataPath = TestGame.NewDataPath();
             var gameManager = Boot(errors, dataPath);
-            Select(gameManager, "potato_bed");
-            LookAt(gameManager, new Vector3(0f, 0f, 2f));
-            TestGame.Run(0.2f);
-            Attack(gameManager);
+            PlaceAt(gameManager, "potato_bed", new Vector3(0f, 0f, 2f));
             var bed = Object.FindObjectOfType<GardenBed>();
             Assert.Equal("(0.0, 0.0, 2.0)", bed.transform.position.ToString());
             // A game hour of 50 s grows the plant from 0.2 to 1.
@@ -360,13 +399,13 @@ namespace Game.Tests
             Assert.InRange(bed.GrownHours, 0.5f, 0.6f);
             TestGame.Run(25f);
             Assert.Equal(Vector3.one, bed.Plant.localScale);
-            LookAt(gameManager, bed.transform.position);
+            LookAt(bed.transform.position);
             gameManager.LevelManager.Player.WorldInteractionController.UseButtonClicked();
             Assert.Equal(4, gameManager.LevelManager.Player.InventoryController.PlayerInventory.GetAmountResourceByName("potato"));
             Assert.Equal(0.2f, bed.Plant.localScale.x, 2);
 
             Select(gameManager, "plan_hut");
-            LookAt(gameManager, new Vector3(2f, 0f, 3f));
+            LookAt(new Vector3(2f, 0f, 3f));
             TestGame.Run(0.2f);
             var hut = Object.FindObjectOfType<BaseBuilding>();
             Assert.Equal("(2.0, 0.0, 3.0)", hut.transform.position.ToString());
@@ -405,12 +444,10 @@ namespace Game.Tests
         public void TheActiveClustersPlacersRespawnWhatIsTakenAndTheTreeSpawnerMovesToTheNearestTerrainTree()
         {
             var errors = new List<string>();
-            var gameManager = Boot(errors, null, () =>
+            var gameManager = BootTests.Boot(errors, null, () =>
             {
                 Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/ResourceSpawnZones"), new Vector3(10f, 0f, 10f), Quaternion.identity));
-                var terrain = new GameObject("Terrain").AddComponent<Terrain>();
-                terrain.terrainData.treeInstances = new[] {new TreeInstance {position = new Vector3(0.02f, 0f, 0.01f), heightScale = 2f}};
-                Object.DontDestroyOnLoad(terrain.gameObject);
+                TestGame.PlantTree(new Vector3(20f, 0f, 10f), 2f);
             });
             var zones = Object.FindObjectOfType<ResourceSpawnZonesAgregator>();
             Assert.Equal(ResourceProducerType.石头, zones.GetComponentInChildren<ResourceProducer>().ProducerType);

@@ -559,8 +559,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 		{
 			if (_currentMoveableObj != null)
 			{
-				_currentMoveableObj.Place();
-				_currentMoveableObj = null;
+				PlaceGrabItem();
 			}
 			else
 			{
