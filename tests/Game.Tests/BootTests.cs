@@ -10,8 +10,8 @@ namespace Game.Tests
     {
         /// <summary>
         /// Starts the game as the host does and runs past the loader's fade, collecting the errors
-        /// and exceptions logged from the first frame on. The scene's objects, if given, are built
-        /// before the first frame.
+        /// and exceptions logged from the first frame on. The island scene's objects that a test
+        /// needs are built before its load and kept through it.
         /// </summary>
         internal static GameManager Boot(List<string> errors, string dataPath = null, System.Action buildScene = null)
         {
