@@ -79,14 +79,28 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Holds the use button down past the long tap's second.
+        /// Holds the use button down; past a second it is a long tap.
         /// </summary>
-        private static void LongTap(GameManager gameManager)
+        private static void PressUse(GameManager gameManager, float seconds)
         {
             var button = gameManager.LevelManager.Player.PlayerUiController.GameScreenView.ActionButtons.UseButton.gameObject;
             UIEventListener.Get(button).onPress(button, true);
-            TestGame.Run(1.2f);
+            TestGame.Run(seconds);
             UIEventListener.Get(button).onPress(button, false);
+            TestGame.Run(0.2f);
+        }
+
+        /// <summary>
+        /// Puts the thumb on the move stick and pushes it by the delta (100 is full); null lets go.
+        /// </summary>
+        private static void Stick(GameManager gameManager, Vector2? push)
+        {
+            var area = gameManager.LevelManager.Player.PlayerUiController.GameScreenView.Joystick.MoveArea;
+            UIEventListener.Get(area).onPress(area, push.HasValue);
+            if (push.HasValue)
+            {
+                UIEventListener.Get(area).onDrag(area, push.Value);
+            }
         }
 
         private static void Save(GameManager gameManager)
@@ -221,10 +235,10 @@ namespace Game.Tests
             Assert.Equal("(0.0, 0.0, 2.0)", placed.Key.transform.position.ToString());
             // A long tap carries it where the player looks, the next one puts it down there.
             LookAt(placed.Key.transform.position);
-            LongTap(gameManager);
+            PressUse(gameManager, 1.2f);
             LookAt(new Vector3(1f, 0f, 3f));
             TestGame.Run(0.2f);
-            LongTap(gameManager);
+            PressUse(gameManager, 1.2f);
             TestGame.Run(1f);
 
             Assert.True(errors.Count == 0, string.Join("\n", errors));
@@ -292,11 +306,14 @@ namespace Game.Tests
 
             player.transform.position = new Vector3(3f, 0f, 6f);
             LookAt(car.transform.position);
-            player.WorldInteractionController.UseButtonClicked();
+            PressUse(gameManager, 0.1f);
             Assert.Same(car, player.WorldInteractionController.CarController);
-            car.AccelModifier = 0.1f;
+            // The stick forward and to the right drives the car and turns it right.
+            Stick(gameManager, new Vector2(50f, 100f));
             TestGame.Run(5f);
             Assert.InRange(car.VehicleContr.speed, 1f, 40f);
+            Assert.InRange(car.transform.eulerAngles.y, 10f, 180f);
+            Assert.True(car.transform.position.z > 16f);
             Assert.InRange(car.GasLevel, 49f, 49.99f);
             Assert.True(car.CarPartsConditions[CarPartType.Oil] < 60f);
             Assert.True(player.PlayerStatsController.Ratings.PlayerDrived > 0f);
@@ -312,6 +329,39 @@ namespace Game.Tests
             Assert.InRange(car.GasLevel, gas - 0.1f, gas);
             Assert.Equal(position.ToString(), car.transform.position.ToString());
             Assert.Equal(5, car.TrunkInventory.GetInventoryList()[0].GetAmountResource(FactoryManager.ItemBasePool.GetItem("wood")));
+        }
+
+        [Fact]
+        public void TheAttackButtonSwitchesTheHeadlightTheUseButtonGetsThePlayerOutToWalkAndAnEmptyTankStopsTheThrottle()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors, null, ("CarPlacer", new Vector3(0f, 0f, 6f)));
+            var player = gameManager.LevelManager.Player;
+            var car = Object.FindObjectOfType<OihCarController>();
+            player.transform.position = new Vector3(3f, 0f, 6f);
+            LookAt(car.transform.position);
+            PressUse(gameManager, 0.1f);
+            var headlight = car.CarHeadlight.gameObject.activeSelf;
+            Attack(gameManager);
+            Assert.NotEqual(headlight, car.CarHeadlight.gameObject.activeSelf);
+
+            PressUse(gameManager, 0.1f);
+            Assert.Null(player.WorldInteractionController.CarController);
+            Assert.Equal(car.ExitPoint.transform.position.ToString(), player.transform.position.ToString());
+            Stick(gameManager, new Vector2(0f, 100f));
+            TestGame.Run(1f);
+            Stick(gameManager, null);
+            Assert.True((player.transform.position - car.ExitPoint.transform.position).magnitude > 2f);
+
+            player.transform.position = new Vector3(3f, 0f, 6f);
+            LookAt(car.transform.position);
+            PressUse(gameManager, 0.1f);
+            car.GasLevel = 0f;
+            Stick(gameManager, new Vector2(0f, 100f));
+            TestGame.Run(2f);
+            Assert.Same(car, player.WorldInteractionController.CarController);
+            Assert.Equal((0f, 0f), (car.VehicleContr.throttleInput, car.VehicleContr.speed));
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
 
         [Fact]

@@ -414,6 +414,14 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
             _moveInputVector.z = direction.y;
         }
 
+        /// <summary>
+        /// The stick's last position, x sideways and z forward; the car is driven with it.
+        /// </summary>
+        public Vector3 MoveInput
+        {
+            get { return _moveInputVector; }
+        }
+
         public void SetRunMode(bool runModeState)
         {
             RunMode = runModeState;

@@ -152,6 +152,12 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 			{
 				return;
 			}
+			// In a car the use button gets the player out at the car's exit point.
+			if (CarController != null)
+			{
+				ExitCar();
+				return;
+			}
 			var cam = Camera.main;
 			var center = cam.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
 			if (RaycastIgnorePlayer(center, out var hit, USE_OBJECT_DISTANCE))
