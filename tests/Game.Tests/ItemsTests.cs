@@ -208,11 +208,7 @@ namespace Game.Tests
             firstDayCrate.gameObject.AddComponent<BoxCollider>();
             firstDayCrate.transform.position = Camera.main.transform.position + Camera.main.transform.forward * 2;
 
-            var useButton = player.PlayerUiController.GameScreenView.ActionButtons.UseButton.gameObject;
-            UIEventListener.Get(useButton).onPress(useButton, true);
-            TestGame.Run(0.2f);
-            UIEventListener.Get(useButton).onPress(useButton, false);
-            TestGame.Run(0.2f);
+            TestGame.PressUse(player, 0.2f);
             var cratePanel = player.PlayerUiController.GameScreenView.PlayerPanel.RootForChildPanels
                 .GetComponentInChildren<InventorySlotsPanel>();
             var bag = player.PlayerUiController.GameScreenView.PlayerPanel.BagInventorySlotsPanel;

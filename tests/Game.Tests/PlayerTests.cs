@@ -37,18 +37,6 @@ namespace Game.Tests
             UIEventListener.Get(go).onClick(go);
         }
 
-        /// <summary>
-        /// Holds the use button down for the given seconds, then lets it go.
-        /// </summary>
-        private static void PressUse(PlayerViewController player, float seconds)
-        {
-            var button = player.PlayerUiController.GameScreenView.ActionButtons.UseButton.gameObject;
-            UIEventListener.Get(button).onPress(button, true);
-            TestGame.Run(seconds);
-            UIEventListener.Get(button).onPress(button, false);
-            TestGame.Run(0.2f);
-        }
-
         private static bool Shown(string name)
         {
             var view = Object.FindObjectsOfType<UiBaseView>().SingleOrDefault(v => v.name.StartsWith(name));
@@ -163,7 +151,7 @@ namespace Game.Tests
             var screen = player.PlayerUiController.GameScreenView;
             PlaceBed(player);
 
-            PressUse(player, 0.3f);
+            TestGame.PressUse(player, 0.3f);
             Assert.True(Shown("SleepInBedDialog"));
             Tap(Object.FindObjectOfType<SleepInBedDialogView>().SleepButton);
             TestGame.Run(0.2f);
@@ -265,7 +253,7 @@ namespace Game.Tests
 
             TestGame.Run(1.2f);
             Assert.Equal("itm-wood", screen.ScreenCenterView.CentralInfoLabel.text);
-            PressUse(player, 0.3f);
+            TestGame.PressUse(player, 0.3f);
             Assert.Equal(3, bag.GetAmountResourceByName("wood"));
             Assert.Empty(Object.FindObjectsOfType<WorldItem>());
 
@@ -278,12 +266,12 @@ namespace Game.Tests
             Assert.False(screen.ActionButtons.GetItemFromGroundButton.gameObject.activeSelf);
 
             var bed = PlaceBed(player);
-            PressUse(player, 1.2f);
+            TestGame.PressUse(player, 1.2f);
             Assert.Equal(player.WorldInteractionController.CarryObjectPoint.transform, bed.transform.parent);
             Assert.IsType<GrabItemController>(player.PlayerEquipmentController.GetCurrentItemController());
             Assert.False(Shown("SleepInBedDialog"));
 
-            PressUse(player, 0.3f);
+            TestGame.PressUse(player, 0.3f);
             Assert.Null(bed.transform.parent);
             Assert.IsType<EmptyItemController>(player.PlayerEquipmentController.GetCurrentItemController());
             AssertNoErrors();

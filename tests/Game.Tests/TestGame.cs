@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +39,19 @@ namespace Game.Tests
             terrain.transform.position = position;
             terrain.terrainData.treeInstances = new[] {new TreeInstance {heightScale = heightScale}};
             UnityEngine.Object.DontDestroyOnLoad(terrain.gameObject);
+        }
+
+        /// <summary>
+        /// Holds the HUD's use button down for the given seconds, then lets it go; past a second it
+        /// is a long tap.
+        /// </summary>
+        public static void PressUse(PlayerViewController player, float seconds)
+        {
+            var button = player.PlayerUiController.GameScreenView.ActionButtons.UseButton.gameObject;
+            UIEventListener.Get(button).onPress(button, true);
+            Run(seconds);
+            UIEventListener.Get(button).onPress(button, false);
+            Run(0.2f);
         }
 
         public static void Run(float seconds, float step = 0.1f)

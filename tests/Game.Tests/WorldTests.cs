@@ -79,18 +79,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Holds the use button down; past a second it is a long tap.
-        /// </summary>
-        private static void PressUse(GameManager gameManager, float seconds)
-        {
-            var button = gameManager.LevelManager.Player.PlayerUiController.GameScreenView.ActionButtons.UseButton.gameObject;
-            UIEventListener.Get(button).onPress(button, true);
-            TestGame.Run(seconds);
-            UIEventListener.Get(button).onPress(button, false);
-            TestGame.Run(0.2f);
-        }
-
-        /// <summary>
         /// Puts the thumb on the move stick and pushes it by the delta (100 is full); null lets go.
         /// </summary>
         private static void Stick(GameManager gameManager, Vector2? push)
@@ -235,10 +223,10 @@ namespace Game.Tests
             Assert.Equal("(0.0, 0.0, 2.0)", placed.Key.transform.position.ToString());
             // A long tap carries it where the player looks, the next one puts it down there.
             LookAt(placed.Key.transform.position);
-            PressUse(gameManager, 1.2f);
+            TestGame.PressUse(gameManager.LevelManager.Player, 1.2f);
             LookAt(new Vector3(1f, 0f, 3f));
             TestGame.Run(0.2f);
-            PressUse(gameManager, 1.2f);
+            TestGame.PressUse(gameManager.LevelManager.Player, 1.2f);
             TestGame.Run(1f);
 
             Assert.True(errors.Count == 0, string.Join("\n", errors));
@@ -306,7 +294,7 @@ namespace Game.Tests
 
             player.transform.position = new Vector3(3f, 0f, 6f);
             LookAt(car.transform.position);
-            PressUse(gameManager, 0.1f);
+            TestGame.PressUse(gameManager.LevelManager.Player, 0.1f);
             Assert.Same(car, player.WorldInteractionController.CarController);
             // The stick forward and to the right drives the car and turns it right.
             Stick(gameManager, new Vector2(50f, 100f));
@@ -340,12 +328,12 @@ namespace Game.Tests
             var car = Object.FindObjectOfType<OihCarController>();
             player.transform.position = new Vector3(3f, 0f, 6f);
             LookAt(car.transform.position);
-            PressUse(gameManager, 0.1f);
+            TestGame.PressUse(gameManager.LevelManager.Player, 0.1f);
             var headlight = car.CarHeadlight.gameObject.activeSelf;
             Attack(gameManager);
             Assert.NotEqual(headlight, car.CarHeadlight.gameObject.activeSelf);
 
-            PressUse(gameManager, 0.1f);
+            TestGame.PressUse(gameManager.LevelManager.Player, 0.1f);
             Assert.Null(player.WorldInteractionController.CarController);
             Assert.Equal(car.ExitPoint.transform.position.ToString(), player.transform.position.ToString());
             Stick(gameManager, new Vector2(0f, 100f));
@@ -355,7 +343,7 @@ namespace Game.Tests
 
             player.transform.position = new Vector3(3f, 0f, 6f);
             LookAt(car.transform.position);
-            PressUse(gameManager, 0.1f);
+            TestGame.PressUse(gameManager.LevelManager.Player, 0.1f);
             car.GasLevel = 0f;
             Stick(gameManager, new Vector2(0f, 100f));
             TestGame.Run(2f);
