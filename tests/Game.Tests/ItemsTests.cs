@@ -346,7 +346,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheElevatorChargesOncePerCrateAndRefusesTooFewTickets()
+        public void TheElevatorChargesOncePerCrateAndRefusesTooFewTicketsAndItsDialogCloses()
         {
             var errors = new List<string>();
             var gameManager = BootTests.Boot(errors);
@@ -371,6 +371,8 @@ namespace Game.Tests
                 player.PlayerUiController.GameScreenView.ScreenCenterView.InfoLog.TextLabel.text);
             Assert.Equal("30", dialog.PremiumPriceLabel.text);
             Assert.True(dialog.IsShown);
+            Tap(dialog.CloseButton);
+            Assert.False(dialog.IsShown);
         }
     }
 }

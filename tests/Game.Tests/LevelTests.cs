@@ -25,13 +25,16 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Opens the world map with the HUD's button and taps an island; the current island only saves.
+        /// Opens the world map with the HUD's button, where the marker stands on the other island, and taps an island; the current island only saves.
         /// </summary>
         private static void TapIsland(GameManager gameManager, string island)
         {
             Tap(gameManager.LevelManager.Player.PlayerUiController.GameScreenView.WorldMapButton);
             var worldMap = Object.FindObjectOfType<WorldMapDialogView>();
             var islandButton = island == "HarborIsland" ? worldMap.HarborIsland : worldMap.MainIsland;
+            var currentIsland = island == "HarborIsland" ? worldMap.MainIsland : worldMap.HarborIsland;
+            Assert.Equal(new[] {currentIsland}, new[] {worldMap.MainIsland, worldMap.HarborIsland, worldMap.LootIsland}
+                .Where(button => button.transform.localPosition == worldMap.PlayerPositionMarker.transform.localPosition));
             Tap(islandButton);
             TestGame.Run(1);
         }

@@ -321,11 +321,12 @@ namespace Game.Tests
             PlayTo("step 3");
             PlayStep();
             Assert.Equal("step 4", Current);
+            Assert.Equal(1, Object.FindObjectsOfType<WorldItem>().Single().ItemHolder.Amount);
         }
 
         /// <summary>
-        /// Step 1 reports its own completion, step 8 (like 9, 12 and 13) does not, and between
-        /// steps the next one has not started.
+        /// Step 1 reports its own completion, step 8 (like 9, 12 and 13) does not, step 4 has locked
+        /// the player, and between steps the next one has not started.
         /// </summary>
         [Fact]
         public void SkipFinishesTheTutorialFromEachKindOfStepAndFromTheDelayBeforeOne()
@@ -337,6 +338,14 @@ namespace Game.Tests
             Dispose();
             Start();
             PlayTo("step 8");
+            Skip();
+            AssertFinished();
+
+            Dispose();
+            Start();
+            PlayTo("step 4");
+            CloseDialogs();
+            TestGame.Run(0.2f);
             Skip();
             AssertFinished();
 

@@ -387,12 +387,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheWaterVolumeSwitchesSwimmingAndTheUnderwaterModeAndItsFishSwimWhileThePlayerIsNear()
+        public void TheWaterVolumeSwitchesSwimmingAndTheUnderwaterModeAtTheEyeAndItsFishSwimWhileThePlayerIsNear()
         {
             var errors = new List<string>();
-            var gameManager = Boot(errors, null, ("WaterVolume", new Vector3(0f, 0f, 30f)), ("FishSpawn", new Vector3(0f, -3f, 30f)));
+            // A shallow pool one unit deep, and the sea two units deep over the eye.
+            var gameManager = Boot(errors, null, ("WaterVolume", new Vector3(0f, 0f, -60f)), ("WaterVolume", new Vector3(0f, 1f, 30f)), ("FishSpawn", new Vector3(0f, -3f, 30f)));
             var player = gameManager.LevelManager.Player;
-            var water = Object.FindObjectOfType<WaterVolumeController>();
+            var water = Object.FindObjectsOfType<WaterVolumeController>().Single(volume => volume.transform.position.z > 0f);
             var fish = Object.FindObjectsOfType<FishController>();
             Assert.Equal(3, fish.Length);
             Assert.All(fish, f => Assert.Equal(Vector3.zero, f.transform.position));
@@ -416,6 +417,10 @@ namespace Game.Tests
             water.SetWaterQuality(0);
             Assert.True(water.WaterMeshOld.gameObject.activeSelf);
             Assert.False(water.WaterMeshHiQuality.gameObject.activeSelf);
+            player.transform.position = new Vector3(0f, 0f, -60f);
+            TestGame.Run(1f);
+            Assert.True(player.PlayerMovementController.InWaterMode);
+            Assert.False(player.PlayerStatsController.IsUnderWater);
         }
 
         [Fact]

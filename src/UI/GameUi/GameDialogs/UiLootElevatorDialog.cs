@@ -13,6 +13,7 @@ namespace Assets.Scripts.UI.GameUi.GameDialogs
         public GameObject StandartButton;
         public GameObject PremiumButton;
         public GameObject ExclusiveButton;
+        public GameObject CloseButton;
         public UILabel StandartPriceLabel;
         public UILabel PremiumPriceLabel;
         public UILabel ExclusivePriceLabel;
@@ -28,6 +29,7 @@ namespace Assets.Scripts.UI.GameUi.GameDialogs
             UIEventListener.Get(StandartButton).onClick += go => SelectLootType(ElevatorLootType.Standart);
             UIEventListener.Get(PremiumButton).onClick += go => SelectLootType(ElevatorLootType.Premium);
             UIEventListener.Get(ExclusiveButton).onClick += go => SelectLootType(ElevatorLootType.Exclusive);
+            UIEventListener.Get(CloseButton).onClick += go => Close();
         }
 
         private void SelectLootType(ElevatorLootType lootType)

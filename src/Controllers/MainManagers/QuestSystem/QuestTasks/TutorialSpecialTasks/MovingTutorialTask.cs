@@ -44,7 +44,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
             ItemBase food = ItemBasePool.GetItem("canned_food_fish");
             TargetLocation.Name = Localization.Get(food.LocalizedName);
             GameManager.LevelManager.WorldObjectsCreator.CreateWorldItem(
-                ItemHolderFactory.GetItem(food.Names[0], food.MaxInSlot, 1),
+                ItemHolderFactory.GetItem(food.Names[0], 1, 1),
                 TargetLocation.Position,
                 Vector3.zero);
         }

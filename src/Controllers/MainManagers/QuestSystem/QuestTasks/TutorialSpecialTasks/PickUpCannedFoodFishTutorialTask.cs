@@ -50,8 +50,9 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         public override void CompleteTask()
         {
             // Unlocks movement before base completion, because otherwise the lock from StartTask
-            // would outlast the task.
+            // would outlast the task: the force lock kept Locked set each frame, so both are cleared.
             GameManager.LevelManager.Player.ForceLockMovement(false);
+            GameManager.LevelManager.Player.LockMovement(false);
             base.CompleteTask();
         }
     }
