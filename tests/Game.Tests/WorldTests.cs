@@ -175,8 +175,8 @@ namespace Game.Tests
             var errors = new List<string>();
             var dataPath = TestGame.NewDataPath();
             var gameManager = Boot(errors, dataPath);
-            PlaceAt(gameManager, "wood_foundation", new Vector3(0f, 0f, 2f));
-            PlaceAt(gameManager, "wood_wall", new Vector3(0f, 2f, 2f));
+            PlaceAt(gameManager, "wood_foundation", new Vector3(0f, 0f, 1f));
+            PlaceAt(gameManager, "wood_wall", new Vector3(0f, 2f, 2.9f));
             var constructions = gameManager.LevelManager.ConstructionManager.Constructions;
             Assert.Equal(new[] {"WoodFoundation(Clone)", "WoodWall(Clone)"}, constructions.Select(c => c.name));
             Assert.Same(constructions[0], constructions[1].Parent);
@@ -188,12 +188,12 @@ namespace Game.Tests
             constructions = gameManager.LevelManager.ConstructionManager.Constructions;
             Assert.Equal(ids, constructions.Select(c => c.GetCommonId()));
             Assert.Same(constructions[0], constructions[1].Parent);
-            Assert.Equal("(0.0, 2.0, 2.0)", constructions[1].transform.position.ToString());
+            Assert.Equal("(0.0, 1.0, 2.9)", constructions[1].transform.position.ToString());
             Assert.Equal(300f, constructions[1].GetHp());
             var placer = constructions[0].GetComponentsInChildren<ConstructionPartPlacer>(true)[0];
             Assert.False(placer.gameObject.activeSelf);
             Select(gameManager, "crowbar");
-            LookAt(new Vector3(0f, 2f, 2f));
+            LookAt(new Vector3(0f, 2f, 2.9f));
             Attack(gameManager);
             TestGame.Run(1f);
 
@@ -244,23 +244,26 @@ namespace Game.Tests
             PlaceAt(gameManager, "wood_foundation", new Vector3(0f, 0f, 2f));
             var hands = gameManager.LevelManager.Player.PlayerEquipmentController;
             var templates = new List<string>();
-            // The switch goes on the door wall; the foundation's part placer is behind them.
-            foreach (var item in new[] {"wood_wall_door", "switch", "electrical_generator", "fuel_tank"})
+            // The door wall goes on the foundation's far edge, the switch and the lamp side by side on its face,
+            // then the generator on the floor before it.
+            foreach (var (item, point) in new[] {("wood_wall_door", new Vector3(0f, 2f, 3.9f)), ("switch", new Vector3(-1f, 2f, 3.8f)),
+                ("lamp", new Vector3(1f, 2f, 3.8f)), ("electrical_generator", new Vector3(0f, 1f, 2f))})
             {
                 Select(gameManager, item);
-                LookAt(new Vector3(0f, 2f, 2f));
+                LookAt(point);
                 TestGame.Run(0.2f);
                 templates.Add(hands.GetCurrentItemController().HandsController.InstantiatedWeapon.name);
                 Attack(gameManager);
             }
 
             Assert.True(errors.Count == 0, string.Join("\n", errors));
-            Assert.Equal(new[] {"WoodWallTemplate(Clone)", "SwitchTemplate(Clone)", "ElectricalGeneratorTemplate(Clone)", "FuelTankTemplate(Clone)"}, templates);
+            Assert.Equal(new[] {"WoodWallTemplate(Clone)", "SwitchTemplate(Clone)", "LampTemplate(Clone)", "ElectricalGeneratorTemplate(Clone)"}, templates);
             var well = gameManager.LevelManager.GroundPlacedItemsManager.PlacedItems.Single();
             Assert.Equal(("well", "(3.0, 0.0, 2.0)"), (well.Value, well.Key.transform.position.ToString()));
             var constructions = gameManager.LevelManager.ConstructionManager.Constructions;
             Assert.Equal(new[] {"wood_foundation", "wood_wall_door"}, constructions.Select(c => c.GetSerializedObject().BaseItemName));
-            Assert.Equal("Switch(Clone)", Object.FindObjectOfType<ConstructionCustomObject>().name);
+            Assert.Equal(new[] {"Switch(Clone) on WoodWall(Clone)", "Lamp(Clone) on WoodWall(Clone)", "ElectricalGenerator(Clone) on WoodFoundation(Clone)"},
+                Object.FindObjectsOfType<ConstructionCustomObject>().Select(fitting => fitting.name + " on " + fitting.Parent.name));
         }
 
         [Fact]
