@@ -6,7 +6,6 @@ using Assets.Scripts.Controllers.InventoryData;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Loot;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.MovementObjects.Door;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem;
@@ -135,8 +134,8 @@ namespace Game.Tests
             Assert.Equal(80f, player.PlayerStatsController.Thirst.CurrentValue, 1);
             Assert.Equal(new[] {"knife x1", "water_bottle x4", "blueprint_metal_hatchet x1", "stone_hatchet x1", "-"}, Items(inventory.QuickSlots));
             Assert.Equal(new[] {"metal_hatchet"}, player.PlayerStatsController.BlueprintsData.LearnedBlueprints);
-            // The learned recipe joins the eight default ones.
-            Assert.Equal(9, player.PlayerUiController.GameScreenView.CraftPanel.GetComponentsInChildren<CraftSlotController>(true).Length);
+            // The learned recipe joins the nine default ones.
+            Assert.Equal(10, player.PlayerUiController.GameScreenView.CraftPanel.GetComponentsInChildren<CraftSlotController>(true).Length);
             var hands = player.PlayerEquipmentController.GetCurrentItemController();
             Assert.IsType<MeleeItemController>(hands);
             Assert.Equal("stone_hatchet", hands.SelectedItem.Item.Names[0]);
@@ -270,10 +269,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ACraftIsRefusedWithoutResourcesOrWorkbenchIsSpedByABenchRefundedOnCancelAndSkippedForMoney()
+        public void ACraftIsRefusedWithoutResourcesOrWorkbenchIsSpedByAPlacedBenchRefundedOnCancelAndSkippedForMoney()
         {
             var errors = new List<string>();
-            var gameManager = BootTests.Boot(errors);
+            var dataPath = TestGame.NewDataPath();
+            var gameManager = BootTests.Boot(errors, dataPath);
             var player = gameManager.LevelManager.Player;
             var craftPanel = player.PlayerUiController.GameScreenView.CraftPanel;
             var inventory = player.InventoryController.PlayerInventory;
@@ -288,10 +288,24 @@ namespace Game.Tests
             Tap(craftPanel.CraftDescriptionView.StartCraftButton);
             Assert.Null(player.CraftController.CurrentCraft);
 
-            var workbench = new GameObject("Workbench").AddComponent<WorkbenchController>();
-            workbench.transform.position = player.transform.position + Vector3.forward;
-            workbench.gameObject.Initialize(gameManager);
+            // The bench is crafted without one, put in a quick slot, taken in hand and placed by the player.
+            inventory.AddItem("wood", 10);
+            inventory.AddItem("wood_plank", 6);
+            SelectRecipe(craftPanel, CraftCategory.Common, 2);
+            Tap(craftPanel.CraftDescriptionView.StartCraftButton);
+            TestGame.Run(15.5f);
+            var screen = player.PlayerUiController.GameScreenView;
+            Tap(craftPanel.OpenInventoryButton);
+            var quickSlot = screen.QuickSlotsPanel.InventorySlotViewControllers.First(slot => slot.ItemHolder == null);
+            Drag(screen.PlayerPanel.BagInventorySlotsPanel.GetSlotViewByItemName("workbench"), quickSlot);
+            Tap(screen.PlayerPanel.CloseButton);
+            Tap(quickSlot.gameObject);
+            Camera.main.transform.LookAt(player.transform.position + 2f * Vector3.forward);
+            TestGame.Run(0.2f);
+            Tap(screen.ActionButtons.AttackButton);
             TestGame.Run(1.5f);
+            Tap(screen.ModeButtons.CraftButton);
+            SelectRecipe(craftPanel, CraftCategory.Common, 1);
             Tap(craftPanel.CraftDescriptionView.StartCraftButton);
             Assert.Equal(0, inventory.GetAmountResourceByName("stone"));
             TestGame.Run(1f);
@@ -312,6 +326,12 @@ namespace Game.Tests
             Assert.True(errors.Count == 0, string.Join("\n", errors));
             Assert.Equal(10, gameManager.GameMoney.GetMoneyAmount());
             Assert.Equal(1, inventory.GetAmountResourceByName("well"));
+            gameManager.DataManager.SaveLoadManager.SaveGame(false);
+
+            gameManager = BootTests.Boot(errors, dataPath);
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal("workbench", gameManager.LevelManager.GroundPlacedItemsManager.PlacedItems.Values.Single());
+            Assert.NotNull(gameManager.LevelManager.Player.CraftController.CurrentWorkbench);
         }
 
         [Fact]
