@@ -296,7 +296,7 @@ namespace Game.Tests
             TestGame.Run(15.5f);
             var screen = player.PlayerUiController.GameScreenView;
             Tap(craftPanel.OpenInventoryButton);
-            var quickSlot = screen.QuickSlotsPanel.InventorySlotViewControllers.First(slot => slot.ItemHolder == null);
+            var quickSlot = screen.QuickSlotsPanel.GetFreeSlotView();
             Drag(screen.PlayerPanel.BagInventorySlotsPanel.GetSlotViewByItemName("workbench"), quickSlot);
             Tap(screen.PlayerPanel.CloseButton);
             Tap(quickSlot.gameObject);

@@ -245,9 +245,9 @@ namespace Game.Tests
             var hands = gameManager.LevelManager.Player.PlayerEquipmentController;
             var templates = new List<string>();
             // The door wall goes on the foundation's far edge, the switch and the lamp side by side on its face,
-            // then the generator on the floor before it.
+            // then the generator and the fuel tank on the floor before it.
             foreach (var (item, point) in new[] {("wood_wall_door", new Vector3(0f, 2f, 3.9f)), ("switch", new Vector3(-1f, 2f, 3.8f)),
-                ("lamp", new Vector3(1f, 2f, 3.8f)), ("electrical_generator", new Vector3(0f, 1f, 2f))})
+                ("lamp", new Vector3(1f, 2f, 3.8f)), ("electrical_generator", new Vector3(0f, 1f, 2f)), ("fuel_tank", new Vector3(1.5f, 1f, 1f))})
             {
                 Select(gameManager, item);
                 LookAt(point);
@@ -257,12 +257,13 @@ namespace Game.Tests
             }
 
             Assert.True(errors.Count == 0, string.Join("\n", errors));
-            Assert.Equal(new[] {"WoodWallTemplate(Clone)", "SwitchTemplate(Clone)", "LampTemplate(Clone)", "ElectricalGeneratorTemplate(Clone)"}, templates);
+            Assert.Equal(new[] {"WoodWallTemplate(Clone)", "SwitchTemplate(Clone)", "LampTemplate(Clone)", "ElectricalGeneratorTemplate(Clone)", "FuelTankTemplate(Clone)"}, templates);
             var well = gameManager.LevelManager.GroundPlacedItemsManager.PlacedItems.Single();
             Assert.Equal(("well", "(3.0, 0.0, 2.0)"), (well.Value, well.Key.transform.position.ToString()));
             var constructions = gameManager.LevelManager.ConstructionManager.Constructions;
             Assert.Equal(new[] {"wood_foundation", "wood_wall_door"}, constructions.Select(c => c.GetSerializedObject().BaseItemName));
-            Assert.Equal(new[] {"Switch(Clone) on WoodWall(Clone)", "Lamp(Clone) on WoodWall(Clone)", "ElectricalGenerator(Clone) on WoodFoundation(Clone)"},
+            Assert.Equal(new[] {"Switch(Clone) on WoodWall(Clone)", "Lamp(Clone) on WoodWall(Clone)", "ElectricalGenerator(Clone) on WoodFoundation(Clone)",
+                "FuelTank(Clone) on WoodFoundation(Clone)"},
                 Object.FindObjectsOfType<ConstructionCustomObject>().Select(fitting => fitting.name + " on " + fitting.Parent.name));
         }
 
