@@ -64,7 +64,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A foundation before the player, as construction mode places one.
+        /// A foundation before the player, as construction mode places one; its placers hide as the
+        /// mode ends when the player puts the item away.
         /// </summary>
         private ConstructionObject Foundation()
         {
@@ -74,6 +75,7 @@ namespace Game.Tests
             foundation.transform.position = new Vector3(0f, 0f, 3f);
             foundation.Init(constructions, item);
             constructions.PlaceObject(foundation);
+            constructions.SetConstructionMode(false);
             return foundation;
         }
 

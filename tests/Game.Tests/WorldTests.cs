@@ -11,10 +11,12 @@ using Assets.Scripts.Controllers.World.Technics.Turret;
 using Assets.Scripts.Controllers.World.Underwater;
 using Assets.Scripts.Controllers.World.Wheather;
 using Assets.Scripts.Models;
+using Assets.Scripts.Models.Interactive.Electricity.Base;
 using Assets.Scripts.Models.MapConstructions;
 using Assets.Scripts.Models.SaveModels;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem.StaticEnviroment;
+using Assets.Scripts.UI.GameUi.Electricity;
 using Assets.Scripts.UI.GameUi.InteractiveItemDialogs;
 using UnityEngine;
 using Xunit;
@@ -60,11 +62,16 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Takes the item in hand, looks at the point and taps attack to place it there.
+        /// Takes the item in hand, turns it a quarter with the rotate button if asked, looks at the point
+        /// and taps attack to place it there.
         /// </summary>
-        private static void PlaceAt(GameManager gameManager, string itemName, Vector3 point, int amount = 1)
+        private static void PlaceAt(GameManager gameManager, string itemName, Vector3 point, int amount = 1, bool turned = false)
         {
             Select(gameManager, itemName, amount);
+            if (turned)
+            {
+                Tap(gameManager.LevelManager.Player.PlayerUiController.GameScreenView.ConstructionButtons.RotateItemButton);
+            }
             LookAt(point);
             TestGame.Run(0.2f);
             Attack(gameManager);
@@ -175,11 +182,17 @@ namespace Game.Tests
             var errors = new List<string>();
             var dataPath = TestGame.NewDataPath();
             var gameManager = Boot(errors, dataPath);
-            PlaceAt(gameManager, "wood_foundation", new Vector3(0f, 0f, 1f));
+            // The foundation is turned a quarter, so its far edge is on the right; the wall there is turned too,
+            // and a switch goes on its face.
+            PlaceAt(gameManager, "wood_foundation", new Vector3(0f, 0f, 1f), turned: true);
             PlaceAt(gameManager, "wood_wall", new Vector3(0f, 2f, 2.9f));
+            PlaceAt(gameManager, "wood_wall", new Vector3(1.9f, 2f, 1f), turned: true);
+            PlaceAt(gameManager, "switch", new Vector3(1.8f, 2f, 1f));
             var constructions = gameManager.LevelManager.ConstructionManager.Constructions;
-            Assert.Equal(new[] {"WoodFoundation(Clone)", "WoodWall(Clone)"}, constructions.Select(c => c.name));
-            Assert.Same(constructions[0], constructions[1].Parent);
+            Assert.Equal(new[] {"WoodFoundation(Clone)", "WoodWall(Clone)", "WoodWall(Clone)"}, constructions.Select(c => c.name));
+            Assert.Same(constructions[0], constructions[2].Parent);
+            Assert.Equal("(1.9, 1.0, 1.0)", constructions[2].transform.position.ToString());
+            Assert.Same(constructions[2], Object.FindObjectOfType<ConstructionCustomObject>().Parent);
             var ids = constructions.Select(c => c.GetCommonId()).ToArray();
             Save(gameManager);
 
@@ -188,9 +201,10 @@ namespace Game.Tests
             constructions = gameManager.LevelManager.ConstructionManager.Constructions;
             Assert.Equal(ids, constructions.Select(c => c.GetCommonId()));
             Assert.Same(constructions[0], constructions[1].Parent);
-            Assert.Equal("(0.0, 1.0, 2.9)", constructions[1].transform.position.ToString());
+            Assert.True(constructions[1].transform.position == new Vector3(0f, 1f, 2.9f), constructions[1].transform.position.ToString());
             Assert.Equal(300f, constructions[1].GetHp());
-            var placer = constructions[0].GetComponentsInChildren<ConstructionPartPlacer>(true)[0];
+            Assert.Same(constructions[2], Object.FindObjectOfType<ConstructionCustomObject>().Parent);
+            var placer = constructions[0].GetComponentsInChildren<ConstructionPartPlacer>(true).Single(p => p.transform.position.z > 2.5f);
             Assert.False(placer.gameObject.activeSelf);
             Select(gameManager, "crowbar");
             LookAt(new Vector3(0f, 2f, 2.9f));
@@ -198,7 +212,7 @@ namespace Game.Tests
             TestGame.Run(1f);
 
             Assert.True(errors.Count == 0, string.Join("\n", errors));
-            Assert.Single(constructions);
+            Assert.Equal(2, constructions.Count);
             Assert.True(placer.gameObject.activeSelf);
             Assert.Contains(Object.FindObjectsOfType<WorldItem>(), item => item.ItemHolder.Item.Names[0] == "wood_plank");
         }
@@ -242,12 +256,14 @@ namespace Game.Tests
             var gameManager = Boot(errors);
             PlaceAt(gameManager, "well", new Vector3(3f, 0f, 2f));
             PlaceAt(gameManager, "wood_foundation", new Vector3(0f, 0f, 2f));
+            // The player steps onto the foundation, past its near edge's wall placer.
+            gameManager.LevelManager.Player.transform.position = new Vector3(0f, 0f, 1f);
             var hands = gameManager.LevelManager.Player.PlayerEquipmentController;
             var templates = new List<string>();
             // The door wall goes on the foundation's far edge, the switch and the lamp side by side on its face,
             // then the generator and the fuel tank on the floor before it.
             foreach (var (item, point) in new[] {("wood_wall_door", new Vector3(0f, 2f, 3.9f)), ("switch", new Vector3(-1f, 2f, 3.8f)),
-                ("lamp", new Vector3(1f, 2f, 3.8f)), ("electrical_generator", new Vector3(0f, 1f, 2f)), ("fuel_tank", new Vector3(1.5f, 1f, 1f))})
+                ("lamp", new Vector3(1f, 2f, 3.8f)), ("electrical_generator", new Vector3(-1f, 1f, 3f)), ("fuel_tank", new Vector3(1.5f, 1f, 1f))})
             {
                 Select(gameManager, item);
                 LookAt(point);
@@ -265,6 +281,17 @@ namespace Game.Tests
             Assert.Equal(new[] {"Switch(Clone) on WoodWall(Clone)", "Lamp(Clone) on WoodWall(Clone)", "ElectricalGenerator(Clone) on WoodFoundation(Clone)",
                 "FuelTank(Clone) on WoodFoundation(Clone)"},
                 Object.FindObjectsOfType<ConstructionCustomObject>().Select(fitting => fitting.name + " on " + fitting.Parent.name));
+            // The generator and the tank stand on different quarters of the floor, and the use button reaches each.
+            var generator = Object.FindObjectOfType<ElectricGeneratorInteractive>();
+            var tank = Object.FindObjectOfType<FuelTankInteractive>();
+            Assert.InRange((tank.transform.position - generator.transform.position).magnitude, 1f, 4f);
+            LookAt(generator.transform.position);
+            TestGame.PressUse(gameManager.LevelManager.Player, 0.1f);
+            Assert.NotNull(Object.FindObjectOfType<GeneratorDialogView>());
+            Assert.Null(Object.FindObjectOfType<FuelTankPanel>());
+            LookAt(tank.transform.position);
+            TestGame.PressUse(gameManager.LevelManager.Player, 0.1f);
+            Assert.NotNull(Object.FindObjectOfType<FuelTankPanel>());
         }
 
         [Fact]
@@ -394,8 +421,8 @@ namespace Game.Tests
         public void TheWaterVolumeSwitchesSwimmingAndTheUnderwaterModeAtTheEyeAndItsFishSwimWhileThePlayerIsNear()
         {
             var errors = new List<string>();
-            // A shallow pool one unit deep, and the sea two units deep over the eye.
-            var gameManager = Boot(errors, null, ("WaterVolume", new Vector3(0f, 0f, -60f)), ("WaterVolume", new Vector3(0f, 1f, 30f)), ("FishSpawn", new Vector3(0f, -3f, 30f)));
+            // A shallow pool 1.5 units deep, below the eye, and the sea two units deep over it.
+            var gameManager = Boot(errors, null, ("WaterVolume", new Vector3(0f, 0.5f, -60f)), ("WaterVolume", new Vector3(0f, 1f, 30f)), ("FishSpawn", new Vector3(0f, -3f, 30f)));
             var player = gameManager.LevelManager.Player;
             var water = Object.FindObjectsOfType<WaterVolumeController>().Single(volume => volume.transform.position.z > 0f);
             var fish = Object.FindObjectsOfType<FishController>();
