@@ -177,6 +177,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARainStartedLateAtNightFlashesTheNightLightAndStopsPastMidnight()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors);
+            var world = gameManager.LevelManager.WorldController;
+            var weather = world.WeatherManager;
+            var sky = weather.SkyController;
+            world.GameTimeController.SetCurrentCycleTime(1080f);
+            var rain = new NormalRainWeatherEvent();
+            // Starts at 21:37, fades in for 60 game minutes, holds 120 and fades out 60, until 01:37.
+            rain.Initialize(gameManager, 1081f / 1200f, 60, 120, 60);
+            weather.AddWeatherEvent(rain);
+            TestGame.Run(2f);
+            world.GameTimeController.SetCurrentCycleTime(1150f);
+            var nightLight = 0f;
+            for (var frame = 0; frame < 80; frame++)
+            {
+                Frames.Step(0.1f);
+                nightLight = Mathf.Max(nightLight, sky.Night.LightIntensity);
+            }
+            Assert.True(sky.IsNight);
+            Assert.InRange(nightLight, 1f, 2f);
+            world.GameTimeController.SetCurrentCycleTime(60f);
+            TestGame.Run(0.2f);
+            Assert.True(weather.RainObject.activeSelf);
+            Assert.InRange(weather.RainDropsEmitter.maxEmission, 300f, 500f);
+            world.GameTimeController.SetCurrentCycleTime(100f);
+            TestGame.Run(0.2f);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal(WeatherStatus.Stopped, rain.Status);
+            Assert.False(weather.RainObject.activeSelf);
+        }
+
+        [Fact]
         public void AFoundationOnTheGroundAndAWallOnItsPlacerAreSavedRebuiltAndBrokenByACrowbar()
         {
             var errors = new List<string>();

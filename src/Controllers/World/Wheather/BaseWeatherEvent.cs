@@ -44,8 +44,8 @@ namespace Assets.Scripts.Controllers.World.Wheather
             StartTime = startInGameMinutes/1440f;
             ProcessTime = processInGameMinutes / 1440f;
             EndTime = endInGameMinutes/1440f;
-            // End time is start plus fade in, hold and fade out; an event that runs past the end
-            // of the day may never reach it.
+            // End time is start plus fade in, hold and fade out; it may lie past the end of the
+            // day, 1.
             EndDayTime = StartDayTime + StartTime + ProcessTime + EndTime;
             Status = WeatherStatus.None;
             
@@ -54,6 +54,8 @@ namespace Assets.Scripts.Controllers.World.Wheather
 
         public virtual void ManualUpdate(float dayTimeValue)
         {
+            // A started event that sees a time before its start has passed midnight.
+            if (dayTimeValue < StartDayTime && Status != WeatherStatus.None) { dayTimeValue += 1f; }
             if (dayTimeValue < StartDayTime) { return;}
             // After the end the stop runs once, then the event stays inactive.
             if (dayTimeValue > EndDayTime) 

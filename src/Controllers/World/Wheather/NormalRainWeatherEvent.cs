@@ -123,7 +123,9 @@ namespace Assets.Scripts.Controllers.World.Wheather
             float currentTime = 0;
             // The flash rises for 0.2 seconds and falls for the same time.
             float flashTime = DefaultCloudsOpacity;
-            float inputIntensity = SkyController.Day.LightIntensity;
+            // The flash lights the phase light that is on: the day light by day, the night light
+            // at night.
+            float inputIntensity = SkyController.IsDay ? SkyController.Day.LightIntensity : SkyController.Night.LightIntensity;
             float cloudsBrightness = SkyController.Clouds.Brightness;
             while (currentTime < flashTime)
             {
@@ -131,22 +133,34 @@ namespace Assets.Scripts.Controllers.World.Wheather
                 yield return new WaitForEndOfFrame();
                 // Light and cloud brightness climb linearly from 0.4 to 1.9, then fall back before
                 // the saved values are restored.
-                SkyController.Day.LightIntensity = RainCloudsBrightness + 1.5f * currentTime / flashTime;
+                SetFlashLight(RainCloudsBrightness + 1.5f * currentTime / flashTime);
                 SkyController.Clouds.Brightness = RainCloudsBrightness + 1.5f * currentTime / flashTime;
             }
             while (currentTime > 0)
             {
                 currentTime -= Time.deltaTime;
                 yield return new WaitForEndOfFrame();
-                SkyController.Day.LightIntensity = RainCloudsBrightness + 1.5f * currentTime / flashTime;
+                SetFlashLight(RainCloudsBrightness + 1.5f * currentTime / flashTime);
                 SkyController.Clouds.Brightness = RainCloudsBrightness + 1.5f * currentTime / flashTime;
             }
-            SkyController.Day.LightIntensity = inputIntensity;
+            SetFlashLight(inputIntensity);
             SkyController.Clouds.Brightness = cloudsBrightness;
             // Picks near thunder about half the time; it sounds 0.6 seconds after the flash ends.
             string soundName = Random.Range(0, 100) <= 50 ? "thunder_near" : "thunder_far";
             yield return new WaitForSeconds(0.6f);
             GameManager.SoundManager.PlayAtmosphereFx(soundName);
+        }
+
+        private void SetFlashLight(float intensity)
+        {
+            if (SkyController.IsDay)
+            {
+                SkyController.Day.LightIntensity = intensity;
+            }
+            else
+            {
+                SkyController.Night.LightIntensity = intensity;
+            }
         }
     }
 }
