@@ -490,6 +490,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FishSpawnedInANookOfRocksSwimOutOfIt()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors, null, ("FishSpawn", new Vector3(0f, -3f, 30f)));
+            // Rocks 0.1 units from the spawn on the east, north and south; the nook opens to the west.
+            foreach (var (center, size) in new[] {(new Vector3(0.2f, -3f, 30f), new Vector3(0.2f, 20f, 20f)),
+                (new Vector3(4.9f, -3f, 30.2f), new Vector3(10f, 20f, 0.2f)), (new Vector3(4.9f, -3f, 29.8f), new Vector3(10f, 20f, 0.2f))})
+            {
+                var rock = new GameObject("Rock").AddComponent<BoxCollider>();
+                rock.transform.position = center;
+                rock.size = size;
+            }
+
+            gameManager.LevelManager.Player.transform.position = new Vector3(0f, 0f, 25f);
+            TestGame.Run(5f);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.All(Object.FindObjectsOfType<FishController>(), f => Assert.True(f.transform.position.x < -0.5f, f.transform.position.ToString()));
+        }
+
+        [Fact]
         public void AGardenBedGrowsItsPlantAcrossASaveToHarvestAndAHutPlanTurnsFromTemplateToConstruction()
         {
             var errors = new List<string>();

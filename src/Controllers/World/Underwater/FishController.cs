@@ -191,12 +191,12 @@ namespace Assets.Scripts.Controllers.World.Underwater
             _travelDirection = direction;
             var ray = new Ray(_startPoint, direction);
             // A leg is 5 to 10 units, cut short 0.2 units before any collider the ray hits so the
-            // fish stops before it.
+            // fish stops before it; a collider closer than that gives no leg.
             _travelRange = Random.Range(5f, 10f);
             RaycastHit hit;
             if (Physics.Raycast(ray, out hit, _travelRange))
             {
-                _travelRange = (hit.point - _startPoint).magnitude - 0.2f;
+                _travelRange = Mathf.Max(0f, (hit.point - _startPoint).magnitude - 0.2f);
             }
             _targetPoint = _startPoint + direction*_travelRange;
         }
