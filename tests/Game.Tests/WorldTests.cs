@@ -600,6 +600,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARockSpawnedAgainAndAgainHoldsFromTheTemplatesLeastToItsMostStone()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors, null, ("ResourceSpawnZones", new Vector3(10f, 0f, 10f)));
+            var rock = Object.FindObjectOfType<ResourceSpawnZonesAgregator>().GetComponentInChildren<ResourceProducer>();
+            var stone = FactoryManager.ResourceProducerTemplatesPool.GetTemplate(ResourceProducerType.石头).Resources["stone"];
+
+            var amounts = Enumerable.Range(0, 300).Select(_ =>
+            {
+                rock.Init(gameManager);
+                return rock.Products.Single().Value;
+            }).ToList();
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal((stone.Min, stone.Max), (amounts.Min(), amounts.Max()));
+        }
+
+        [Fact]
         public void AnEnvironmentModelReadsBackFromTheSceneSaveItIsWrittenTo()
         {
             var looted = new LootPointSaveModel {WorldId = "crate-1", Looted = true, LastOpentTime = new System.DateTime(2020, 1, 2, 3, 4, 5)};

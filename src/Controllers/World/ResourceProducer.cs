@@ -116,7 +116,7 @@ namespace Assets.Scripts.Controllers.World {
 
             foreach (var r in resourceProducerTemplate.Resources) {
                 Products.Add(new KeyValuePair<ItemBase, int>(
-                    FactoryManager.ItemBasePool.GetItem(r.Key), Random.Range(r.Value.Min, r.Value.Max)));
+                    FactoryManager.ItemBasePool.GetItem(r.Key), Random.Range(r.Value.Min, r.Value.Max + 1)));
             }
 
             ProductSize = Random.Range(resourceProducerTemplate.ProductSize.Min, resourceProducerTemplate.ProductSize.Max + 1);
