@@ -130,8 +130,8 @@ namespace Game.Tests
             // Past noon the sun stands high over the player, a little to the west.
             Assert.InRange(sun.position.y - player.position.y, 9800f, 10000f);
             Assert.InRange(sun.position.x - player.position.x, -2000f, -1000f);
-            // The year of 365 days starts again at day 0.
-            time.SetCurrentGameDay(365);
+            // The year of 365 days starts again at day 0 after day 364.
+            time.SetCurrentGameDay(364);
             time.SetCurrentCycleTime(1199.95f);
             TestGame.Run(0.1f);
             Assert.Equal((0, "January", 1), (time.GetCurrentGameDay(), time.MonthName, time.MonthDay));

@@ -51,7 +51,7 @@ namespace Assets.Scripts.Controllers.World {
             if (_currentCycleTime > _fullCycleTime) {
                 _currentCycleTime -= _fullCycleTime;
                 _currentDay++;
-                if (_currentDay > _daysInYear) {
+                if (_currentDay >= _daysInYear) {
                     _currentDay = 0;
                 }
                 UpdateDayData();
