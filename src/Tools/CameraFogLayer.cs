@@ -18,6 +18,7 @@ namespace Assets.Scripts.Tools
         private float _prevFogStartDist;
         private float _prevFogEndDist;
         private Color _prevFogColor;
+        private FogMode _prevFogMode;
 
         /// <summary>
         /// Unity calls this just before this camera renders. RenderSettings is global, so the old
@@ -31,6 +32,7 @@ namespace Assets.Scripts.Tools
             _prevFogStartDist = RenderSettings.fogStartDistance;
             _prevFogEndDist = RenderSettings.fogEndDistance;
             _prevFogColor = RenderSettings.fogColor;
+            _prevFogMode = RenderSettings.fogMode;
 
             RenderSettings.fogStartDistance = FogStartDistance;
             RenderSettings.fogEndDistance = FogEndDistance;
@@ -49,6 +51,7 @@ namespace Assets.Scripts.Tools
             RenderSettings.fogStartDistance = _prevFogStartDist;
             RenderSettings.fogEndDistance = _prevFogEndDist;
             RenderSettings.fogColor = _prevFogColor;
+            RenderSettings.fogMode = _prevFogMode;
         }
     }
 }

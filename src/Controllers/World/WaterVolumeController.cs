@@ -158,6 +158,7 @@ namespace Assets.Scripts.Controllers.World
                 targetRotation.z = 0;
                 targetQueueEditor.renderQueueIndex = 2800;
                 WaterMeshHiQuality.material.SetFloat("Density", 1.05f);
+                WaterMeshHiQuality.gameObject.transform.localEulerAngles = targetRotation;
             }                        
         }
         #endregion
