@@ -130,8 +130,8 @@ namespace Game.Tests
             // Past noon the sun stands high over the player, a little to the west.
             Assert.InRange(sun.position.y - player.position.y, 9800f, 10000f);
             Assert.InRange(sun.position.x - player.position.x, -2000f, -1000f);
-            // The year of 365 days starts again at day 0.
-            time.SetCurrentGameDay(365);
+            // The year of 365 days starts again at day 0 after day 364.
+            time.SetCurrentGameDay(364);
             time.SetCurrentCycleTime(1199.95f);
             TestGame.Run(0.1f);
             Assert.Equal((0, "January", 1), (time.GetCurrentGameDay(), time.MonthName, time.MonthDay));
@@ -169,6 +169,41 @@ namespace Game.Tests
             });
             Assert.Equal(0.9f, sky.Clouds.Coverage, 2);
             world.GameTimeController.SetCurrentCycleTime(860f);
+            TestGame.Run(0.2f);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal(WeatherStatus.Stopped, rain.Status);
+            Assert.False(weather.RainObject.activeSelf);
+        }
+
+        [Fact]
+        public void ARainStartedLateAtNightFlashesTheNightLightAndStopsPastMidnight()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors);
+            var world = gameManager.LevelManager.WorldController;
+            var weather = world.WeatherManager;
+            var sky = weather.SkyController;
+            world.GameTimeController.SetCurrentCycleTime(1080f);
+            var rain = new NormalRainWeatherEvent();
+            // Starts at 21:37, fades in for 60 game minutes, holds 120 and fades out 60, until 01:37.
+            rain.Initialize(gameManager, 1081f / 1200f, 60, 120, 60);
+            weather.AddWeatherEvent(rain);
+            TestGame.Run(2f);
+            world.GameTimeController.SetCurrentCycleTime(1150f);
+            var nightLight = 0f;
+            for (var frame = 0; frame < 80; frame++)
+            {
+                Frames.Step(0.1f);
+                nightLight = Mathf.Max(nightLight, sky.Night.LightIntensity);
+            }
+            Assert.True(sky.IsNight);
+            Assert.InRange(nightLight, 1f, 2f);
+            world.GameTimeController.SetCurrentCycleTime(60f);
+            TestGame.Run(0.2f);
+            Assert.True(weather.RainObject.activeSelf);
+            Assert.InRange(weather.RainDropsEmitter.maxEmission, 300f, 500f);
+            world.GameTimeController.SetCurrentCycleTime(100f);
             TestGame.Run(0.2f);
 
             Assert.True(errors.Count == 0, string.Join("\n", errors));
@@ -455,6 +490,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FishSpawnedInANookOfRocksSwimOutOfIt()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors, null, ("FishSpawn", new Vector3(0f, -3f, 30f)));
+            // Rocks 0.1 units from the spawn on the east, north and south; the nook opens to the west.
+            foreach (var (center, size) in new[] {(new Vector3(0.2f, -3f, 30f), new Vector3(0.2f, 20f, 20f)),
+                (new Vector3(4.9f, -3f, 30.2f), new Vector3(10f, 20f, 0.2f)), (new Vector3(4.9f, -3f, 29.8f), new Vector3(10f, 20f, 0.2f))})
+            {
+                var rock = new GameObject("Rock").AddComponent<BoxCollider>();
+                rock.transform.position = center;
+                rock.size = size;
+            }
+
+            gameManager.LevelManager.Player.transform.position = new Vector3(0f, 0f, 25f);
+            TestGame.Run(5f);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.All(Object.FindObjectsOfType<FishController>(), f => Assert.True(f.transform.position.x < -0.5f, f.transform.position.ToString()));
+        }
+
+        [Fact]
         public void AGardenBedGrowsItsPlantAcrossASaveToHarvestAndAHutPlanTurnsFromTemplateToConstruction()
         {
             var errors = new List<string>();
@@ -541,6 +597,24 @@ namespace Game.Tests
             var tree = Object.FindObjectsOfType<ResourceProducer>().Single(producer => producer.ProducerType == ResourceProducerType.树);
             Assert.Equal("(20.0, 2.0, 10.0)", tree.transform.position.ToString());
             Assert.NotEmpty(tree.Products);
+        }
+
+        [Fact]
+        public void ARockSpawnedAgainAndAgainHoldsFromTheTemplatesLeastToItsMostStone()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors, null, ("ResourceSpawnZones", new Vector3(10f, 0f, 10f)));
+            var rock = Object.FindObjectOfType<ResourceSpawnZonesAgregator>().GetComponentInChildren<ResourceProducer>();
+            var stone = FactoryManager.ResourceProducerTemplatesPool.GetTemplate(ResourceProducerType.石头).Resources["stone"];
+
+            var amounts = Enumerable.Range(0, 300).Select(_ =>
+            {
+                rock.Init(gameManager);
+                return rock.Products.Single().Value;
+            }).ToList();
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal((stone.Min, stone.Max), (amounts.Min(), amounts.Max()));
         }
 
         [Fact]
