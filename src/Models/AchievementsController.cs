@@ -147,20 +147,27 @@ namespace Assets.Scripts.Models
                             {
                                 // sending difference between current progress and sent progress
                                 sentValue = achievement.Value.CurrentValue - achievement.Value.ServerValue;
+                                achievement.Value.ServerValue = achievement.Value.CurrentValue;
                             }
 
                             PlayGamesPlatform.Instance.IncrementAchievement(achievement.Value.GoolgeID,
                                 sentValue,
                                 (success) => { });
                             break;
-                        // Opened achievements
+                        // Opened achievements, reported once the player has unlocked them
                         default:
+                            if (achievement.Value.CurrentValue < achievement.Value.MaxValue)
+                            {
+                                break;
+                            }
                             string id =  achievement.Value.GoolgeID;
                             Social.ReportProgress(id, 100,
                                 (success) => { });
                             break;
                     }
                 }
+                // the sent progress is kept, so the next start sends only what is new
+                SaveLocalAchievements();
             }
         }
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Assets.Scripts.Models;
 using GameServer;
+using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.Purchasing;
@@ -88,6 +89,30 @@ namespace Game.Tests
             TestGame.Run(10);
             Assert.False(game.GameServerApi.User.IsLoggedIn);
             Assert.Equal(5f, game.DataManager.SocialManager.AchievementsController.GetSerializedJson()["Lumberjack"]["current_value"].n);
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void ASignedInStartReportsOnlyTheUnlockedAchievementsAndTheProgressNotSentBefore()
+        {
+            var errors = new List<string>();
+            var dataPath = TestGame.NewDataPath();
+            var achievements = BootTests.Boot(errors, dataPath).DataManager.SocialManager.AchievementsController;
+            achievements.Unlock(AchievementType.Firemage);
+            achievements.Increment(AchievementType.Lumberjack, 5);
+
+            achievements = BootTests.Boot(errors, dataPath, PlayGamesPlatform.StandInSignIn).DataManager.SocialManager.AchievementsController;
+            Assert.Equal(100d, PlayGamesPlatform.StandInProgress["ACHIEVEMENT_ID_FIREMAGE"]);
+            Assert.DoesNotContain("ACHIEVEMENT_ID_WATERMAGE", PlayGamesPlatform.StandInProgress.Keys);
+            Assert.DoesNotContain("ACHIEVEMENT_ID_BOWMAN", PlayGamesPlatform.StandInProgress.Keys);
+            Assert.DoesNotContain("ACHIEVEMENT_ID_RICHMAN", PlayGamesPlatform.StandInProgress.Keys);
+            Assert.Equal(5d, PlayGamesPlatform.StandInProgress["ACHIEVEMENT_ID_LUMBERJACK"]);
+            achievements.Increment(AchievementType.Lumberjack, 2);
+
+            BootTests.Boot(errors, dataPath, PlayGamesPlatform.StandInSignIn);
+            Assert.Equal(2d, PlayGamesPlatform.StandInProgress["ACHIEVEMENT_ID_LUMBERJACK"]);
+            BootTests.Boot(errors, dataPath, PlayGamesPlatform.StandInSignIn);
+            Assert.Equal(0d, PlayGamesPlatform.StandInProgress["ACHIEVEMENT_ID_LUMBERJACK"]);
             Assert.Empty(errors);
         }
 
