@@ -56,14 +56,14 @@ namespace Assets.Scripts.Models.Interactive {
                         { "blood_clearing_station_panel", BloodInventory }
                     }) as
                 BloodClearingStationPanel;
-            _panel.StartAction -= OnStartBloodClearing;
-            _panel.StartAction += OnStartBloodClearing;
+            // The panel is shared by all stations, so it starts only the one last opened.
+            _panel.StartAction = OnStartBloodClearing;
 
             return true;
         }
 
         public void Hit(ItemBase item, float damageCoeff) {
-            StrengthPoints -= item.DamagePoints;
+            StrengthPoints -= item.DamagePoints * damageCoeff;
             if (StrengthPoints <= 0)
                 SelfDestroy();
         }
