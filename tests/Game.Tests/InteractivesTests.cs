@@ -193,6 +193,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStoppedCampfireSkipsForExactlyItsPriceAndPricesTheNextMeatInFull()
+        {
+            Start(null, "wood", "1", "raw_meat", "2");
+            var campfire = Place<CampFireInteractive>("campfire");
+
+            Use(campfire);
+            var panel = Panel<CampfirePanel>();
+            Put("wood", panel.FuelInventoryPanel);
+            Put("raw_meat", panel.SourceInventoryPanel);
+            Tap(panel.StartConvertButton);
+            TestGame.Run(15);
+            Tap(panel.StopConvertButton);
+            var status = campfire.GetWorkStatus();
+            _game.GameMoney.WriteMoney(status.SkipPrice, 0);
+            Tap(panel.ConvertStatusWidget.SkipButton);
+
+            Assert.Equal(new[] {"cooked_meat x1", "-"}, Items(campfire.DestinationInventory));
+            Assert.Equal(0, _game.GameMoney.GetMoneyAmount());
+            Assert.Equal("raw_meat", status.ItemProcessing.Names[0]);
+            Assert.Equal(10, status.SkipPrice);
+            AssertNoErrors();
+        }
+
+        [Fact]
         public void TheFurnaceTakesOreAddedWhileItBurnsAndSmeltsItInThirtySeconds()
         {
             Start(null, "wood", "2", "metal_ore", "1");
@@ -209,6 +233,30 @@ namespace Game.Tests
 
             Assert.Equal(new[] {"metal_fragment x2", "-"}, Items(furnace.DestinationInventory));
             Assert.Equal(new[] {"-", "-"}, Items(furnace.SourceInventory));
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void AStoppedFurnaceSkipsForExactlyItsPriceAndPricesTheNextOreInFull()
+        {
+            Start(null, "wood", "1", "metal_ore", "2");
+            var furnace = Place<FurnaceInteractive>("furnace");
+
+            Use(furnace);
+            var panel = Panel<FurnacePanel>();
+            Put("wood", panel.FuelInventoryPanel);
+            Put("metal_ore", panel.SourceInventoryPanel);
+            Tap(panel.StartConvertButton);
+            TestGame.Run(15);
+            Tap(panel.StopConvertButton);
+            var status = furnace.GetWorkStatus();
+            _game.GameMoney.WriteMoney(status.SkipPrice, 0);
+            Tap(panel.ConvertStatusWidget.SkipButton);
+
+            Assert.Equal(new[] {"metal_fragment x2", "-"}, Items(furnace.DestinationInventory));
+            Assert.Equal(0, _game.GameMoney.GetMoneyAmount());
+            Assert.Equal("metal_ore", status.ItemProcessing.Names[0]);
+            Assert.Equal(10, status.SkipPrice);
             AssertNoErrors();
         }
 
@@ -256,21 +304,36 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASkipCostsThePriceOfTheTimeLeftAndNeedsMoreMoneyThanThat()
+        public void ASkipCostsThePriceOfTheTimeLeftAndNeedsThatMuchMoney()
         {
             var well = StartTheWellWithTwoBottles(out var panel);
             TestGame.Run(16);
 
             Assert.Equal("10", panel.ConvertStatusWidget.SkipPriceLabel.text);
-            _game.GameMoney.WriteMoney(10, 0);
+            _game.GameMoney.WriteMoney(9, 0);
             Tap(panel.ConvertStatusWidget.SkipButton);
             Assert.Equal(new[] {"-", "-"}, Items(well.DestinationInventory));
-            Assert.Equal(10, _game.GameMoney.GetMoneyAmount());
-            _game.GameMoney.WriteMoney(25, 0);
+            Assert.Equal(9, _game.GameMoney.GetMoneyAmount());
+            _game.GameMoney.WriteMoney(10, 0);
             Tap(panel.ConvertStatusWidget.SkipButton);
             Assert.Equal(new[] {"water_bottle x1", "-"}, Items(well.DestinationInventory));
-            Assert.Equal(15, _game.GameMoney.GetMoneyAmount());
+            Assert.Equal(0, _game.GameMoney.GetMoneyAmount());
             Assert.Equal(0f, well.GetWorkStatus().CurrentResourceConversionTime);
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void AStoppedWellSkippedPricesTheNextBottleInFull()
+        {
+            var well = StartTheWellWithTwoBottles(out var panel);
+            TestGame.Run(16);
+            Tap(panel.StopConvertButton);
+            _game.GameMoney.WriteMoney(10, 0);
+            Tap(panel.ConvertStatusWidget.SkipButton);
+
+            Assert.Equal(new[] {"water_bottle x1", "-"}, Items(well.DestinationInventory));
+            Assert.Equal("empty_bottle", well.GetWorkStatus().ItemProcessing.Names[0]);
+            Assert.Equal(20, well.GetWorkStatus().SkipPrice);
             AssertNoErrors();
         }
 
@@ -303,6 +366,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStoppedRepairGoesOnWhenStartedAgainAndSkipsForExactlyItsPrice()
+        {
+            Start(null, "wood", "10", "stone", "4");
+            _game.LevelManager.Player.InventoryController.PlayerInventory.AddItem(FactoryManager.ItemHolderFactory.GetItem("stone_hatchet", 1, 0.5f));
+            var bench = Place<RepairbenchController>("repairbench");
+
+            Use(bench);
+            var panel = Panel<RepairbenchPanel>();
+            Put("stone_hatchet", panel.SourceInventoryPanel);
+            Tap(panel.StartConvertButton);
+            TestGame.Run(30, 1f);
+            Tap(panel.StopConvertButton);
+            Tap(panel.StartConvertButton);
+            Assert.True(bench.GetWorkStatus().OnProgress);
+            TestGame.Run(30, 1f);
+            _game.GameMoney.WriteMoney(bench.GetWorkStatus().SkipPrice, 0);
+            Tap(panel.ConvertStatusWidget.SkipButton);
+
+            Assert.Equal(1f, bench.DestinationInventory.Slots[0].PlacedItem.Condition);
+            Assert.Equal(0, _game.GameMoney.GetMoneyAmount());
+            AssertNoErrors();
+        }
+
+        [Fact]
         public void TheBloodClearingStationSpendsOnePlasmaAPressHoweverOftenItWasOpened()
         {
             Start(null, "plasma", "3");
@@ -317,6 +404,29 @@ namespace Game.Tests
             Tap(panel.StartBloodClearingButton);
 
             Assert.Equal(new[] {"plasma x2"}, Items(station.BloodInventory));
+            Assert.Equal(40f, infection.CurrentValue);
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void ABloodClearingStationSpendsNoPlasmaWhenAnotherStationIsStarted()
+        {
+            Start(null, "plasma", "1");
+            var infection = _game.LevelManager.Player.PlayerStatsController.Infection;
+            infection.UpdateStat(50f - infection.CurrentValue);
+            var first = Place<BloodClearingStationInteractive>("blood_clearing_station");
+            var second = Place<BloodClearingStationInteractive>("blood_clearing_station");
+
+            first.Use();
+            var panel = Panel<BloodClearingStationPanel>();
+            Put("plasma", panel.BloodInventoryPanel);
+            _game.LevelManager.Player.InventoryController.PlayerInventory.AddItem("plasma", 1);
+            second.Use();
+            Put("plasma", panel.BloodInventoryPanel);
+            Tap(panel.StartBloodClearingButton);
+
+            Assert.Equal(new[] {"plasma x1"}, Items(first.BloodInventory));
+            Assert.Equal(new[] {"-"}, Items(second.BloodInventory));
             Assert.Equal(40f, infection.CurrentValue);
             AssertNoErrors();
         }

@@ -101,9 +101,7 @@ namespace Assets.Scripts.Models.Interactive {
         public void SkipIteration() {
             if (_processStatus.ItemProcessing != null && _processStatus.SkipPrice > 0) {
                 int playerMoney = _gameManager.GameMoney.GetMoneyAmount();
-                // The player needs strictly more money than the price, so a balance equal to the
-                // price cannot skip.
-                if (playerMoney > _processStatus.SkipPrice) {
+                if (playerMoney >= _processStatus.SkipPrice) {
                     _gameManager.GameMoney.WriteMoney(playerMoney - _processStatus.SkipPrice,
                         -_processStatus.SkipPrice);
                     FinalizeItem();
@@ -137,6 +135,7 @@ namespace Assets.Scripts.Models.Interactive {
 
                         _processStatus.ItemProcessing = foodItem;
                         _processStatus.CurrentResourceConversionTime = 0;
+                        _processStatus.SkipPrice = _processStatus.FullSkipPrice;
                         itemHolder.Amount -= 1;
                         if (itemHolder.Amount == 0)
                             SourceInventory.Slots[i].PlacedItem = null;
@@ -227,8 +226,7 @@ namespace Assets.Scripts.Models.Interactive {
         }
 
         public void Hit(ItemBase item, float damageCoeff) {
-            // The damage coefficient is not applied; each hit costs the item's full damage points.
-            StrengthPoints -= item.DamagePoints;
+            StrengthPoints -= item.DamagePoints * damageCoeff;
             if (StrengthPoints <= 0)
                 SelfDestroy();
         }

@@ -154,8 +154,7 @@ namespace Assets.Scripts.Models.Interactive
             if (_processStatus.ItemProcessing != null && _processStatus.SkipPrice > 0)
             {
                 int money = _gameManager.GameMoney.GetMoneyAmount();
-                // A strict comparison: with exactly SkipPrice money the skip is refused.
-                if (money > _processStatus.SkipPrice)
+                if (money >= _processStatus.SkipPrice)
                 {
                     // The new balance and the negative delta are both passed, for example 15 money
                     // and price 4 gives (11, -4).
@@ -209,6 +208,7 @@ namespace Assets.Scripts.Models.Interactive
 
                                     _processStatus.ItemProcessing = itemResource;
                                     _processStatus.CurrentResourceConversionTime = 0;
+                                    _processStatus.SkipPrice = _processStatus.FullSkipPrice;
                                     // One unit is taken from the stack; an emptied slot is cleared
                                     // so it reads as free.
                                     itemHolder.Amount--;
@@ -339,8 +339,7 @@ namespace Assets.Scripts.Models.Interactive
 
         public void Hit(ItemBase item, float damageCoeff)
         {
-            // damageCoeff is not applied; each hit takes off the item's full DamagePoints.
-            StrengthPoints -= item.DamagePoints;
+            StrengthPoints -= item.DamagePoints * damageCoeff;
             if (StrengthPoints <= 0)
             {
                 SelfDestroy();

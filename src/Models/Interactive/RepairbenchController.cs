@@ -225,9 +225,7 @@ namespace Assets.Scripts.Models.Interactive
             if (_processStatus.ItemProcessing != null && _processStatus.SkipPrice > 0)
             {
                 int currentValue = _gameManager.GameMoney.GetMoneyAmount();
-                // Strictly greater: the player must keep at least one coin after paying, so an
-                // exact balance cannot skip.
-                if (currentValue > _processStatus.SkipPrice)
+                if (currentValue >= _processStatus.SkipPrice)
                 {
                     _gameManager.GameMoney.WriteMoney(currentValue - _processStatus.SkipPrice, -_processStatus.SkipPrice);
                     FinalizeItem();
@@ -250,8 +248,9 @@ namespace Assets.Scripts.Models.Interactive
 
         private bool ProcessSourceItem()
         {
+            // A repair that was stopped goes on where it was.
             if (_processStatus.ItemProcessing != null)
-                return false;
+                return true;
 
             ItemHolder itemHolderInProcess = SourceInventory.Slots[0].PlacedItem;
 
@@ -305,9 +304,7 @@ namespace Assets.Scripts.Models.Interactive
         #region IHittable
         public void Hit(ItemBase item, float damageCoeff)
         {
-            // Unlike SimpleMoveableHitable, damageCoeff is ignored and the item's raw damage
-            // applies.
-            StrengthPoints -= item.DamagePoints;
+            StrengthPoints -= item.DamagePoints * damageCoeff;
             if (StrengthPoints <= 0)
             {
                 SelfDestroy();

@@ -76,7 +76,7 @@ namespace Assets.Scripts.Models.Interactive
             if (_processStatus.ItemProcessing != null && _processStatus.SkipPrice > 0)
             {
                 int currentValue = _gameManager.GameMoney.GetMoneyAmount();
-                if (currentValue > _processStatus.SkipPrice)
+                if (currentValue >= _processStatus.SkipPrice)
                 {
                     _gameManager.GameMoney.WriteMoney(currentValue - _processStatus.SkipPrice, -_processStatus.SkipPrice);
                     FinalizeItem();
@@ -117,6 +117,7 @@ namespace Assets.Scripts.Models.Interactive
                         // Start process
                         _processStatus.ItemProcessing = itemInProcess;
                         _processStatus.CurrentResourceConversionTime = 0f;
+                        _processStatus.SkipPrice = _processStatus.FullSkipPrice;
 
                         // The unit is consumed when processing starts, so stopping midway does not
                         // return it.
@@ -206,7 +207,7 @@ namespace Assets.Scripts.Models.Interactive
         #region IHittable
         public void Hit(ItemBase item, float damageCoeff)
         {
-            StrengthPoints -= item.DamagePoints;
+            StrengthPoints -= item.DamagePoints * damageCoeff;
             if (StrengthPoints <= 0)
             {
                 SelfDestroy();
