@@ -17,6 +17,16 @@ namespace Game.Tests
             }
         }
 
+        private class Unsubscriber : ISubscriber
+        {
+            public ISubscriber Other;
+
+            public void ReceiveMessage(BaseEventBusMessage baseMessage)
+            {
+                EventBus.Instance.Unsubscribe(baseMessage.MessageType, Other);
+            }
+        }
+
         [Fact]
         public void PublishReachesOnlyTheTopicsSubscribersUntilTheyUnsubscribe()
         {
@@ -33,6 +43,26 @@ namespace Game.Tests
 
             Assert.Equal(new[] { message }, listener.Received);
             Assert.Empty(other.Received);
+        }
+
+        [Fact]
+        public void ASubscriberUnsubscribedDuringAPublishIsSkippedAndTheLaterOnesStillReceive()
+        {
+            var bus = EventBus.Instance;
+            var skipped = new Recorder();
+            var last = new Recorder();
+            var first = new Unsubscriber { Other = skipped };
+            bus.Subscribe(Topic.OnCloseCraftPanel, first);
+            bus.Subscribe(Topic.OnCloseCraftPanel, skipped);
+            bus.Subscribe(Topic.OnCloseCraftPanel, last);
+            var message = new EmptyMessage(Topic.OnCloseCraftPanel);
+
+            bus.Publish(Topic.OnCloseCraftPanel, message);
+            bus.Unsubscribe(Topic.OnCloseCraftPanel, first);
+            bus.Unsubscribe(Topic.OnCloseCraftPanel, last);
+
+            Assert.Empty(skipped.Received);
+            Assert.Equal(new[] { message }, last.Received);
         }
     }
 }

@@ -58,10 +58,10 @@ namespace Assets.Scripts.Controllers.MainManagers.EventBus
                 CleanMarkedSubscribers(topicSubscriptions);
 
                 // Count is read on each pass, so subscribers added during dispatch are also called
-                // in this round.
+                // in this round; a slot nulled by Unsubscribe during dispatch is skipped.
                 for (var i = 0; i < topicSubscriptions.Count; i++)
                 {
-                    topicSubscriptions[i].ReceiveMessage(message);
+                    topicSubscriptions[i]?.ReceiveMessage(message);
                 }
             }
         }
