@@ -3,6 +3,7 @@ using System.Linq;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.InventoryData;
+using Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Loot;
 using Assets.Scripts.Models;
@@ -363,6 +364,27 @@ namespace Game.Tests
             Assert.True(errors.Count == 0, string.Join("\n", errors));
             Assert.Equal(0, inventory.GetAmountResourceByName("wood_plank"));
             Assert.Equal("wood_plank", Object.FindObjectsOfType<WorldItem>().Single().ItemType);
+        }
+
+        [Fact]
+        public void APackToppingUpAStackIsCountedAsGatheredAndRefreshesTheBag()
+        {
+            var errors = new List<string>();
+            var gameManager = BootTests.Boot(errors);
+            var inventory = gameManager.LevelManager.Player.InventoryController.PlayerInventory;
+            var gather = new GatherOrBuyItemTask("gather", "wood", 100);
+            gather.StartTask(gameManager);
+            inventory.AddItem("wood", 40);
+            inventory.BagInventory.ChangedAndNeedsRefresh = false;
+
+            inventory.AddItemPack(FactoryManager.ItemBasePool.GetItem("wood"), 5);
+            Assert.True(inventory.BagInventory.ChangedAndNeedsRefresh);
+            inventory.AddItemPack(FactoryManager.ItemBasePool.GetItem("wood"), 15);
+            gather.Clear();
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal(new[] {"wood x50", "wood x10"}, Items(inventory.BagInventory).Where(item => item.StartsWith("wood")));
+            Assert.Equal(60, gather.CurrentCount);
         }
 
         [Fact]

@@ -148,6 +148,7 @@ namespace Assets.Scripts.Controllers.InventoryData
                         if (slot.PlacedItem.Amount + amount <= item.MaxInSlot)
                         {
                             slot.PlacedItem.Amount += amount;
+                            FireItemAddedEvent(item.Names[0], amount);
                             amount = 0;
                         }
                         else
@@ -155,7 +156,9 @@ namespace Assets.Scripts.Controllers.InventoryData
                             int amountToPlace = item.MaxInSlot - slot.PlacedItem.Amount;
                             slot.PlacedItem.Amount += amountToPlace;
                             amount -= amountToPlace;
+                            FireItemAddedEvent(item.Names[0], amountToPlace);
                         }
+                        ChangedAndNeedsRefresh = true;
                     }
                 }
 
