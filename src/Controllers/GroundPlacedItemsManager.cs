@@ -77,7 +77,7 @@ namespace Assets.Scripts.Controllers
                 // The cast yields null if the saved name resolves to a non ground-placed item, and
                 // the next line would then throw.
                 ItemGroundPlaced itemGroundPlaced = ItemHolderFactory.GetItem(saveItem.BaseItemName, 1).Item as ItemGroundPlaced;
-                if (!string.IsNullOrEmpty(itemGroundPlaced.TemplatePrefab))
+                if (!string.IsNullOrEmpty(itemGroundPlaced.Prefab))
                 {
                     GameObject item = GameResourcesManager.InstantiateFromReference(itemGroundPlaced.Prefab, _groundItemsRoot, false);
                     item.transform.position = saveItem.Position;

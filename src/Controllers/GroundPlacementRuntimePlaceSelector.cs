@@ -95,6 +95,16 @@ namespace Assets.Scripts.Controllers
             }
         }
 
+        /// <summary>
+        /// The recoloured template's material instance goes with the template; a carried object,
+        /// which is not recoloured, keeps its material after the selector is removed.
+        /// </summary>
+        private void OnDestroy()
+        {
+            if (_isInitialized && ChangeMaterialColor)
+                Destroy(TemplateMaterial);
+        }
+
         public void RotateTemplate(float angle)
         {
             // Wraps to 0 once 360 is reached. Negative angles are never wrapped.

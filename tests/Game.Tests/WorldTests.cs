@@ -12,6 +12,7 @@ using Assets.Scripts.Controllers.World.Underwater;
 using Assets.Scripts.Controllers.World.Wheather;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Interactive.Electricity.Base;
+using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.MapConstructions;
 using Assets.Scripts.Models.SaveModels;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem;
@@ -247,6 +248,61 @@ namespace Game.Tests
             var dropped = placed.Key.transform.position;
             Assert.Equal(0f, dropped.y);
             Assert.InRange((dropped - new Vector3(1f, 0f, 3f)).magnitude, 0f, 0.6f);
+        }
+
+        [Fact]
+        public void ASavedGroundItemWhoseItemHasNoTemplateIsRestoredFromItsPrefab()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors);
+            PlaceAt(gameManager, "campfire", new Vector3(0f, 0f, 2f));
+            var ground = gameManager.LevelManager.GroundPlacedItemsManager;
+            var saved = ground.GetItemsToSerialize();
+            var campfire = (ItemGroundPlaced)FactoryManager.ItemBasePool.GetItem("campfire");
+            var template = campfire.TemplatePrefab;
+            campfire.TemplatePrefab = string.Empty;
+            try
+            {
+                ground.PlaceSavedItems(saved, gameManager);
+            }
+            finally
+            {
+                campfire.TemplatePrefab = template;
+            }
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal(new[] {"campfire", "campfire"}, ground.PlacedItems.Values);
+            Assert.Equal("(0.0, 0.0, 2.0)", ground.PlacedItems.Keys.Last().transform.position.ToString());
+        }
+
+        [Fact]
+        public void ATemplatePutAwayTakesItsMaterialAlongAndACarriedCampfireKeepsItsOwn()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors);
+            var hands = gameManager.LevelManager.Player.PlayerEquipmentController;
+            Select(gameManager, "campfire", 2);
+            var template = hands.GetCurrentItemController().HandsController.InstantiatedWeapon.GetComponent<GroundPlacementRuntimePlaceSelector>();
+            var material = template.TemplateMaterial;
+            LookAt(new Vector3(0f, 0f, 2f));
+            TestGame.Run(0.2f);
+            Attack(gameManager);
+            Select(gameManager, "well");
+            TestGame.Run(0.2f);
+
+            Assert.True(template == null);
+            Assert.True(material == null);
+            var placed = gameManager.LevelManager.GroundPlacedItemsManager.PlacedItems.Single().Key;
+            LookAt(placed.transform.position);
+            TestGame.PressUse(gameManager.LevelManager.Player, 1.2f);
+            var carried = placed.GetComponent<GroundPlacementRuntimePlaceSelector>().TemplateMaterial;
+            LookAt(new Vector3(1f, 0f, 3f));
+            TestGame.Run(0.2f);
+            TestGame.PressUse(gameManager.LevelManager.Player, 1.2f);
+            TestGame.Run(1f);
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Null(placed.GetComponent<GroundPlacementRuntimePlaceSelector>());
+            Assert.True(carried != null);
         }
 
         [Fact]
