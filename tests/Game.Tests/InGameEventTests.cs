@@ -48,6 +48,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StoppingAllEventsStopsTheEffectOfTheOneInProgressOnly()
+        {
+            Frames.Reset();
+            var manager = new GameObject("InGameEventManager").AddComponent<InGameEventManager>();
+            manager.Init(null);
+            var running = new CountingEvent();
+            var starting = new CountingEvent();
+            manager.Events.Add(running);
+            manager.Events.Add(starting);
+            running.StartEvent();
+            Frames.Step(1f);
+            Frames.Step(1f);
+            starting.StartEvent();
+            Frames.Step(1f);
+
+            manager.StopAllEvents();
+
+            Assert.Equal(new[] {EventState.Disabled, EventState.Disabled}, new[] {running.EventState, starting.EventState});
+            Assert.Equal((1, 1), (running.Starts, running.Stops));
+            Assert.Equal((0, 0), (starting.Starts, starting.Stops));
+        }
+
+        [Fact]
         public void AnEventLongerThanItsRepeatIsRefused()
         {
             Assert.Throws<ArgumentException>(() =>

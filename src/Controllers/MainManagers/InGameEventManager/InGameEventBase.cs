@@ -81,6 +81,11 @@ namespace Assets.Scripts.Controllers.MainManagers.InGameEventManager
 
         public virtual void StopEvent()
         {
+            // A running event's effect is stopped as its duration's end would stop it.
+            if (EventState == EventState.InProgress)
+            {
+                StopEventAction.Invoke();
+            }
             EventState = EventState.Disabled;
         }
 
