@@ -3,17 +3,20 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters;
+using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Spawn;
 using Assets.Scripts.Models;
+using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.UI.GameUi.Craft;
 using Assets.Scripts.UI.GameUi.GameDialogs;
 using Assets.Scripts.UI.GameUi.GameInventory;
 using Assets.Scripts.UI.GameUi.QuestSystem.QuestDebug;
 using Assets.Scripts.UI.GameUi.QuestSystem.Tutorial;
+using Assets.Scripts.Utility;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -307,6 +310,35 @@ namespace Game.Tests
             AssertFinished();
         }
 
+        /// <summary>
+        /// The campfire is moved to another bag slot while the inventory is open the first time.
+        /// </summary>
+        [Fact]
+        public void ThePlaceStepHighlightsTheCampfireInTheBagAgainOnEachOpening()
+        {
+            Start();
+            PlayTo("step 13");
+            CloseDialogs();
+            var screen = _game.LevelManager.Player.PlayerUiController.GameScreenView;
+            var bag = screen.PlayerPanel.BagInventorySlotsPanel;
+            var highlight = _game.QuestManager.TutorialPanel.PlaceItemTutorialWidget;
+            Tap(screen.ModeButtons.InventoryButton);
+            TestGame.Run(1);
+            var first = Slot(bag, "campfire").Root.transform.position;
+            Drag(Slot(bag, "campfire"), bag.InventorySlotViewControllers.First(slot => slot.ItemHolder == null));
+            Tap(screen.PlayerPanel.CloseButton);
+            CloseDialogs();
+            Assert.False(highlight.IsShowing);
+
+            Tap(screen.ModeButtons.InventoryButton);
+            TestGame.Run(1);
+
+            Assert.True(highlight.IsShowing);
+            Assert.NotEqual(first, Slot(bag, "campfire").Root.transform.position);
+            Assert.Equal(Slot(bag, "campfire").Root.transform.position, highlight.transform.position);
+            Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
+        }
+
         [Fact]
         public void EachStepStartsTwoSecondsAfterTheLastOneButThePickUpFollowsTheWalkAtOnce()
         {
@@ -383,6 +415,48 @@ namespace Game.Tests
             RunUntil(() => Current != null);
             Assert.Equal("step 11", Current);
             Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
+        }
+
+        [Fact]
+        public void AGameSavedWithoutATutorialQuestContinuesAndStartsTheTutorial()
+        {
+            var dataPath = TestGame.NewDataPath();
+            Start(dataPath);
+            _game.QuestManager.Clear();
+            _game.DataManager.SaveLoadManager.SaveGame(false);
+
+            Start(dataPath);
+
+            Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
+            Assert.Equal("step 1", Current);
+        }
+
+        /// <summary>
+        /// Tasks that the tutorial does not use, fed by the player's bag and a campfire.
+        /// </summary>
+        [Fact]
+        public void TheTasksShowTheCountThatCompletedThemAndTellItOnce()
+        {
+            Start();
+            var notices = 0;
+            var gather = new GatherOrBuyItemTask("gather", "wood", 2) {ProgressChanged = task => notices++};
+            gather.StartTask(_game);
+            _game.LevelManager.Player.InventoryController.PlayerInventory.AddItem("wood", 2);
+            var convert = new ConvertItemTask("convert", ConvertDevice.Campfire, "raw_meat", 1);
+            convert.StartTask(_game);
+            var campfire = GameResourcesManager.InstantiateFromReference(FactoryManager.ItemBasePool.GetItem("campfire").Prefab);
+            campfire.Initialize(_game);
+            var cooking = campfire.GetComponent<CampFireInteractive>();
+            cooking.FuelInventory.Add(FactoryManager.ItemHolderFactory.GetItem("wood"));
+            cooking.SourceInventory.Add(FactoryManager.ItemHolderFactory.GetItem("raw_meat"));
+            cooking.StartAction();
+
+            Assert.True(gather.IsTaskComplete);
+            Assert.Equal(1, notices);
+            Assert.True(convert.IsTaskComplete);
+            Assert.Contains(" 1/1 ", convert.ToString());
+            Assert.Equal("quest_verb_kill 0/1 lifeform_fox", new KillEnemyTask("kill", AnimalType.狐狸, 1).ToString());
+            convert.Clear();
         }
     }
 }

@@ -57,10 +57,10 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem
                 return;
             }
             var questSystemSaveModel = saveModel as QuestSystemSaveModel;
-            if (questSystemSaveModel != null)
+            if (questSystemSaveModel != null && questSystemSaveModel.Quests.Count > 0)
             {
                 // Only the first entry is read, matching the single-quest list written by
-                // GetModel; an empty list would throw here.
+                // GetModel; an empty list (saved with no tutorial quest) leaves the quest as built.
                 TutorialQuest.SetModel(questSystemSaveModel.Quests[0]);
             }
         }

@@ -88,6 +88,8 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
         {
             if (!IsTaskComplete)
             {
+                // One matching message completes the task, so the count shows the target reached.
+                CurrentCount = TargetCount;
                 CompleteTask();
                 if (ProgressChanged != null)
                 {

@@ -65,8 +65,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
             {
                 IsTaskComplete = true;
                 EventBus.EventBus.Instance.Unsubscribe(Topic.OnGatherOrBuyItem, this);
-                // Completion raises ProgressChanged here, and UpdateProgress raises it again after
-                // calling CompleteTask, so one event that completes the task notifies twice.
+                // Completion raises ProgressChanged here, so UpdateProgress does not raise it again.
                 if (ProgressChanged != null)
                 {
                     ProgressChanged(this);
@@ -90,6 +89,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
                     if (CurrentCount >= TargetCount)
                     {
                         CompleteTask();
+                        return;
                     }
                 }
                 if (ProgressChanged != null)

@@ -94,6 +94,10 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
                 if (quickSlot != null)
                 {
                     _panelWidget.SetDimensions(196, 196);
+                    // The close hides the backpack highlight and each open follows the slot anew.
+                    if (!this.GameManager.QuestManager.TutorialPanel.PlaceItemTutorialWidget.IsShowing)
+                        this.GameManager.QuestManager.TutorialPanel.PlaceItemTutorialWidget.Show();
+                    _tempcount = 0;
                     IsTrackingNow = true;
                     this.GameManager.QuestManager.TutorialPanel.PlaceItemTutorialWidget2.Show();
                     _panelWidget2.SetDimensions(196, 196);
