@@ -241,18 +241,26 @@ namespace Assets.Scripts.Controllers.MainManagers.GameReferences
                 }
                 else if (RefLoadStatus == RefLoadStatus.RefsFileLoaded)
                 {
-                    // This wait has no timeout. OnReferencesLoaded fires only after the status
-                    // reaches RefsFileWritten.
-                    while (RefLoadStatus != RefLoadStatus.RefsFileWritten)
+                    // This wait lasts up to 20 s more; a file still not written then ends as
+                    // Abort, so OnReferencesLoaded still fires below.
+                    timeout = 20;
+                    while (RefLoadStatus != RefLoadStatus.RefsFileWritten && timeout > 0)
                     {
                         yield return new WaitForEndOfFrame();
+                        timeout -= Time.deltaTime;
                         Debug.Log("WAIT fileWritten?");
                     }
 
-
-                    Debug.Log("STOP fileWritten!");
-                    Debug.Log("SET local ReferenceVersion = " + refManager.RemoteRefVersion);
-                    PlayerPrefs.SetInt("ReferenceVersion", refManager.RemoteRefVersion);
+                    if (RefLoadStatus != RefLoadStatus.RefsFileWritten)
+                    {
+                        RefLoadStatus = RefLoadStatus.Abort;
+                    }
+                    else
+                    {
+                        Debug.Log("STOP fileWritten!");
+                        Debug.Log("SET local ReferenceVersion = " + refManager.RemoteRefVersion);
+                        PlayerPrefs.SetInt("ReferenceVersion", refManager.RemoteRefVersion);
+                    }
                 }
                 else
                 {
