@@ -253,9 +253,9 @@ namespace Assets.Scripts.Controllers.World.Technics
                 // needs 63 fragments.
                 var depreciation = 100 - Mathf.FloorToInt(CarPartsConditions[CarPartType.Body]);
 
-                // With exactly as many fragments as needed this takes the else branch, which also
-                // reaches 100.
-                if (depreciation < fragmentsCount)
+                // With at least as many fragments as needed, only the needed ones are used and the
+                // body reaches 100.
+                if (depreciation <= fragmentsCount)
                 {
                     _player.InventoryController.PlayerInventory.RemoveAmountResource(useItem, depreciation);
                     CarPartsConditions[CarPartType.Body] = 100f;
