@@ -322,6 +322,12 @@ namespace Game.Tests
             Tap(dialog.GasolineWidget.RepairButton);
             Assert.Equal("83%", dialog.GasolineWidget.ConditionLabel.text);
             Assert.Equal(0f, gasCan.FluidAmount);
+            // A body at 37.6 takes exactly the 63 metal fragments it needs and is whole, not over.
+            car.CarPartsConditions[CarPartType.Body] = 37.6f;
+            player.InventoryController.PlayerInventory.AddItem("metal_fragment", 63);
+            Tap(dialog.BodyWidget.RepairButton);
+            Assert.Equal(100f, car.CarPartsConditions[CarPartType.Body]);
+            Assert.Equal(0, player.InventoryController.PlayerInventory.GetAmountResourceByName("metal_fragment"));
 
             player.transform.position = new Vector3(3f, 0f, 6f);
             LookAt(car.transform.position);
