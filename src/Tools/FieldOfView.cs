@@ -129,9 +129,10 @@ namespace Assets.Scripts.Tools
 
         private bool TargetInView(Transform target, Vector3 dirToTarget)
         {
-            // The angle must be strictly below half of viewAngle, so 90 means within 45° on either
-            // side. The distance is measured to the target's pivot, not to its center.
-            return Vector3.Angle(transform.forward, dirToTarget) < viewAngle / 2 &&
+            // The angle may be up to half of viewAngle, so 90 means within 45° on either side and
+            // 360 sees straight behind too. The distance is measured to the target's pivot, not to
+            // its center.
+            return Vector3.Angle(transform.forward, dirToTarget) <= viewAngle / 2 &&
                    Vector3.Distance(transform.position, target.position) <= viewRadius;
         }
 

@@ -424,6 +424,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACeilingTurretHangsUpsideDownAndItsPatrolLookPitchesTheGunKeepingItsTurn()
+        {
+            var errors = new List<string>();
+            BootTests.Boot(errors, null, () =>
+            {
+                var placed = Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/BunkerTurret"), new Vector3(10f, 3f, 8f), Quaternion.identity).GetComponent<BunkerTurret>();
+                placed.Type = TurrelType.Ceiling;
+                placed.Gun.localEulerAngles = new Vector3(0f, 90f, 0f);
+                Object.DontDestroyOnLoad(placed.gameObject);
+            });
+            var turret = Object.FindObjectOfType<BunkerTurret>();
+            // The first patrol look comes 6 seconds after the start and turns the gun over a second.
+            TestGame.Run(3.5f);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal(-1f, turret.transform.up.y, 3);
+            Assert.Equal(90f, turret.Gun.localEulerAngles.y, 1);
+            Assert.InRange(turret.Gun.localEulerAngles.z, 1f, 90f);
+        }
+
+        [Fact]
         public void TheWaterVolumeSwitchesSwimmingAndTheUnderwaterModeAtTheEyeAndItsFishSwimWhileThePlayerIsNear()
         {
             var errors = new List<string>();

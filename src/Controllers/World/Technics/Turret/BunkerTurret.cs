@@ -26,7 +26,7 @@ namespace Assets.Scripts.Controllers.World.Technics.Turret
         {
             base.Init(gameManager);
             _targetPlayer = gameManager.LevelManager.Player;
-            transform.rotation = Quaternion.Euler(Type == TurrelType.Ceiling ? Vector3.down : Vector3.up);
+            transform.rotation = Quaternion.FromToRotation(Vector3.up, Type == TurrelType.Ceiling ? Vector3.down : Vector3.up);
             // This overrides any value set in the inspector.
             ExplosionForce = 1000;
         }

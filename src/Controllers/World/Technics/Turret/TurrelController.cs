@@ -99,7 +99,7 @@ namespace Assets.Scripts.Controllers.World.Technics.Turret
             _dir = _currentTarget - Gun.position;
             // Gun pitch is the angle between the body axis and the target direction, 0 to 180
             // degrees, tweened over one second on local Z.
-            Gun.DOLocalRotate(new Vector3(Gun.localRotation.x, Gun.localRotation.y, Vector3.Angle((Type == TurrelType.Floor) ? Vector3.up : Vector3.down, _dir)), 1);
+            Gun.DOLocalRotate(new Vector3(Gun.localEulerAngles.x, Gun.localEulerAngles.y, Vector3.Angle((Type == TurrelType.Floor) ? Vector3.up : Vector3.down, _dir)), 1);
         }
 
         /// <summary>
