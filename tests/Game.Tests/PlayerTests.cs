@@ -196,6 +196,8 @@ namespace Game.Tests
             TestGame.Run(1);
             Assert.Equal(12f, player.transform.position.z, 0);
             Assert.False(screen.Joystick.gameObject.activeSelf);
+            // Only the way walked counts, not the seconds stood still.
+            Assert.Equal(12f, player.PlayerStatsController.Ratings.PlayerWalked, 0);
 
             var lookArea = screen.Joystick.LookArea;
             UIEventListener.Get(lookArea).onDrag(lookArea, new Vector2(128f, 256f));

@@ -269,8 +269,9 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
         {
             Vector3 dicetance = _moveDirectionPlayer * Time.smoothDeltaTime;
             CharacterController.Move(dicetance);
-            // Distance walked is counted per frame, including the gravity part of the move vector.
-            _playerViewController.PlayerStatsController.Ratings.PlayerWalked += dicetance.magnitude;
+            // Distance walked is counted per frame over the ground, so the gravity and jump part of
+            // the move vector adds nothing.
+            _playerViewController.PlayerStatsController.Ratings.PlayerWalked += new Vector3(dicetance.x, 0f, dicetance.z).magnitude;
             _moveDirectionPlayer = Vector3.zero;
         }
 
