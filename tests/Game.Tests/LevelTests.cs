@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.InventoryData;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem;
+using Assets.Scripts.Models;
 using Assets.Scripts.UI.GameUi.GameDialogs;
 using Assets.Scripts.Utility;
 using UnityEngine;
@@ -87,6 +89,35 @@ namespace Game.Tests
             Assert.Equal(day, gameTime.GetCurrentGameDay());
             // The continued clock has run on for the frames after the load and the seconds offline.
             Assert.InRange(gameTime.GetCurrentCycleTime(), cycleTime, cycleTime + 10f);
+        }
+
+        [Fact]
+        public void ACraftUnderWayContinuesAfterAQuitAndAStartUnderAnotherCulture()
+        {
+            var dataPath = TestGame.NewDataPath();
+            var errors = new List<string>();
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                // Saved with Thai dates (Buddhist years, day first), continued with US dates.
+                CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+                var player = BootTests.Boot(errors, dataPath).LevelManager.Player;
+                player.InventoryController.PlayerInventory.AddItem("wood", 10);
+                player.InventoryController.PlayerInventory.AddItem("stone", 4);
+                player.CraftController.StartNewCraft(FactoryManager.ItemBasePool.GetItem("stone_hatchet"), 1);
+                Frames.Quit();
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+
+                var craft = BootTests.Boot(errors, dataPath).LevelManager.Player.CraftController.CurrentCraft;
+
+                Assert.Empty(errors);
+                Assert.Equal("stone_hatchet", craft.ItemName);
+                Assert.InRange(craft.PassedTime, 0f, 10f);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

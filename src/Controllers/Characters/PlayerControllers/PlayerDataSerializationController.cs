@@ -2,6 +2,7 @@ using static Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.SaveModels;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.Characters.PlayerControllers
@@ -80,9 +81,9 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 			{
 				saveModel.CurrentCraft.ItemName = _player.CraftController.CurrentCraft.ItemName;
 				saveModel.CurrentCraft.ItemAmount = _player.CraftController.CurrentCraft.ItemAmount;
-				// Saved with the default format and read back with DateTime.Parse, so both depend
-				// on the same culture.
-				saveModel.CurrentCraft.StartCraftTime = _player.CraftController.CurrentCraft.StartTime.ToString();
+				// Saved in the round-trip format of the invariant culture and read back the same
+				// way, so a save loads under any culture.
+				saveModel.CurrentCraft.StartCraftTime = _player.CraftController.CurrentCraft.StartTime.ToString("o", CultureInfo.InvariantCulture);
 			}
 			saveModel.PlayerInventory = _player.InventoryController.PlayerInventory.GetModel();
 
@@ -189,7 +190,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 			if (!string.IsNullOrEmpty(saveModel.CurrentCraft.ItemName))
 			{
 				_player.CraftController.ResumeOldCraft(saveModel.CurrentCraft.ItemName,
-				saveModel.CurrentCraft.ItemAmount, DateTime.Parse(saveModel.CurrentCraft.StartCraftTime));
+				saveModel.CurrentCraft.ItemAmount, DateTime.Parse(saveModel.CurrentCraft.StartCraftTime, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind));
 			}
 
 			// A missing blueprint list still sets an empty list and clears what was learned.
