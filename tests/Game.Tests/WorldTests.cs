@@ -413,6 +413,12 @@ namespace Game.Tests
             Tap(dialog.GasolineWidget.RepairButton);
             Assert.Equal("83%", dialog.GasolineWidget.ConditionLabel.text);
             Assert.Equal(0f, gasCan.FluidAmount);
+            // A body at 37.6 takes exactly the 63 metal fragments it needs and is whole, not over.
+            car.CarPartsConditions[CarPartType.Body] = 37.6f;
+            player.InventoryController.PlayerInventory.AddItem("metal_fragment", 63);
+            Tap(dialog.BodyWidget.RepairButton);
+            Assert.Equal(100f, car.CarPartsConditions[CarPartType.Body]);
+            Assert.Equal(0, player.InventoryController.PlayerInventory.GetAmountResourceByName("metal_fragment"));
 
             player.transform.position = new Vector3(3f, 0f, 6f);
             LookAt(car.transform.position);
@@ -506,6 +512,27 @@ namespace Game.Tests
             Assert.True(turret.BrokenTurelModel.activeSelf);
             Assert.Equal(10f, beforeBlast - afterBlast, 1);
             Assert.Equal(afterBlast, health.CurrentValue);
+        }
+
+        [Fact]
+        public void ACeilingTurretHangsUpsideDownAndItsPatrolLookPitchesTheGunKeepingItsTurn()
+        {
+            var errors = new List<string>();
+            BootTests.Boot(errors, null, () =>
+            {
+                var placed = Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/BunkerTurret"), new Vector3(10f, 3f, 8f), Quaternion.identity).GetComponent<BunkerTurret>();
+                placed.Type = TurrelType.Ceiling;
+                placed.Gun.localEulerAngles = new Vector3(0f, 90f, 0f);
+                Object.DontDestroyOnLoad(placed.gameObject);
+            });
+            var turret = Object.FindObjectOfType<BunkerTurret>();
+            // The first patrol look comes 6 seconds after the start and turns the gun over a second.
+            TestGame.Run(3.5f);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal(-1f, turret.transform.up.y, 3);
+            Assert.Equal(90f, turret.Gun.localEulerAngles.y, 1);
+            Assert.InRange(turret.Gun.localEulerAngles.z, 1f, 90f);
         }
 
         [Fact]
