@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.InventoryData;
@@ -382,6 +383,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASwitchMovedToAUnitWhoseIdBeginsAnotherUnitsIdTakesALineOfItsNewUnit()
+        {
+            Start();
+            var foundation = Foundation();
+            var ecus = Enumerable.Range(0, 11).Select(i => Fit<ElectricalControlUnitInteractive>(foundation, "electrical_control_unit", i - 5f)).ToArray();
+            var switches = new[] {Fit<ElectricSwitchComponent>(foundation, "switch", -1f), Fit<ElectricSwitchComponent>(foundation, "switch", 1f)};
+            switches[0].OnEcuChanged(ecus[10]);
+            switches[0].OnEcuChanged(ecus[1]);
+            switches[1].OnEcuChanged(ecus[10]);
+
+            Assert.Equal("ECU_1_0", switches[0].LineId);
+            Assert.Equal("ECU_10_0", switches[1].LineId);
+            Assert.Same(switches[1], _game.LevelManager.ElectricityManager.GetSwitchById("ECU_10_0"));
+            AssertNoErrors();
+        }
+
+        [Fact]
         public void AFoundationHoldingAGeneratorIsBrokenWithItByACrowbar()
         {
             Start();
@@ -430,6 +448,48 @@ namespace Game.Tests
             Assert.Equal(EcuState.Working, ecu.State);
             Assert.True(Lit(lamp));
             Assert.Equal(new[] {"empty_fuel_cell x1"}, Items(tank.DestinationInventory));
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void TheControlUnitStartsItsSmallestGeneratorThatCoversTheDemandFirst()
+        {
+            Start();
+            var smallGenerator = new ItemConstructionCustom(new JSONObject(
+                "{\"names\": [\"electrical_generator\"], \"prefab\": \"ElectricalGenerator\", \"electric_part_type\": \"generator\", \"power\": 10}"));
+            var foundation = Foundation();
+            var ecu = Fit<ElectricalControlUnitInteractive>(foundation, "electrical_control_unit", 0f);
+            var electricSwitch = Fit<ElectricSwitchComponent>(foundation, "switch", 1.5f);
+            var lamp = Fit<ElectricConsumerComponent>(foundation, "lamp", 3f);
+            var generators = new[] {Fit<ElectricGeneratorInteractive>(foundation, "electrical_generator", -3f), Fit<ElectricGeneratorInteractive>(foundation, null, -1.5f, smallGenerator)};
+            electricSwitch.OnEcuChanged(ecu);
+            lamp.OnChangeSwitch(electricSwitch);
+            foreach (var generator in generators)
+            {
+                generator.OnEcuChanged(ecu);
+            }
+            Use(electricSwitch);
+            TestGame.Run(0.2f);
+
+            Assert.True(Lit(lamp));
+            Assert.False(generators[0].IsWorking);
+            Assert.True(generators[1].IsWorking);
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void TheFuelTankGivesAnEmptyCellForEachCellTakenAndTakesNoneWithoutRoomForTheEmpties()
+        {
+            Start();
+            var tank = Fit<FuelTankInteractive>(Foundation(), "fuel_tank", 0f);
+            tank.SourceInventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem("fuel_cell"), 10);
+
+            Assert.True(tank.TryGetFuelCells(2));
+            Assert.Equal(new[] {"empty_fuel_cell x2"}, Items(tank.DestinationInventory));
+            tank.DestinationInventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem("empty_fuel_cell"), 8);
+            Assert.False(tank.TryGetFuelCells());
+            Assert.Equal(new[] {"fuel_cell x8"}, Items(tank.SourceInventory));
+            Assert.Equal(new[] {"empty_fuel_cell x10"}, Items(tank.DestinationInventory));
             AssertNoErrors();
         }
 
@@ -520,6 +580,37 @@ namespace Game.Tests
             tank = placer.GetComponentInChildren<FuelTankInteractive>();
             Assert.Same(ecu, tank.ParentEcu);
             Assert.Equal(new[] {"empty_fuel_cell x2"}, Items(tank.DestinationInventory));
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void AUnitAndASwitchLoadedWithTakenIdsAndBrokenLeaveThePartsHoldingThoseIdsRegistered()
+        {
+            var dataPath = TestGame.NewDataPath();
+            Start(dataPath);
+            var foundation = Foundation();
+            var ecu = Fit<ElectricalControlUnitInteractive>(foundation, "electrical_control_unit", -3f);
+            Fit<ElectricalControlUnitInteractive>(foundation, "electrical_control_unit", -1.5f);
+            Fit<ElectricSwitchComponent>(foundation, "switch", 0f).OnEcuChanged(ecu);
+            Fit<ElectricSwitchComponent>(foundation, "switch", 1.5f).OnEcuChanged(ecu);
+            _game.DataManager.SaveLoadManager.SaveGame(false);
+            // The save gives the second unit and the second switch the ids of the first ones.
+            var save = Path.Combine(dataPath, "save.json");
+            File.WriteAllText(save, File.ReadAllText(save).Replace("\"Id\":\"ECU_1\"", "\"Id\":\"ECU_0\"").Replace("\"LinedId\":\"ECU_0_1\"", "\"LinedId\":\"ECU_0_0\""));
+
+            Start(dataPath);
+            var electricity = _game.LevelManager.ElectricityManager;
+            ecu = electricity.GetEcuById("ECU_0");
+            var electricSwitch = electricity.GetSwitchById("ECU_0_0");
+            var crowbar = FactoryManager.ItemBasePool.GetItem("crowbar");
+            Object.FindObjectsOfType<ElectricalControlUnitInteractive>().Single(unit => unit != ecu).GetComponent<ConstructionCustomObject>().Hit(crowbar, 0f);
+            Object.FindObjectsOfType<ElectricSwitchComponent>().Single(part => part != electricSwitch).GetComponent<ConstructionCustomObject>().Hit(crowbar, 0f);
+            TestGame.Run(0.2f);
+
+            Assert.NotNull(ecu);
+            Assert.Same(ecu, electricity.GetEcuById("ECU_0"));
+            Assert.Same(ecu, electricSwitch.ParentEcu);
+            Assert.Same(electricSwitch, electricity.GetSwitchById("ECU_0_0"));
             AssertNoErrors();
         }
 

@@ -271,7 +271,7 @@ namespace Assets.Scripts.Models.Interactive.Electricity.Base
             {
                 ParentEcu.RemoveSwitch(this);
             }
-            else if (ElectricityManager.Switches.ContainsKey(LineId))
+            else if (ElectricityManager.GetSwitchById(LineId) == this)
             {
                 ElectricityManager.Switches.Remove(LineId);
             }

@@ -169,14 +169,14 @@ namespace Assets.Scripts.Models.Interactive.Electricity.Base
         /// <returns></returns>
         public bool TryGetFuelCells(int neededFuelCells = 1)
         {
-            // Cells are taken first and one empty cell is added to the output only then; the
-            // output gets one empty cell per call whatever neededFuelCells was, and it is added
-            // without checking for room.
-            if (SourceInventory.RemoveAmountResourceByName(_fuelCellItem.Names[0], neededFuelCells))
+            // Cells are taken only when the output has room for one empty cell per cell taken;
+            // the empty cells are added after the cells are removed.
+            if (DestinationInventory.CanBeAddedItem("empty_fuel_cell", neededFuelCells)
+                && SourceInventory.RemoveAmountResourceByName(_fuelCellItem.Names[0], neededFuelCells))
             {
                 DestinationInventory.Add(
                     FactoryManager.ItemHolderFactory.CreateItemHolder(
-                        FactoryManager.ItemBasePool.GetItem("empty_fuel_cell"), 1));
+                        FactoryManager.ItemBasePool.GetItem("empty_fuel_cell"), neededFuelCells));
                 return true;
             }
 

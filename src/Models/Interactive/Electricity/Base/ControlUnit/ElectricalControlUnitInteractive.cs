@@ -262,9 +262,9 @@ namespace Assets.Scripts.Models.Interactive.Electricity.Base.ControlUnit
                 }
             }
 
-            // Ids from a save already contain this unit's Id and are kept, so consumers saved with
-            // that id can find the switch again.
-            if (!newSwitch.LineId.Contains(Id))
+            // Ids from a save already start with this unit's Id and "_" and are kept, so consumers
+            // saved with that id can find the switch again.
+            if (!newSwitch.LineId.StartsWith(Id + "_"))
             {
                 newSwitch.LineId = Id + "_" + GetSwitchIdForCurrentEcu();
             }
@@ -415,11 +415,12 @@ namespace Assets.Scripts.Models.Interactive.Electricity.Base.ControlUnit
         #endregion
 
         /// <summary>
-        /// Frees the Id so a later unit or save can register it.
+        /// Frees the Id so a later unit or save can register it; a broken unit leaves the entry of
+        /// the unit that holds its Id.
         /// </summary>
         private void OnDestroy()
         {
-            if (_electricityManager.ControlUnits.ContainsKey(Id))
+            if (_electricityManager.GetEcuById(Id) == this)
             {
                 _electricityManager.ControlUnits.Remove(Id);
             }

@@ -83,16 +83,13 @@ namespace Assets.Scripts.Models.Interactive.Electricity.Base.ControlUnit
         private void AddGeneratorToLists(ElectricGeneratorInteractive newGenerator)
         {
             ConnectedGenerators.Add(newGenerator);
-            if (newGenerator.IsWorking)
+            // Ascending by Power, so the loops in OptimizeProducePower work from the smallest
+            // generator upward. The int cast truncates, so generators that differ by less than
+            // 1 compare as equal.
+            ConnectedGenerators.Sort(delegate(ElectricGeneratorInteractive first, ElectricGeneratorInteractive second)
             {
-                // Ascending by Power, so the loops in OptimizeProducePower work from the smallest
-                // generator upward. The int cast truncates, so generators that differ by less than
-                // 1 compare as equal.
-                ConnectedGenerators.Sort(delegate(ElectricGeneratorInteractive first, ElectricGeneratorInteractive second)
-                {
-                    return (int)(first.Power - second.Power);
-                });
-            }
+                return (int)(first.Power - second.Power);
+            });
         }
 
         private void RemoveGeneratorFromLists(ElectricGeneratorInteractive removableGenerator)
