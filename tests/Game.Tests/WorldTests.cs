@@ -218,6 +218,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWallAimedAtTheBareGroundFloatsAtTheCarryPointAndIsNotPlaced()
+        {
+            var errors = new List<string>();
+            var gameManager = Boot(errors);
+            PlaceAt(gameManager, "wood_wall", new Vector3(0f, 0f, 2f));
+            TestGame.Run(0.2f);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            var template = gameManager.LevelManager.Player.PlayerEquipmentController.GetCurrentItemController().HandsController.InstantiatedWeapon;
+            Assert.Equal(gameManager.LevelManager.Player.WorldInteractionController.CarryObjectPoint.transform.position, template.transform.position);
+            Assert.Empty(gameManager.LevelManager.ConstructionManager.Constructions);
+        }
+
+        [Fact]
         public void ACampfirePlacedByItsTemplateIsRegisteredSavedAndRestored()
         {
             var errors = new List<string>();

@@ -136,8 +136,8 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
             }
             Transform templateTransform = HandsController.InstantiatedWeapon.transform;
 
-            // Terrain is tried first: a terrain hit returns early and the placer search is
-            // skipped.
+            // Terrain is tried first: a foundation's terrain hit returns early and the placer
+            // search is skipped; other blocks go on placers only, as in AttackClicked.
             if (SelectedItem.Item is ItemConstruction)
             {
                 var item = SelectedItem.Item as ItemConstruction;
@@ -147,7 +147,8 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 
                 //op-301: Ðåæèì "ôóíäàìåíò"
                 const float RAYCAST_DISTANCE = 10f;
-                if (Player.WorldInteractionController.RaycastIgnorePlayer(ray, out hit, RAYCAST_DISTANCE) && hit.collider is TerrainCollider)
+                if (Player.WorldInteractionController.RaycastIgnorePlayer(ray, out hit, RAYCAST_DISTANCE) && hit.collider is TerrainCollider
+                    && item.ConstructionType == ConstructionObjectType.Foundation)
                 {
                     templateTransform.position = hit.point;
                     Vector3 pos = templateTransform.localPosition;
