@@ -388,6 +388,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRodDrawnBackOverTheShoreWhileAFishBitesCatchesNothing()
+        {
+            var player = Start(() =>
+            {
+                Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/WaterVolume"), new Vector3(0f, 0f, 100f), Quaternion.identity));
+                Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/World/FishSpawn"), new Vector3(0f, 0.5f, 81f), Quaternion.identity));
+            });
+            var fishSpawn = player.GameManager.LevelManager.FishSpawnController;
+            TakeInHand(player, "fishing_rod");
+            player.transform.position = new Vector3(0f, 0f, 78f);
+            TestGame.Run(0.3f);
+            Assert.NotNull(fishSpawn.NearFish);
+
+            // The rod's tip is over the shore now, a step from the water and the fish.
+            player.transform.position = new Vector3(0f, 0f, 76.8f);
+            TestGame.Run(0.1f);
+            Assert.NotNull(fishSpawn.NearFish);
+            for (var taps = 0; taps < 10; taps++)
+            {
+                Tap(player.PlayerUiController.GameScreenView.ActionButtons.AttackButton);
+                TestGame.Run(0.1f);
+            }
+            TestGame.Run(1.2f);
+
+            Assert.Equal(3, fishSpawn.FishSpawnCount);
+            Assert.Equal(0, player.InventoryController.PlayerInventory.GetAmountResourceByName("raw_sea_bream"));
+            AssertNoErrors();
+        }
+
+        [Fact]
         public void TheRodHeldOverTheWaterHooksANearFishIntoTheBag()
         {
             // The sea from z = 80 on, its fish by the shore, far from where the player starts.

@@ -158,7 +158,8 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                 // moves it to the surface.
                 PrevInWaterPos = _fishingRodEnd.position + Vector3.down * 3;
 
-                // After a miss, the water raycast is skipped for 2 seconds.
+                // After a miss, the hook window closes and the water raycast is skipped for 2
+                // seconds.
                 if (_refreshTimer <= 0)
                 {
                     Ray ray = new Ray(_fishingRodEnd.position, Vector3.down);
@@ -186,11 +187,13 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                         else
                         {
                             _refreshTimer = 2;
+                            _fishOnTheHookTime = 0;
                         }
                     }
                     else
                     {
                         _refreshTimer = 2;
+                        _fishOnTheHookTime = 0;
                     }
                 }
                 else
