@@ -3,6 +3,8 @@ using System.Linq;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.InventoryData;
+using Assets.Scripts.Controllers.MainManagers.EventBus;
+using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Loot;
 using Assets.Scripts.Models;
@@ -141,6 +143,39 @@ namespace Game.Tests
             Assert.Equal("stone_hatchet", hands.SelectedItem.Item.Names[0]);
             Assert.Equal("StoneHatchet(Clone)", hands.HandsController.InstantiatedWeapon.name);
             Assert.True(quickSlots.HasActiveItem());
+        }
+
+        private class Recorder : ISubscriber
+        {
+            public int Received;
+
+            public void ReceiveMessage(BaseEventBusMessage baseMessage)
+            {
+                Received++;
+            }
+        }
+
+        [Fact]
+        public void ASaveLoadedOverALearnedRecipeKeepsItInOneSlotAndTheInventoryButtonClosesTheCraftPanelOnce()
+        {
+            var errors = new List<string>();
+            var gameManager = BootTests.Boot(errors);
+            var player = gameManager.LevelManager.Player;
+            var screen = player.PlayerUiController.GameScreenView;
+            player.InventoryController.PlayerInventory.QuickSlots.Add(FactoryManager.ItemHolderFactory.GetItem("blueprint_metal_hatchet", 1));
+            Tap(screen.QuickSlotsPanel.InventorySlotViewControllers[2].gameObject);
+            player.DataSerializationController.RestoreDataFromSaveModel(player.DataSerializationController.GetModel());
+            var closes = new Recorder();
+            EventBus.Instance.Subscribe(Topic.OnCloseCraftPanel, closes);
+            Tap(screen.ModeButtons.CraftButton);
+            Tap(screen.CraftPanel.OpenInventoryButton);
+            EventBus.Instance.Unsubscribe(Topic.OnCloseCraftPanel, closes);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal(10, screen.CraftPanel.GetComponentsInChildren<CraftSlotController>(true).Length);
+            Assert.Equal(new[] {"metal_hatchet"}, screen.CraftPanel.GetLearnedItems().Items.Select(item => item.ItemName));
+            Assert.Equal(1, closes.Received);
+            Assert.True(screen.PlayerPanel.IsShown);
         }
 
         [Fact]

@@ -160,12 +160,11 @@ namespace Assets.Scripts.UI.GameUi.Craft
 
         private void OpenInventoryButtonClicked(GameObject go)
         {
-            // Closing first restores the previous screen mode and unlocks movement, then the
-            // inventory opens on top.
+            // Closing first restores the previous screen mode, unlocks movement and announces the
+            // close, then the inventory opens on top.
             CloseButtonClicked(null);
 
             _playerVC.PlayerUiController.GameScreenView.PlayerPanel.Show();
-            EventBus.Instance.Publish(Topic.OnCloseCraftPanel, new EmptyMessage(Topic.OnCloseCraftPanel));
         }
 
         private void CloseButtonClicked(GameObject go)
@@ -244,14 +243,23 @@ namespace Assets.Scripts.UI.GameUi.Craft
                 var item = FactoryManager.ItemBasePool.GetItem(itemBaseSaveModel.ItemName);
                 if (item != null)
                 {
-                    _items.Add(item);
+                    // A recipe the panel already shows keeps its one entry.
+                    if (!_items.Contains(item))
+                    {
+                        _items.Add(item);
+                    }
                     LearnedItemsOnly.Add(item);
                 }
             }
 
-            // Slots are made only for the loaded items; existing slots are kept.
+            // Slots are made only for the loaded items that have none yet; existing slots are
+            // kept.
             foreach (var i in LearnedItemsOnly)
             {
+                if (_itemsGo.ContainsKey(i))
+                {
+                    continue;
+                }
                 var itemGo = GameResourcesManager.AddChildFromReference(Grid.gameObject, "CraftSlot");
                 _itemsGo[i] = itemGo.GetComponent<CraftSlotController>();
                 _itemsGo[i].Init(i, GameManager);
