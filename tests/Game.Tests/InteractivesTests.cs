@@ -382,6 +382,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ThePanelLinksASecondFuelTankToTheUnitTheFirstWasLinkedTo()
+        {
+            Start();
+            var foundation = Foundation();
+            var ecu = Fit<ElectricalControlUnitInteractive>(foundation, "electrical_control_unit", -3f);
+            var tanks = new[] {Fit<FuelTankInteractive>(foundation, "fuel_tank", 0f), Fit<FuelTankInteractive>(foundation, "fuel_tank", 3f)};
+            foreach (var tank in tanks)
+            {
+                Use(tank);
+                Panel<FuelTankPanel>().PopupList.value = "ECU_0";
+            }
+
+            Assert.All(tanks, tank => Assert.Same(ecu, tank.ParentEcu));
+            AssertNoErrors();
+        }
+
+        [Fact]
         public void AFoundationHoldingAGeneratorIsBrokenWithItByACrowbar()
         {
             Start();

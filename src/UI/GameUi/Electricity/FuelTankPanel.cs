@@ -44,11 +44,16 @@ namespace Assets.Scripts.UI.GameUi.Electricity
             // The list must be rebuilt before the Contains check below.
             RefreshList();
 
+            // An unlinked tank clears the label and the value of the tank shown before.
             if (_fuelTankInteractive.ParentEcu != null && PopupList.items.Contains(_fuelTankInteractive.ParentEcu.Id))
             {
                 SelectedItemLabel.GetComponent<UILocalize>().enabled = false;
                 SelectedItemLabel.text = _fuelTankInteractive.ParentEcu.Id;
                 PopupList.value = _fuelTankInteractive.ParentEcu.Id;
+            }
+            else
+            {
+                SelectedItemLabel.text = PopupList.value = null;
             }
             _refreshListFlag = false;
 
