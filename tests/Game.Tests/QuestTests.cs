@@ -324,6 +324,30 @@ namespace Game.Tests
             Assert.Equal(1, Object.FindObjectsOfType<WorldItem>().Single().ItemHolder.Amount);
         }
 
+        [Fact]
+        public void TheHintsLabelComesBackToItsPlaceAfterANewStepAndAHighlightWithoutGlowPulsesAndHides()
+        {
+            Start();
+            var label = Object.FindObjectOfType<QuestHintPanel>().Label;
+            var place = label.transform.localPosition;
+            PlayStep();
+            RunUntil(() => Current != null);
+            TestGame.Run(1.5f, 0.3f);
+            Assert.Equal("step 2", Current);
+            Assert.Equal(place, label.transform.localPosition);
+
+            var highlight = _game.QuestManager.TutorialPanel.KillEnemyTutorialWidget;
+            highlight.Glow.enabled = false;
+            highlight.Show();
+            TestGame.Run(0.3f);
+            Assert.True(highlight.Background.color.a < 1f);
+            highlight.Hide();
+
+            Assert.False(highlight.gameObject.activeSelf);
+            Assert.Equal(1f, highlight.Background.color.a);
+            Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
+        }
+
         /// <summary>
         /// Step 1 reports its own completion, step 8 (like 9, 12 and 13) does not, step 4 has locked
         /// the player, and between steps the next one has not started.

@@ -34,9 +34,9 @@ namespace Assets.Scripts.UI.GameUi.QuestSystem.QuestDebug
                         _questManager = GameManager.QuestManager;
                         _questManager.TutorialQuest.OnTaskStarted += OnTaskStarted;
                         _questManager.TutorialQuest.OnProgressUpdate += OnProgressUpdate;
-                        // Saves the panel's own local position, not the label's; the refresh
-                        // animation snaps the label back to this value.
-                        _labelstartPos = transform.localPosition;
+                        // Saves the label's own local position; the refresh animation snaps the
+                        // label back to this value.
+                        _labelstartPos = Label.cachedTransform.localPosition;
 
                         UIEventListener.Get(SkipTutorialButton.gameObject).onClick += OnSkipTutorClicked;
                         // The first child of Root is the part that slides; ShowHint and HideHint

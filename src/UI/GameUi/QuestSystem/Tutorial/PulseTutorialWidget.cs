@@ -61,9 +61,10 @@ namespace Assets.Scripts.UI.GameUi.QuestSystem.Tutorial
                                         0.5f).SetId("back").SetLoops(-1, LoopType.Yoyo);
                         }
 
-                        // Restoring alpha to 1 and deactivating hangs on the glow tween's kill, so
-                        // both sprites are reset when Hide kills it.
-                        _glowTweener.OnKill(() =>
+                        // Restoring alpha to 1 and deactivating hangs on the glow tween's kill, or
+                        // the background's without a glow, so both sprites are reset when Hide
+                        // kills it.
+                        (_glowTweener ?? _backTweener)?.OnKill(() =>
                         {
                                 if (Glow != null && Glow.enabled)
                                 {
