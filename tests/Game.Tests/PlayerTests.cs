@@ -13,6 +13,7 @@ using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.PlayerItems.ItemControllers;
 using Assets.Scripts.UI.GameUi.GameDialogs;
 using Assets.Scripts.UI.UiBaseControllers;
+using DG.Tweening;
 using UnityEngine;
 using Xunit;
 
@@ -384,6 +385,32 @@ namespace Game.Tests
             Tap(screen.PlayerPanel.CloseButton);
             Tap(screen.ModeButtons.CraftButton);
             Assert.True(screen.CraftPanel.IsShown);
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void ALowStatThatDropsToZeroPulsesOnceAndQuickPickupsLeaveTheNoticeAtItsSize()
+        {
+            var player = Start();
+            var screen = player.PlayerUiController.GameScreenView;
+            var level = player.GameManager.LevelManager;
+            player.PlayerStatsController.Hunger.CurrentValue = 10f;
+            TestGame.Run(0.3f);
+            player.PlayerStatsController.Hunger.CurrentValue = 0f;
+            Assert.Equal(1, screen.LifeStatsView.HungerView.Icon.transform.DOKill());
+
+            foreach (var x in new[] {3f, -3f})
+            {
+                level.WorldObjectsCreator.CreateWorldItem(FactoryManager.ItemHolderFactory.GetItem("stone", 1), new Vector3(x, 0f, 0f), Vector3.zero);
+            }
+            TestGame.Run(0.2f);
+            Tap(screen.ActionButtons.GetItemFromGroundButton.gameObject);
+            TestGame.Run(0.2f);
+            Tap(screen.ActionButtons.GetItemFromGroundButton.gameObject);
+            TestGame.Run(1f);
+
+            Assert.Equal(2, player.InventoryController.PlayerInventory.GetAmountResourceByName("stone"));
+            Assert.Equal(Vector3.one, screen.ResourceIncomeWidget.Root.transform.localScale);
             AssertNoErrors();
         }
 

@@ -68,8 +68,10 @@ namespace Assets.Scripts.UI.GameUi.HUD
         {
             Icon.color = LowColor;
             CurrentLevelLabel.color = LowColor;
-            // Loops forever (-1) until SetNormalStyle kills it. Two Low/Zero events in a row with
-            // no normal state between them stack a second looping tween on the icon.
+            // Loops forever (-1) until SetNormalStyle kills it. A loop still running from Low
+            // before Zero is killed and its scale reset first, so only one loops on the icon.
+            Icon.transform.DOKill();
+            Icon.transform.localScale = new UnityEngine.Vector3(1, 1, 1);
             Icon.transform.DOPunchScale(PunchVector, 1, 7, 0).SetLoops(-1);
         }
 

@@ -32,8 +32,9 @@ namespace Assets.Scripts.UI.GameUi.HUD
             ResChangedAmount.text = "+" + addedItem.Amount;
             Enable();
 
-            // Kills any running punch before starting a new one, so the scales don't accumulate.
-            Root.transform.DOKill();
+            // Completes any running punch before starting a new one, so its scale is back at the
+            // start and the scales don't accumulate.
+            Root.transform.DOKill(true);
             Root.transform.DOPunchScale(_punchVector, 0.35f, 3, 0);
 
             _fadeCoroutine = StartCoroutine(FadeCoroutine());
