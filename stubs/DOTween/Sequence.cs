@@ -62,7 +62,9 @@ namespace DG.Tweening
                     item.Callback?.Invoke();
                     continue;
                 }
-                item.Tween.Goto(System.Math.Min(time - item.At, item.Tween.FullDuration));
+                // Past its end on the timeline (the sum the callbacks after it are placed at) the
+                // tween completes, whatever rounding time - At gives.
+                item.Tween.Goto(time >= item.At + item.Tween.FullDuration ? item.Tween.FullDuration : time - item.At);
                 item.Done = !item.Tween._active;
             }
         }

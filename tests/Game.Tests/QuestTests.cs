@@ -364,7 +364,7 @@ namespace Game.Tests
             var place = label.transform.localPosition;
             PlayStep();
             RunUntil(() => Current != null);
-            TestGame.Run(1.5f, 0.3f);
+            TestGame.Run(1.5f);
             Assert.Equal("step 2", Current);
             Assert.Equal(place, label.transform.localPosition);
 
