@@ -73,23 +73,14 @@ namespace DG.Tweening
             {
                 return;
             }
-            if (!complete)
+            // Completing has no effect on a tween that loops forever: it is only killed.
+            if (!complete || _loops < 0)
             {
                 Finish(false);
             }
-            else if (_loops >= 0)
-            {
-                Goto(_delay + FullDuration);
-            }
             else
             {
-                if (!_started)
-                {
-                    _started = true;
-                    Startup();
-                }
-                Render(_duration);
-                Finish(true);
+                Goto(_delay + FullDuration);
             }
         }
 

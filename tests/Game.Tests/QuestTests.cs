@@ -357,7 +357,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheHintsLabelComesBackToItsPlaceAfterANewStepAndAHighlightWithoutGlowPulsesAndHides()
+        public void TheHintsLabelComesBackToItsPlaceAfterANewStepAndAHighlightWithOrWithoutGlowHidesOpaque()
         {
             Start();
             var label = Object.FindObjectOfType<QuestHintPanel>().Label;
@@ -376,6 +376,12 @@ namespace Game.Tests
             highlight.Hide();
 
             Assert.False(highlight.gameObject.activeSelf);
+            Assert.Equal(1f, highlight.Background.color.a);
+
+            highlight.Glow.enabled = true;
+            highlight.Show();
+            TestGame.Run(0.3f);
+            highlight.Hide();
             Assert.Equal(1f, highlight.Background.color.a);
             Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
         }
