@@ -81,7 +81,8 @@ namespace Assets.Scripts.UI.GameUi.QuestSystem.Tutorial
                 public void Hide()
                 {
                         IsShowing = false;
-                        // Killing the endless tween runs the OnKill reset above; completing it has no effect.
+                        // Killing the endless tween runs the OnKill reset above; completing it
+                        // has no effect.
                         if (_glowTweener != null) _glowTweener.Kill(true);
                         if (_backTweener != null) _backTweener.Kill(true);
                         // Without any tweener nothing would deactivate the object, so it is done
