@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     public class EventBusTests
     {
-        private class Recorder : ISubscriber
+        internal class Recorder : ISubscriber
         {
             public readonly List<BaseEventBusMessage> Received = new List<BaseEventBusMessage>();
 

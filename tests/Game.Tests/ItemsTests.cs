@@ -4,7 +4,6 @@ using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.InventoryData;
 using Assets.Scripts.Controllers.MainManagers.EventBus;
-using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
 using Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Loot;
@@ -146,16 +145,6 @@ namespace Game.Tests
             Assert.True(quickSlots.HasActiveItem());
         }
 
-        private class Recorder : ISubscriber
-        {
-            public int Received;
-
-            public void ReceiveMessage(BaseEventBusMessage baseMessage)
-            {
-                Received++;
-            }
-        }
-
         [Fact]
         public void ASaveLoadedOverALearnedRecipeKeepsItInOneSlotAndTheInventoryButtonClosesTheCraftPanelOnce()
         {
@@ -166,7 +155,7 @@ namespace Game.Tests
             player.InventoryController.PlayerInventory.QuickSlots.Add(FactoryManager.ItemHolderFactory.GetItem("blueprint_metal_hatchet", 1));
             Tap(screen.QuickSlotsPanel.InventorySlotViewControllers[2].gameObject);
             player.DataSerializationController.RestoreDataFromSaveModel(player.DataSerializationController.GetModel());
-            var closes = new Recorder();
+            var closes = new EventBusTests.Recorder();
             EventBus.Instance.Subscribe(Topic.OnCloseCraftPanel, closes);
             Tap(screen.ModeButtons.CraftButton);
             Tap(screen.CraftPanel.OpenInventoryButton);
@@ -175,7 +164,7 @@ namespace Game.Tests
             Assert.True(errors.Count == 0, string.Join("\n", errors));
             Assert.Equal(10, screen.CraftPanel.GetComponentsInChildren<CraftSlotController>(true).Length);
             Assert.Equal(new[] {"metal_hatchet"}, screen.CraftPanel.GetLearnedItems().Items.Select(item => item.ItemName));
-            Assert.Equal(1, closes.Received);
+            Assert.Equal(1, closes.Received.Count);
             Assert.True(screen.PlayerPanel.IsShown);
         }
 
