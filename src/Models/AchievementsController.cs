@@ -83,10 +83,9 @@ namespace Assets.Scripts.Models
             // if we have unsent achievements
             if (PlayerPrefs.HasKey(NOT_UPLOADED_ACHIEVEMENTS))
             {
-                string achs = PlayerPrefs.GetString(NOT_UPLOADED_ACHIEVEMENTS);
+                string encryptedAchievements = PlayerPrefs.GetString(NOT_UPLOADED_ACHIEVEMENTS);
 
-                string serAchs = achs;
-                CurrentAchievementsString = AES.Decrypt(serAchs, "<ACHIEVEMENTS_ENCRYPTION_KEY>");
+                CurrentAchievementsString = AES.Decrypt(encryptedAchievements, "<ACHIEVEMENTS_ENCRYPTION_KEY>");
                 Debug.Log("ACHIEVEMENTS FROM LOCAL" + CurrentAchievementsString);
 
                 FillData();
@@ -105,9 +104,9 @@ namespace Assets.Scripts.Models
         /// </summary>
         public void FillData()
         {
-            Dictionary<string, JSONObject> _achievementsDictionaryFromJson =
+            Dictionary<string, JSONObject> achievementsFromJson =
                 MyJsonHelper.ConvertToDictStringObject(new JSONObject(CurrentAchievementsString));
-            foreach (var item in _achievementsDictionaryFromJson)
+            foreach (var item in achievementsFromJson)
             {
                 Achievement newAchievement = Achievement.DeserializeJson(item.Value, _gameManager);
                 _achievementsDictionary[StringToAchivementType(item.Key)].CurrentValue = newAchievement.CurrentValue;
@@ -160,8 +159,7 @@ namespace Assets.Scripts.Models
                             {
                                 break;
                             }
-                            string id =  achievement.Value.GoolgeID;
-                            Social.ReportProgress(id, 100,
+                            Social.ReportProgress(achievement.Value.GoolgeID, 100,
                                 (success) => { });
                             break;
                     }
