@@ -96,35 +96,35 @@ namespace Assets.Scripts.Models
                 InitialItems["canned_food_fish"] = Random.Range(1, 2);
 
                 // The reward tier rises with days survived, so richer tiers unlock over time.
-                int itemType = GetRewardType();
-                if (itemType == 0)
+                int rewardType = GetRewardType();
+                if (rewardType == 0)
                 {
                     AddItem("stone_hatchet", 0, 1);
                 }
                 
-                if (itemType == 1)
+                if (rewardType == 1)
                 {
                     AddItem("metal_hatchet", 0, 1);
                     AddItem("plasma", 0, 1);
                 }
-                if (itemType == 2)
+                if (rewardType == 2)
                 {
                      AddItem("wood_plank", 0, 6);
                      AddItem("glass_fragment", 0, 11);
                 }
                 
-                if (itemType == 3)
+                if (rewardType == 3)
                 {
                     AddItem("wood_plank", 5, 16);
                     AddItem("glass_fragment", 4, 18);
                 }
-                if (itemType == 4)
+                if (rewardType == 4)
                 {
                     AddItem("wood_plank", 5, 16);
                     AddItem("glass_fragment", 4, 18);
                     AddItem("gunpowder", 12, 16);
                 }
-                if (itemType == 5)
+                if (rewardType == 5)
                 {
                     AddItem("wood_plank", 5, 16);
                     AddItem("glass_fragment", 4, 18);
@@ -136,20 +136,20 @@ namespace Assets.Scripts.Models
                 InitialItems["water_bottle"] = Random.Range(1, 2);
                 InitialItems["canned_food_fish"] = Random.Range(1, 2);
 
-                int itemType = GetRewardType();
+                int rewardType = GetRewardType();
 
-                if (itemType == 0)
+                if (rewardType == 0)
                 {
                     AddItem("torch", 0, 1);
                 }
                 
-                if (itemType == 1)
+                if (rewardType == 1)
                 {
                     AddItem("metal_hatchet", 0, 1);
                     AddItem("plasma", 0, 1);
                 }
                 
-                if (itemType == 2)
+                if (rewardType == 2)
                 {
                      AddItem("wood_plank", 2, 6);
                      AddItem("glass_fragment", 1, 11);
@@ -157,7 +157,7 @@ namespace Assets.Scripts.Models
                     
                 }
                 
-                if (itemType == 3)
+                if (rewardType == 3)
                 {
                     AddItem("wood_plank", 5, 16);
                     AddItem("glass_fragment", 4, 18);
@@ -167,7 +167,7 @@ namespace Assets.Scripts.Models
                     AddItem("circuit_board", 0, 1, 5);
                 }
                 
-                if (itemType == 4)
+                if (rewardType == 4)
                 {
                     AddItem("wood_plank", 5, 16);
                     AddItem("glass_fragment", 4, 18);
@@ -175,7 +175,7 @@ namespace Assets.Scripts.Models
                     AddItem("ammo_rifle", 0, 15);
                 }
                 
-                if (itemType == 5)
+                if (rewardType == 5)
                 {
                     AddItem("wood_plank", 5, 16);
                     AddItem("glass_fragment", 4, 18);
@@ -216,14 +216,13 @@ namespace Assets.Scripts.Models
 	    /// </summary>
 	    private int GetRewardType()
 	    {
-	        var lvlNumber = _gameManager.LevelManager.Player.PlayerStatsController.TotalInGameDays;
+	        var daysSurvived = _gameManager.LevelManager.Player.PlayerStatsController.TotalInGameDays;
 
-	        if (lvlNumber >= 6)
+	        if (daysSurvived >= 6)
 	        {
-	            lvlNumber = 6;
+	            daysSurvived = 6;
 	        }
-	        int value = Random.Range(0, lvlNumber);
-	        return value;
+	        return Random.Range(0, daysSurvived);
 	    }
     }
  }
