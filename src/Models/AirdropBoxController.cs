@@ -61,8 +61,8 @@ namespace Assets.Scripts.Models
         /// <summary>
         /// Коллизия с коллайдером
         /// </summary>
-        /// <param name="obj"></param>
-        private void OnCollisionEnter(Collision obj)
+        /// <param name="collision"></param>
+        private void OnCollisionEnter(Collision collision)
         {
             if (!_grounded) 
             {
