@@ -43,8 +43,8 @@ namespace Assets.Scripts.Models
         /// </summary>
         public bool Use(Controllers.Characters.PlayerControllers.PlayerViewController pvc = null)
         {
-            ConsolePlayScreenView cps = _gameManager.DisplayManager.ShowDialogView("ConsoleDialog", null) as ConsolePlayScreenView;
-            cps.Refresh(this);
+            ConsolePlayScreenView consoleView = _gameManager.DisplayManager.ShowDialogView("ConsoleDialog", null) as ConsolePlayScreenView;
+            consoleView.Refresh(this);
             return true;
         }
 
