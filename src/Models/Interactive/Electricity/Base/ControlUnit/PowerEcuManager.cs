@@ -199,9 +199,9 @@ namespace Assets.Scripts.Models.Interactive.Electricity.Base.ControlUnit
             {
                 foreach (var connectedGenerator in ConnectedGenerators)
                 {
-                    var testPower = connectedGenerator.Power;
+                    var generatorPower = connectedGenerator.Power;
 
-                    if (powerConsumption < CurrentProducePower - testPower)
+                    if (powerConsumption < CurrentProducePower - generatorPower)
                     {
                         if (connectedGenerator.IsWorking)
                         {
