@@ -320,8 +320,8 @@ namespace Assets.Scripts.Models.Interactive
 
         public bool Use(PlayerViewController pvc = null)
         {
-            var playerPvc = _gameManager.LevelManager.Player;
-            var panel = playerPvc.PlayerUiController.GameScreenView.PlayerPanel.ShowWithParams(new Dictionary<string, object>
+            var playerViewController = _gameManager.LevelManager.Player;
+            var panel = playerViewController.PlayerUiController.GameScreenView.PlayerPanel.ShowWithParams(new Dictionary<string, object>
             {
                     { "item_convert_panel", "FurnacePanel" },
                     { "startable_object", this }
