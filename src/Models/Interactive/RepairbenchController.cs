@@ -233,14 +233,14 @@ namespace Assets.Scripts.Models.Interactive
             }
         }
 
-        private bool ProcessResources()
+        private bool HasRepairResources()
         {
             foreach (KeyValuePair<string, int> entry in _currentRepairRecipe)
             {
-                int plResourceAmount = _gameManager.LevelManager.Player.InventoryController.PlayerInventory.GetAmountResourceByName(entry.Key);
+                int playerResourceAmount = _gameManager.LevelManager.Player.InventoryController.PlayerInventory.GetAmountResourceByName(entry.Key);
                 // All ingredients are checked before anything is taken, so a shortfall removes
                 // nothing.
-                if (entry.Value > plResourceAmount)
+                if (entry.Value > playerResourceAmount)
                     return false;
             }
             return true;
@@ -256,7 +256,7 @@ namespace Assets.Scripts.Models.Interactive
 
             if (itemHolderInProcess != null && itemHolderInProcess.Amount > 0)
             {
-                if (itemHolderInProcess.Item is ItemHandy && SourceInventory.Slots[0].PlacedItem.Condition < 1f && ProcessResources())
+                if (itemHolderInProcess.Item is ItemHandy && SourceInventory.Slots[0].PlacedItem.Condition < 1f && HasRepairResources())
                 {
                     // The player is charged first: removing the item rebuilds the recipe. The worn
                     // item comes back as a fresh copy with condition 1 in FinalizeItem.
