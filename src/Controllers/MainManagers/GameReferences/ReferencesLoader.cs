@@ -17,7 +17,7 @@ namespace Assets.Scripts.Controllers.MainManagers.GameReferences
         /// Marks "no usable local reference version". It is also written to RemoteRefVersion before
         /// a server load.
         /// </summary>
-        private const int MagicNumber = -1000;
+        private const int NoRefVersion = -1000;
 
         public Action OnReferencesLoaded;
         /// <summary>
@@ -138,7 +138,7 @@ namespace Assets.Scripts.Controllers.MainManagers.GameReferences
         {
             Debug.Log("START LoadReferencesCoroutine");
             // Stays at the marker until both the zip and its stored version are confirmed below.
-            int localRefVersion = MagicNumber;
+            int localRefVersion = NoRefVersion;
 
             var refManager = _gameManager.ReferencesManager;
             var networkService = _gameManager.GameServerApi;
@@ -155,12 +155,12 @@ namespace Assets.Scripts.Controllers.MainManagers.GameReferences
                     Debug.Log(string.Format("LocalBuildVer != RecentBuildVer ({0} != {1})", localBuildVer,
                         recentBuildVer));
                     File.Delete(refManager.LocalRefsPath);
-                    localRefVersion = MagicNumber;
+                    localRefVersion = NoRefVersion;
                     if (PlayerPrefs.HasKey("ReferenceVersion"))
                     {
                         // The key is overwritten only if it exists; a missing key already reads as
                         // no version.
-                        PlayerPrefs.SetInt("ReferenceVersion", MagicNumber);
+                        PlayerPrefs.SetInt("ReferenceVersion", NoRefVersion);
                     }
                 }
                 else
@@ -182,7 +182,7 @@ namespace Assets.Scripts.Controllers.MainManagers.GameReferences
                 {
                     Debug.Log("DeleteFile because ReferenceVersion Not Found");
                     File.Delete(refManager.LocalRefsPath);
-                    localRefVersion = MagicNumber;
+                    localRefVersion = NoRefVersion;
                 }
             }
             Debug.Log("Check local ReferenceVersion = " + localRefVersion);
@@ -190,7 +190,7 @@ namespace Assets.Scripts.Controllers.MainManagers.GameReferences
             // Reset before the request so a status or version from an earlier run is not read as
             // this load's result.
             RefLoadStatus = RefLoadStatus.None;
-            refManager.RemoteRefVersion = MagicNumber;
+            refManager.RemoteRefVersion = NoRefVersion;
             Debug.Log("RefLoadStatus" + RefLoadStatus);
             // Without a login no server request is made; bundled references are loaded and the
             // callback fires.
@@ -277,7 +277,7 @@ namespace Assets.Scripts.Controllers.MainManagers.GameReferences
 
             // Bundled references are used only when there was no local version and no new zip was
             // written. Otherwise the zip on disk is read, even after Abort.
-            if (localRefVersion == MagicNumber && RefLoadStatus != RefLoadStatus.RefsFileWritten)
+            if (localRefVersion == NoRefVersion && RefLoadStatus != RefLoadStatus.RefsFileWritten)
             {
                 Debug.Log("locacl references NOT FOUND - load refs in dev mode...");
                 refManager.LoadReferencesDevMode(true);
