@@ -16,11 +16,11 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
         public QuestLocation TargetLocation;
 
         private PlayerViewController _player;
-        private float _updatetimer;
+        private float _updateTimer;
         /// <summary>
         /// Seconds between distance checks while the player is far from the target.
         /// </summary>
-        private float Updatetime = 2.0f;
+        private float _updateTime = 2.0f;
 
         protected float SqrRadius;
         protected float FastUpdateSqrRadius;
@@ -66,7 +66,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
             _compass.AddDynamicMark(_locationTransform, TargetLocation.Name);
 
             // Starting the timer full makes the first far-away update check at once.
-            _updatetimer = Updatetime;
+            _updateTimer = _updateTime;
             SqrRadius = TargetLocation.Radius*TargetLocation.Radius;
             // Adds 100 to the squared radius, not to the radius: for radius 10 the fast zone is
             // sqrt(200), about 14.1 units.
@@ -92,8 +92,8 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
                 }
                 else
                 {
-                    _updatetimer += Time.deltaTime;
-                    if (_updatetimer >= Updatetime)
+                    _updateTimer += Time.deltaTime;
+                    if (_updateTimer >= _updateTime)
                     {
                         Check();
                     }
@@ -104,7 +104,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks
         private void Check()
         {
             _currentSqrDistance = (_player.CachedTransform.position - TargetLocation.Position).sqrMagnitude;
-            _updatetimer = 0;
+            _updateTimer = 0;
 
             // With the "####" format a distance under 1 shows as an empty string.
             _compass.UpdateMarkDistance(_locationInstanceId, Mathf.Sqrt(_currentSqrDistance).ToString("####"));

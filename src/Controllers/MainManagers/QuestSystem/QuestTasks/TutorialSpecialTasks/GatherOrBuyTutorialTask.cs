@@ -24,12 +24,12 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         private float _sqrLocationRadius;
         private float _fastUpdateSqrRadius;
         private float _currentSqrDistance;
-        private float _updatetimer;
+        private float _updateTimer;
         /// <summary>
         /// Distance is rechecked at most every 2 seconds while far away, and every frame once near
         /// the spot.
         /// </summary>
-        private float _updatetime = 2f;
+        private float _updateTime = 2f;
 
         private Transform _locationTransform;
         private int _locationInstanceId;
@@ -87,7 +87,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         {
             // Starting the timer at the interval makes the first ManualUpdate run a check straight
             // away.
-            _updatetimer = 2f;
+            _updateTimer = 2f;
             _sqrLocationRadius = location.Radius * location.Radius;
             // Adds only 5 to a squared radius. With radius 50 that gives 2505, about 50.05 units,
             // so per-frame checks start only at the very edge.
@@ -122,8 +122,8 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
                 return;
             }
 
-            _updatetimer += Time.deltaTime;
-            if (_updatetimer >= _updatetime)
+            _updateTimer += Time.deltaTime;
+            if (_updateTimer >= _updateTime)
             {
                 Check();
             }
@@ -132,7 +132,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         private void Check()
         {
             _currentSqrDistance = (_player.CachedTransform.position - _stoneLocation.Position).sqrMagnitude;
-            _updatetimer = 0f;
+            _updateTimer = 0f;
             // The "####" format drops decimals, and a distance under 1 prints as an empty string.
             _compass.UpdateMarkDistance(_locationInstanceId, Mathf.Sqrt(_currentSqrDistance).ToString("####"));
 

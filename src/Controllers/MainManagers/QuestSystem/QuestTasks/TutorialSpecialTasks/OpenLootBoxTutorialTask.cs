@@ -25,8 +25,8 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         private float _currentSqrDistance;
         private PlayerViewController _player;
         private float _sqrLocationRadius;
-        private float _updatetimer;
-        private float _updatetime;
+        private float _updateTimer;
+        private float _updateTime;
         private float _fastUpdateSqrRadius;
         private UiCompassViewHud _compass;
         private int _locationInstanceId;
@@ -71,14 +71,14 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         public override void ManualUpdate()
         {
             // Near the crate the distance is checked every frame; farther away only once per
-            // _updatetime seconds, to keep the compass readout cheap.
+            // _updateTime seconds, to keep the compass readout cheap.
             if (_currentSqrDistance <= _fastUpdateSqrRadius)
             {
                 Check();
                 return;
             }
-            _updatetimer += Time.deltaTime;
-            if (_updatetimer >= _updatetime)
+            _updateTimer += Time.deltaTime;
+            if (_updateTimer >= _updateTime)
             {
                 Check();
             }
@@ -155,7 +155,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         private void Check()
         {
             _currentSqrDistance = (_player.CachedTransform.position - _inventoryBoxLocation.Position).sqrMagnitude;
-            _updatetimer = 0f;
+            _updateTimer = 0f;
             // The "####" format drops the fractional part, e.g. a squared distance of 156.25 shows
             // as "13".
             _compass.UpdateMarkDistance(_locationInstanceId, Mathf.Sqrt(_currentSqrDistance).ToString("####"));
@@ -194,9 +194,9 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
 
         private void SettingUpDistanceTraction(QuestLocation location)
         {
-            // Starting at 2 makes the first slow-path Check run immediately if _updatetime is 2 or
+            // Starting at 2 makes the first slow-path Check run immediately if _updateTime is 2 or
             // less.
-            _updatetimer = 2f;
+            _updateTimer = 2f;
             // Distances are compared squared to avoid a square root each check; a radius of 2
             // gives 4.
             _sqrLocationRadius = location.Radius*location.Radius;
