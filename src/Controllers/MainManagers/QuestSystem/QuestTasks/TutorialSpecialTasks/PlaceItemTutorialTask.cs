@@ -15,12 +15,12 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         private UIWidget _panelWidget;
         private UIWidget _panelWidget2;
         private InventorySlotViewController _inventorySlotView;
-        private int _tempcount;
+        private int _followedFrame;
         /// <summary>
         /// The backpack highlight follows the slot for a few frames (0 through 3), while the
         /// inventory layout settles, then stops updating.
         /// </summary>
-        private int framecounter = 3;
+        private int _lastFollowedFrame = 3;
 
         public PlaceItemTutorialTask(string id, string item, int targetCount) : base(id, item, targetCount)
         {
@@ -53,10 +53,10 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         /// </summary>
         public override void ManualUpdate()
         {
-            if (_tempcount <= framecounter)
+            if (_followedFrame <= _lastFollowedFrame)
             {
                 _panelWidget.transform.position = _inventorySlotView.Root.transform.position;
-                _tempcount++;
+                _followedFrame++;
             }
             else
             {
@@ -97,7 +97,7 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
                     // The close hides the backpack highlight and each open follows the slot anew.
                     if (!this.GameManager.QuestManager.TutorialPanel.PlaceItemTutorialWidget.IsShowing)
                         this.GameManager.QuestManager.TutorialPanel.PlaceItemTutorialWidget.Show();
-                    _tempcount = 0;
+                    _followedFrame = 0;
                     IsTrackingNow = true;
                     this.GameManager.QuestManager.TutorialPanel.PlaceItemTutorialWidget2.Show();
                     _panelWidget2.SetDimensions(196, 196);
