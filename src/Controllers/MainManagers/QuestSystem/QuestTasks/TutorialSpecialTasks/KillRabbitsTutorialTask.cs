@@ -44,10 +44,10 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         public override void ReceiveMessage(BaseEventBusMessage baseMessage)
         {
             base.ReceiveMessage(baseMessage);
-            var m = baseMessage as AutoAimModeMessage;
+            var autoAimMessage = baseMessage as AutoAimModeMessage;
             // Only switching auto-aim on hides the hint, and switching it off leaves the hint
             // alone.
-            if (m != null && m.NewMode)
+            if (autoAimMessage != null && autoAimMessage.NewMode)
             {
                 GameManager.QuestManager.TutorialPanel.KillEnemyTutorialWidget.Hide();
             }
