@@ -109,16 +109,16 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         {
             // Offsets are plain differences with no angle wrapping, so a turn across the wrap
             // point may show as a large jump.
-            var firstOffset = Mathf.Abs(_startXRotation - x);
-            var secondOffset = Mathf.Abs(_startYRotation - y);
-            if (firstOffset >= _maxXRotationOffset)
+            var xOffset = Mathf.Abs(_startXRotation - x);
+            var yOffset = Mathf.Abs(_startYRotation - y);
+            if (xOffset >= _maxXRotationOffset)
             {
-                _maxXRotationOffset = firstOffset;
+                _maxXRotationOffset = xOffset;
             }
 
-            if (secondOffset >= _maxYRotationOffset)
+            if (yOffset >= _maxYRotationOffset)
             {
-                _maxYRotationOffset = secondOffset;
+                _maxYRotationOffset = yOffset;
             }
 
             // Both axes must reach their targets, though not at the same time, because the maxima
