@@ -63,13 +63,13 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         private void AddRecouresIfNotEnough()
         {
             PlayerInventory inventory = GameManager.LevelManager.Player.InventoryController.PlayerInventory;
-            foreach (var itemName in TargetItem.Recipe)
+            foreach (var ingredient in TargetItem.Recipe)
             {
-                int amount = inventory.GetAmountResourceByName(itemName.Key);
-                int needAmount = itemName.Value - amount;
+                int amount = inventory.GetAmountResourceByName(ingredient.Key);
+                int needAmount = ingredient.Value - amount;
                 if (needAmount > 0)
                 {
-                    inventory.AddItemPack(ItemBasePool.GetItem(itemName.Key), needAmount);
+                    inventory.AddItemPack(ItemBasePool.GetItem(ingredient.Key), needAmount);
                 }
             }
         }
