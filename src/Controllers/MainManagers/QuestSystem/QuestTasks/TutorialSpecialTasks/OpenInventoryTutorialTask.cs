@@ -22,12 +22,11 @@ namespace Assets.Scripts.Controllers.MainManagers.QuestSystem.QuestTasks.Tutoria
         }
         public override BaseSceneSaveModel GetModel()
         {
-            TaskSaveModel taskModel = new TaskSaveModel
+            return new TaskSaveModel
             {
                 Id = TaskId,
                 IsComplete = IsTaskComplete
             };
-            return taskModel;
         }
 
         public override void SetModel(BaseSceneSaveModel baseSaveModel)
