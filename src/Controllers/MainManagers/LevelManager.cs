@@ -285,8 +285,7 @@ namespace Assets.Scripts.Controllers.MainManagers
             
             if (AirplaneManager!=null)
             {
-                var wc = WorldController;
-                int day = Mathf.FloorToInt(saveModel.PlayerSaveModel.TotalSecondsPlayed / wc.GameTimeController.GetFullCycleTime());
+                int day = Mathf.FloorToInt(saveModel.PlayerSaveModel.TotalSecondsPlayed / WorldController.GameTimeController.GetFullCycleTime());
                 if (saveModel.PlayerSaveModel.LastAirDropDay < day && day%2==0)
                 {
                     Player.PlayerStatsController.LastAirDropDay = day;
