@@ -24,12 +24,12 @@ namespace Assets.Scripts.Controllers.MainManagers.InGameEventManager
             Events = new List<InGameEventBase>();
         }
 
-        public void StartEvent(InGameEvents inGameEvent)
+        public void StartEvent(InGameEvents eventType)
         {
             for (var i = 0; i < Events.Count; i++)
             {
                 var ingameEvent = Events[i];
-                if (ingameEvent.EventType == inGameEvent && ingameEvent.EventState ==EventState.Disabled)
+                if (ingameEvent.EventType == eventType && ingameEvent.EventState ==EventState.Disabled)
                 {
                     ingameEvent.StartEvent();
                 }
