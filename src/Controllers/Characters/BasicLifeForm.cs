@@ -12,7 +12,7 @@ using Assets.Scripts.Models;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Tools;
 using UnityEngine;
-using RandomRange = UnityEngine.Random;
+using Random = UnityEngine.Random;
 
 namespace Assets.Scripts.Controllers.Characters
 {
@@ -178,11 +178,11 @@ namespace Assets.Scripts.Controllers.Characters
             {
                 // Each reward is rolled on its own. Range(0, 100) gives 0 to 99, so a Chance of 30
                 // drops in 30 of 100 rolls, and a Chance of 0 never drops.
-                if (RandomRange.Range(0, 100) < item.Chance)
+                if (Random.Range(0, 100) < item.Chance)
                 {
                     // Rewards with the same ItemName overwrite each other, so only the last
                     // successful roll is kept.
-                    inventoryBox.InitialItems[item.ItemName] = RandomRange.Range(item.Amount.Min, item.Amount.Max);
+                    inventoryBox.InitialItems[item.ItemName] = Random.Range(item.Amount.Min, item.Amount.Max);
                 }
             }
             inventoryBox.Name = Name;
