@@ -223,10 +223,10 @@ namespace Assets.Scripts.Controllers.Characters.Behaviours
                 Collider col = null;
                 // The collider on AnimalColliderLink is preferred for the reward, with any child
                 // collider as fallback. No reward is set if neither exists.
-                var idol = StateParams.GetComponentInChildren<AnimalColliderLink>();
-                if (idol != null)
+                var colliderLink = StateParams.GetComponentInChildren<AnimalColliderLink>();
+                if (colliderLink != null)
                 {
-                    col = idol.GetComponent<Collider>();
+                    col = colliderLink.GetComponent<Collider>();
                 }
                 if (Lifeform.Fov != null)
                 {
