@@ -85,18 +85,18 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 		{
 			// If no marker is found for a camera, its fields stay null and RefreshCamerasSettings
 			// will throw.
-			var playerCameras = _player.gameObject.GetComponentsInChildren<PlayerPartMarker>();
-			foreach (var camera in playerCameras)
+			var partMarkers = _player.gameObject.GetComponentsInChildren<PlayerPartMarker>();
+			foreach (var partMarker in partMarkers)
 			{
-				if (camera.PlayerPart == PlayerPart.MainPlayerCamera)
+				if (partMarker.PlayerPart == PlayerPart.MainPlayerCamera)
 				{
-					PlayerCamera = camera.GetComponent<Camera>();
-					_mainCameraFog = camera.GetComponent<CameraFogLayer>();
+					PlayerCamera = partMarker.GetComponent<Camera>();
+					_mainCameraFog = partMarker.GetComponent<CameraFogLayer>();
 				}
-				else if (camera.PlayerPart == PlayerPart.LongDistancePlayerCamera)
+				else if (partMarker.PlayerPart == PlayerPart.LongDistancePlayerCamera)
 				{
-					PlayerLongDistanceCamera = camera.GetComponent<Camera>();
-					_longDistCameraFog = camera.GetComponent<CameraFogLayer>();
+					PlayerLongDistanceCamera = partMarker.GetComponent<Camera>();
+					_longDistCameraFog = partMarker.GetComponent<CameraFogLayer>();
 				}
 			}
 		}
@@ -183,9 +183,9 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 		private IEnumerator ProcessDeathAnimation()
 		{
 			_player.PlayerEquipmentController.DisableCurrentController();
-			Transform camGo = PlayerCamera.transform;
-			Quaternion camRotStart = camGo.localRotation;
-			Vector3 tempRot = camGo.localRotation.eulerAngles;
+			Transform camTransform = PlayerCamera.transform;
+			Quaternion camRotStart = camTransform.localRotation;
+			Vector3 tempRot = camTransform.localRotation.eulerAngles;
 			tempRot.x = -90f;
 			Quaternion camRotFinish = Quaternion.Euler(tempRot);
 			float animTime = 0;
@@ -195,7 +195,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 				yield return new WaitForEndOfFrame();
 				// The lerp factor is elapsed seconds, so the turn lasts about one second whatever
 				// the frame rate; the last step can pass 1 and is clamped by Lerp.
-				camGo.localRotation = Quaternion.Lerp(camRotStart, camRotFinish, animTime);
+				camTransform.localRotation = Quaternion.Lerp(camRotStart, camRotFinish, animTime);
 			}
 			yield return new WaitForSeconds(0.5f);
 			_gameManager.DisplayManager.ShowDialogView("AfterDeathDialog");
@@ -206,9 +206,9 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 		/// </summary>
 		private IEnumerator ProcessRespawnAnimation()
 		{
-			Transform camGo = PlayerCamera.transform;
-			Quaternion camRotStart = camGo.localRotation;
-			Vector3 tempRot = camGo.localRotation.eulerAngles;
+			Transform camTransform = PlayerCamera.transform;
+			Quaternion camRotStart = camTransform.localRotation;
+			Vector3 tempRot = camTransform.localRotation.eulerAngles;
 			tempRot.x = 0f;
 			Quaternion camRotFinish = Quaternion.Euler(tempRot);
 			float animTime = 0;
@@ -216,7 +216,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 			{
 				animTime += Time.deltaTime;
 				yield return new WaitForEndOfFrame();
-				camGo.localRotation = Quaternion.Lerp(camRotStart, camRotFinish, animTime);
+				camTransform.localRotation = Quaternion.Lerp(camRotStart, camRotFinish, animTime);
 			}
 			yield return new WaitForSeconds(0.5f);
 			_player.PlayerEquipmentController.EnableCurrentController();
