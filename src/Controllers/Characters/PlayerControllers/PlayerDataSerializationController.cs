@@ -103,7 +103,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 			_player.PlayerStatsController.StartGameTime = DateTime.Now;
 			_player.PlayerStatsController.TotalSecondsPlayed = saveModel.TotalSecondsPlayed;
 			// Whole game days played, e.g. 2500 seconds with a 1000-second cycle gives 2.
-			_player.PlayerStatsController.TotalInGameDays = Mathf.FloorToInt((float)saveModel.TotalSecondsPlayed / (float)_gameManager.LevelManager.WorldController.GameTimeController.GetFullCycleTime());
+			_player.PlayerStatsController.TotalInGameDays = Mathf.FloorToInt((float)saveModel.TotalSecondsPlayed / _gameManager.LevelManager.WorldController.GameTimeController.GetFullCycleTime());
 
             _player.CachedTransform.localPosition = saveModel.Position;
 			// The movement controller turns the body to its spawn yaw, which the body still has, plus RotationX.
