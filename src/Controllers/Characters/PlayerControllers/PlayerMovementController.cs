@@ -190,10 +190,10 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
             Vector2 multipliers = GetMultipliers(_moveInputVector);
             // Input length blends the gain from 1 to 10, so a half tilt of 0.5 gives 0.5 × 5.5 =
             // 2.75 before sensitivity and clamping.
-            float friction = Mathf.Lerp(1f, MoveSpeedMultiplier, multipliers.x);
-            float x = _moveInputVector.x * friction;
-            friction = Mathf.Lerp(1f, MoveSpeedMultiplier, multipliers.y);
-            float z = _moveInputVector.z * friction;
+            float speedGain = Mathf.Lerp(1f, MoveSpeedMultiplier, multipliers.x);
+            float x = _moveInputVector.x * speedGain;
+            speedGain = Mathf.Lerp(1f, MoveSpeedMultiplier, multipliers.y);
+            float z = _moveInputVector.z * speedGain;
             // With the default SensivityMult of 0 both axes end up zero, so walking needs a
             // positive value set elsewhere.
             x *= SensivityMult;
@@ -267,11 +267,11 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 
         private void ApplyMoveVector()
         {
-            Vector3 dicetance = _moveDirectionPlayer * Time.smoothDeltaTime;
-            CharacterController.Move(dicetance);
+            Vector3 distance = _moveDirectionPlayer * Time.smoothDeltaTime;
+            CharacterController.Move(distance);
             // Distance walked is counted per frame over the ground, so the gravity and jump part of
             // the move vector adds nothing.
-            _playerViewController.PlayerStatsController.Ratings.PlayerWalked += new Vector3(dicetance.x, 0f, dicetance.z).magnitude;
+            _playerViewController.PlayerStatsController.Ratings.PlayerWalked += new Vector3(distance.x, 0f, distance.z).magnitude;
             _moveDirectionPlayer = Vector3.zero;
         }
 
@@ -349,12 +349,12 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
                                 0f, 1f, false);
                         }
                     }
-                    float tmp = _moveInputVector.sqrMagnitude;
-                    float sp = tmp * Speed;
+                    float inputSqrMagnitude = _moveInputVector.sqrMagnitude;
+                    float stepSpeed = inputSqrMagnitude * Speed;
                     // Input close to full length (squared length within 0.1 of 1) uses
                     // RunFactor; shorter input uses the larger WalkFactor, which makes up for
                     // its smaller squared length.
-                    _stepSoundTime = Math.Abs(tmp - 1.0f) < BackMoveCcoefficient ? (3.0f / (sp * RunFactor)) : (3.0f / (sp * WalkFactor));
+                    _stepSoundTime = Math.Abs(inputSqrMagnitude - 1.0f) < BackMoveCcoefficient ? (3.0f / (stepSpeed * RunFactor)) : (3.0f / (stepSpeed * WalkFactor));
                 }
             }
             else
