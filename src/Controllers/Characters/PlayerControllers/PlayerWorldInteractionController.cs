@@ -199,7 +199,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 			}
 		}
 
-		public bool PlaceMoveblaObject()
+		public bool PlaceMoveableObject()
 		{
 			if (_currentMoveableObj != null)
 			{
@@ -324,10 +324,10 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
                     {
                         _player.PlayerUiController.SetCenterInfoText(string.Empty);
 
-                        var work = hit.collider.gameObject.GetComponent<ResourceProducer>();
-                        if (work != null)
+                        var producer = hit.collider.gameObject.GetComponent<ResourceProducer>();
+                        if (producer != null)
                         {
-                            _player.PlayerUiController.SetCenterInfoText(work.ProducerType.ToString());
+                            _player.PlayerUiController.SetCenterInfoText(producer.ProducerType.ToString());
                         }
 
                         var worldItem = hit.collider.gameObject.GetComponent<WorldItem>();
@@ -336,10 +336,10 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
                             _player.PlayerUiController.SetCenterInfoText(!string.IsNullOrEmpty(worldItem.ItemHolder.Item.LocalizedName) ? Localization.Get(worldItem.ItemHolder.Item.LocalizedName) : worldItem.ItemType);
                         }
 
-                        var invertoryBox = hit.collider.gameObject.GetComponent<InventoryBox>();
-                        if (invertoryBox != null)
+                        var inventoryBox = hit.collider.gameObject.GetComponent<InventoryBox>();
+                        if (inventoryBox != null)
                         {
-                            _player.PlayerUiController.SetCenterInfoText(invertoryBox.Name);
+                            _player.PlayerUiController.SetCenterInfoText(inventoryBox.Name);
                         }
                     }
                     else

@@ -97,7 +97,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 
 			Controllers.Characters.PlayerControllers.PlayerWorldInteractionController t = GameManager.LevelManager.Player.WorldInteractionController;
 			if(t != null)
-			t.PlaceMoveblaObject();
+			t.PlaceMoveableObject();
 		}
 	}
 }
