@@ -77,9 +77,8 @@ namespace Assets.Scripts.Controllers.Characters.Behaviours
         /// </summary>
         private void DamagePlayer()
         {
-            var deltaTime = Time.deltaTime;
             Predator.CachedTransform.LookAt(Predator.Player.CachedTransform);
-            Predator.DamageTimer -= deltaTime;
+            Predator.DamageTimer -= Time.deltaTime;
             if (Predator.DamageTimer <= 0)
             {
                 Predator.DamageTimer = Predator.DamageAnimTime;
