@@ -194,17 +194,17 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 			}
 
 			// A missing blueprint list still sets an empty list and clears what was learned.
-			List<string> res = new List<string>();
+			List<string> learnedBlueprintNames = new List<string>();
 			if (saveModel.LearnedBlueprints != null && saveModel.LearnedBlueprints.Items != null)
 			{
 				foreach (var item in saveModel.LearnedBlueprints.Items)
                 {
-                    res.Add(item.ItemName);
+                    learnedBlueprintNames.Add(item.ItemName);
                 }
             }
 
-			_player.PlayerStatsController.BlueprintsData.SetLearnedBlueprints(res);
-			_player.PlayerUiController.GameScreenView.CraftPanel.AddLearnedItems(new ListItemBaseSaveModel(res));
+			_player.PlayerStatsController.BlueprintsData.SetLearnedBlueprints(learnedBlueprintNames);
+			_player.PlayerUiController.GameScreenView.CraftPanel.AddLearnedItems(new ListItemBaseSaveModel(learnedBlueprintNames));
             _gameManager.QuestManager.SetModel(saveModel.Quests);
         }
 	}
