@@ -103,7 +103,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 			_player.PlayerStatsController.StartGameTime = DateTime.Now;
 			_player.PlayerStatsController.TotalSecondsPlayed = saveModel.TotalSecondsPlayed;
 			// Whole game days played, e.g. 2500 seconds with a 1000-second cycle gives 2.
-			_player.PlayerStatsController.TotalInGameDays = Mathf.FloorToInt((float)saveModel.TotalSecondsPlayed / (float)_gameManager.LevelManager.WorldController.GameTimeController.GetFullCycleTime());
+			_player.PlayerStatsController.TotalInGameDays = Mathf.FloorToInt((float)saveModel.TotalSecondsPlayed / _gameManager.LevelManager.WorldController.GameTimeController.GetFullCycleTime());
 
             _player.CachedTransform.localPosition = saveModel.Position;
 			// The movement controller turns the body to its spawn yaw, which the body still has, plus RotationX.
@@ -194,17 +194,17 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 			}
 
 			// A missing blueprint list still sets an empty list and clears what was learned.
-			List<string> res = new List<string>();
+			List<string> learnedBlueprintNames = new List<string>();
 			if (saveModel.LearnedBlueprints != null && saveModel.LearnedBlueprints.Items != null)
 			{
 				foreach (var item in saveModel.LearnedBlueprints.Items)
                 {
-                    res.Add(item.ItemName);
+                    learnedBlueprintNames.Add(item.ItemName);
                 }
             }
 
-			_player.PlayerStatsController.BlueprintsData.SetLearnedBlueprints(res);
-			_player.PlayerUiController.GameScreenView.CraftPanel.AddLearnedItems(new ListItemBaseSaveModel(res));
+			_player.PlayerStatsController.BlueprintsData.SetLearnedBlueprints(learnedBlueprintNames);
+			_player.PlayerUiController.GameScreenView.CraftPanel.AddLearnedItems(new ListItemBaseSaveModel(learnedBlueprintNames));
             _gameManager.QuestManager.SetModel(saveModel.Quests);
         }
 	}
