@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 {
     /// <summary>
-    /// ñëóæèò äëÿ îòîáðàæåíèÿ è óñòàíîâêè îáúåêòîâ, ÿâëÿþùèõñÿ îòäåëüíûìè áëîêàìè ïîñòðîåê, àêòèâèðóåòñÿ èç èíâåíòàðÿ
+    /// служит для отображения и установки объектов, являющихся отдельными блоками построек, активируется из инвентаря
     /// </summary>
     public class ConstructionItemController : BaseItemController
     {
@@ -21,7 +21,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
         public ConstructionItemController() : base() { }
 
         /// <summary>
-        /// îòñòóï âûñîòû îáúåêòà îò çåìëè
+        /// отступ высоты объекта от земли
         /// </summary>
         private float _constructionHeightMod = 0f;
         /// <summary>
@@ -40,7 +40,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
         }
 
         /// <summary>
-        /// óãîë ïîâîðîòà
+        /// угол поворота
         /// </summary>
         private float _constructionAngle = 0f;
 
@@ -59,7 +59,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
             _constructionAngle = 0f;
             ConstructionHeightMod = 0f;
 
-            //ñòðîèìûé îáúåêò
+            //строимый объект
             if (itemHolder.Item is ItemConstruction)
             {
                 // The template is stored as the hands' weapon so the per-frame update and the
@@ -115,7 +115,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 
         }
         /// <summary>
-        /// îáíîâëåíèå êàæäûé êàäð
+        /// обновление каждый кадр
         /// </summary>
         /// <param name="deltaTime"></param>
         public override void ManualUpdate(float deltaTime)
@@ -124,7 +124,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
         }
 
         /// <summary>
-        /// ïåðåìåùåíèå ïî ïîâåðõíîñòè
+        /// перемещение по поверхности
         /// </summary>
         private void CheckConstructionTemplateUpdate()
         {
@@ -145,7 +145,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                 Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f));
                 RaycastHit hit;
 
-                //op-301: Ðåæèì "ôóíäàìåíò"
+                //op-301: Режим "фундамент"
                 const float RAYCAST_DISTANCE = 10f;
                 if (Player.WorldInteractionController.RaycastIgnorePlayer(ray, out hit, RAYCAST_DISTANCE) && hit.collider is TerrainCollider
                     && item.ConstructionType == ConstructionObjectType.Foundation)
@@ -156,14 +156,14 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                     // 3.7 with a height offset of 0.4 the template sits at 3 + 2 + 0.4 = 5.4.
                     pos.y = Mathf.FloorToInt(pos.y); 
                     pos.y += 2f; 
-                    /* + 2f ñäåëàíî äëÿ òîãî ÷òîáû îïóñêàíèå "ôóíäàìåíòà" ó÷èòûâàëî ðåëüåô */
+                    /* + 2f сделано для того чтобы опускание "фундамента" учитывало рельеф */
                     pos.y += ConstructionHeightMod;
                     templateTransform.localPosition = pos;
-                    return; //ïðåðûâàåì âûïîëíåíèå ôóíêöèè
+                    return; //прерываем выполнение функции
                 }
 
 
-                //op-301: Ðåæèì "ãðàíü" 
+                //op-301: Режим "грань" 
                 ConstructionPartPlacer constructionPlacement = RaycastWhileNotFoundConstructionPlacer(ray, RAYCAST_DISTANCE, item.ConstructionType, 4);
                 // Snaps both position and rotation to the placer, then overrides only the Y
                 // rotation with the player's chosen angle.
@@ -175,7 +175,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                     Vector3 c = templateTransform.localEulerAngles;
                     c.y = _constructionAngle;
                     templateTransform.localEulerAngles = c;
-                    return; //ïðåðûâàåì âûïîëíåíèå ôóíêöèè
+                    return; //прерываем выполнение функции
                 }
             }
 
@@ -194,7 +194,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                     // placer.
                     if (item.ConstructionType == ConstructionCustomType.WallPlaced)
                     {
-                        //êîñòûëü ÷òîáû ïîêà ñòåíû åñòü è íåò ðàöèîíàëèçàòîðîâ - îñòàâëÿåì êàê åñòü è èìåþùåéñÿ ñèñòåìîé
+                        //костыль чтобы пока стены есть и нет рационализаторов - оставляем как есть и имеющейся системой
                         templateTransform.rotation = wallPlacer.transform.rotation;
                         templateTransform.position = hitPos != null ? hitPos.Value : wallPlacer.transform.position;
 
@@ -205,7 +205,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                         templateTransform.rotation = wallPlacer.transform.rotation;
                     }
 
-                    return; //ïðåðûâàåì âûïîëíåíèå ôóíêöèè
+                    return; //прерываем выполнение функции
                 }
             }
             // Reached when nothing suitable is under the crosshair; the template then floats at
@@ -215,7 +215,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
         }
 
         /// <summary>
-        /// îáíîâëÿåì ïîâîðîò
+        /// обновляем поворот
         /// </summary>
         /// <param name="constructionTransform"></param>
         private void UpdateConstructionRotation(Transform constructionTransform)
@@ -226,7 +226,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
         }
 
         /// <summary>
-        /// âûáîð îáúåêòà ñòðîåíèÿ è åãî ïîñòðîéêà ïðè íàæàòèè íà àòàêó
+        /// выбор объекта строения и его постройка при нажатии на атаку
         /// </summary>
         public override void AttackClicked()
         {
@@ -247,7 +247,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                 Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f));
                 RaycastHit hit;
 
-                //op-301: Ðåæèì "ôóíäàìåíò"
+                //op-301: Режим "фундамент"
                 if (Player.WorldInteractionController.RaycastIgnorePlayer(ray, out hit, RAYCAST_DISTANCE) && hit.collider is TerrainCollider
                     && item.ConstructionType == ConstructionObjectType.Foundation)
                 {
@@ -276,11 +276,11 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                     return;
                 }
 
-                //op-301: Ðåæèì "ãðàíü" --------S
+                //op-301: Режим "грань" --------S
                 ConstructionPartPlacer constructionPlacement = RaycastWhileNotFoundConstructionPlacer(ray, RAYCAST_DISTANCE, item.ConstructionType, 4);
                 if (constructionPlacement != null)
                 {
-                    //---------------------Åùå îäèí êóñî÷åê âçÿò èç ñòàðîãî ìåòîäà CreateConstruction----------
+                    //---------------------Еще один кусочек взят из старого метода CreateConstruction----------
                     GameObject constructionObjectGameObj = GameResourcesManager.InstantiateFromReferenceLocal(item.Prefab,
                                                                 constructionPlacement.gameObject,
                                                                 Vector3.zero,
@@ -320,7 +320,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                 ConstructionCustomPartPlacer customPlacement = RaycastWhileNotFoundConstructionCustomPlacer(ray, RAYCAST_DISTANCE, item.ConstructionType, out hitPos, 4);
                 if (customPlacement != null)
                 {
-                    //op-301:êîñòûëü äëÿ ñòåí
+                    //op-301:костыль для стен
                     if (item.ConstructionType == ConstructionCustomType.WallPlaced)
                     {
                         ConstructionCustomTemplate template = HandsController.InstantiatedWeapon.GetComponent<ConstructionCustomTemplate>();
@@ -369,7 +369,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                 if (Player.WorldInteractionController.RaycastIgnorePlayer(ray, out hit, dist))
                 {
 
-                    //Ãðóíò
+                    //Грунт
                     if (hit.collider is TerrainCollider)
                     {
                         foreach (var col in hitColliders)
@@ -389,7 +389,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                             }
                             return placer;
                         }
-                        //åñëè äðóãîé òèï êîíñòðóêöèè òî ÷òîáû íå ñïåðåòüñÿ 
+                        //если другой тип конструкции то чтобы не спереться 
                         else
                         {
                             hitColliders.Add(hit.collider);
@@ -444,7 +444,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                 if (Player.WorldInteractionController.RaycastIgnorePlayer(ray, out hit, dist))
                 {
                     hitPos = hit.point;
-                    //Ãðóíò
+                    //Грунт
                     if (hit.collider is TerrainCollider)
                     {
                         foreach (var col in hitColliders)
@@ -464,7 +464,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                             }
                             return placer;
                         }
-                        //åñëè äðóãîé òèï êîíñòðóêöèè òî ÷òîáû íå ñïåðåòüñÿ 
+                        //если другой тип конструкции то чтобы не спереться 
                         else
                         {
                             hitColliders.Add(hit.collider);

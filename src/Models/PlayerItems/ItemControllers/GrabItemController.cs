@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 {
 	/// <summary>
-	/// ÊÎÍÒÐÎËËÅÐ ÄËß ÎÒÎÁÐÀÆÅÍÈß È ÏÅÐÅÌÅÙÅÍÈß ÎÁÚÅÊÒÎÂ, ÏÎÊÀ ÎÁÚÅÊÒ ÎÒÎÁÐÀÆÀÅÒÑß, ÅÃÎ ÍÅËÜÇß ÓÍÈ×Ò×ÎÆÈÒÜ
+	/// КОНТРОЛЛЕР ДЛЯ ОТОБРАЖЕНИЯ И ПЕРЕМЕЩЕНИЯ ОБЪЕКТОВ, ПОКА ОБЪЕКТ ОТОБРАЖАЕТСЯ, ЕГО НЕЛЬЗЯ УНИЧТЧОЖИТЬ
 	/// </summary>
 	public class GrabItemController : BaseItemController
 	{
