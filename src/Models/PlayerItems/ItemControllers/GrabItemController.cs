@@ -95,9 +95,9 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 				_grabbedItemCollider = null;
 			}
 
-			Controllers.Characters.PlayerControllers.PlayerWorldInteractionController t = GameManager.LevelManager.Player.WorldInteractionController;
-			if(t != null)
-			t.PlaceMoveblaObject();
+			Controllers.Characters.PlayerControllers.PlayerWorldInteractionController worldInteractionController = GameManager.LevelManager.Player.WorldInteractionController;
+			if(worldInteractionController != null)
+			worldInteractionController.PlaceMoveblaObject();
 		}
 	}
 }
