@@ -14,7 +14,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
     /// </summary>
     public class ConstructionPlanItemController : BaseItemController
     {
-        private ItemConstructionPlan _constructionItemModel;
+        private ItemConstructionPlan _constructionPlanItem;
         BaseBuildingModel _currentBuildingModel;
         BaseBuilding _currentBuilding;
         Vector3 _lastGlobalPos;
@@ -34,11 +34,11 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
             if (HandsController.InstantiatedWeapon != null)
                 Object.Destroy(HandsController.InstantiatedWeapon);
 
-            _constructionItemModel = itemHolder.Item as ItemConstructionPlan;
+            _constructionPlanItem = itemHolder.Item as ItemConstructionPlan;
             
             // Looks up the building model by the plan's key; a missing key throws from the
             // dictionary.
-            _currentBuildingModel = ModelsManager.ModelsData.BaseBuildingModels[_constructionItemModel.BaseBuilding];
+            _currentBuildingModel = ModelsManager.ModelsData.BaseBuildingModels[_constructionPlanItem.BaseBuilding];
 
             HandsController.InstantiatedWeapon = GameResourcesManager.InstantiateFromReference(_currentBuildingModel.BuildingPrefab, _constructionsRoot);
 
@@ -69,8 +69,8 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                 {
                     // The template moves only when terrain is hit; otherwise it stays at the last
                     // terrain position.
-                    var pos = hit.collider.gameObject.GetComponent<TerrainCollider>();
-                    if (pos != null)
+                    var terrainCollider = hit.collider.gameObject.GetComponent<TerrainCollider>();
+                    if (terrainCollider != null)
                     {
                         _lastGlobalPos = hit.point; 
                         _lastGlobalPos.y += 0;
