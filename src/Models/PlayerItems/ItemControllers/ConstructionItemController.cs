@@ -172,9 +172,9 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                     templateTransform.position = constructionPlacement.transform.position;
                     templateTransform.rotation = constructionPlacement.transform.rotation;
 
-                    Vector3 c = templateTransform.localEulerAngles;
-                    c.y = _constructionAngle;
-                    templateTransform.localEulerAngles = c;
+                    Vector3 eulerAngles = templateTransform.localEulerAngles;
+                    eulerAngles.y = _constructionAngle;
+                    templateTransform.localEulerAngles = eulerAngles;
                     return; //прерываем выполнение функции
                 }
             }
@@ -220,9 +220,9 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
         /// <param name="constructionTransform"></param>
         private void UpdateConstructionRotation(Transform constructionTransform)
         {
-            Vector3 c = constructionTransform.localEulerAngles;
-            c.y = _constructionAngle;
-            constructionTransform.localEulerAngles = c;
+            Vector3 eulerAngles = constructionTransform.localEulerAngles;
+            eulerAngles.y = _constructionAngle;
+            constructionTransform.localEulerAngles = eulerAngles;
         }
 
         /// <summary>
@@ -253,12 +253,12 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                 {
                     // Places the real object where the template currently stands, so the
                     // template's snapped height and angle carry over.
-                    var whereInGlobalHierarchy = HandsController.InstantiatedWeapon.transform;
+                    var templateTransform = HandsController.InstantiatedWeapon.transform;
 
-                    Vector3 globalPos = whereInGlobalHierarchy.position;
-                    Quaternion globalRot = whereInGlobalHierarchy.localRotation;
+                    Vector3 globalPos = templateTransform.position;
+                    Quaternion globalRot = templateTransform.localRotation;
 
-                    var cm = Player.GameManager.LevelManager.ConstructionManager;
+                    var constructionManager = Player.GameManager.LevelManager.ConstructionManager;
 
                     var constructionObjectGameObj = GameResourcesManager.InstantiateFromReferenceGlobal(item.Prefab,
                                                                 _constructionsRoot,
@@ -266,8 +266,8 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                                                                 Vector3.one,
                                                                 globalRot);
                     var constructionObj = constructionObjectGameObj.GetComponent<ConstructionObject>();
-                    constructionObj.Init(cm, item);
-                    cm.PlaceObject(constructionObj);
+                    constructionObj.Init(constructionManager, item);
+                    constructionManager.PlaceObject(constructionObj);
 
                     ReduceItemAmount(1);
 
@@ -288,19 +288,19 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                                                                 Quaternion.identity);
                     
                     constructionObjectGameObj.transform.parent = _constructionsRoot.transform;
-                    Vector3 c = constructionObjectGameObj.transform.localEulerAngles;
-                    c.y = _constructionAngle;
-                    constructionObjectGameObj.transform.localEulerAngles = c;
+                    Vector3 eulerAngles = constructionObjectGameObj.transform.localEulerAngles;
+                    eulerAngles.y = _constructionAngle;
+                    constructionObjectGameObj.transform.localEulerAngles = eulerAngles;
 
-                    var cm = Player.GameManager.LevelManager.ConstructionManager;
+                    var constructionManager = Player.GameManager.LevelManager.ConstructionManager;
 
                     var constructionObj = constructionObjectGameObj.GetComponent<ConstructionObject>();
-                    constructionObj.Init(cm, item);
+                    constructionObj.Init(constructionManager, item);
                     // Links the new part to the construction that owns the placer before that
                     // construction and the manager register it.
                     constructionObj.Parent = constructionPlacement.MainObject;
                     constructionPlacement.MainObject.Place(constructionObj, constructionPlacement);
-                    cm.PlaceObject(constructionObj);
+                    constructionManager.PlaceObject(constructionObj);
                     ReduceItemAmount(1);
 
                     EventBus.Instance.Publish(Topic.OnPlaceItem, new PlaceItemMessage(item.Names[0]));
