@@ -137,8 +137,8 @@ namespace Assets.Scripts.Models.MapConstructions
             
             if(hitPoint != null)
             {
-                Vector3 v3 = placer.transform.worldToLocalMatrix.MultiplyPoint3x4(hitPoint.Value);
-                customObject.transform.localPosition = new Vector3(v3.x, v3.y, 0);
+                Vector3 localHitPoint = placer.transform.worldToLocalMatrix.MultiplyPoint3x4(hitPoint.Value);
+                customObject.transform.localPosition = new Vector3(localHitPoint.x, localHitPoint.y, 0);
             }
             else
             {
@@ -164,16 +164,16 @@ namespace Assets.Scripts.Models.MapConstructions
                 electricSystemPart.SetPartTypeByItem(customItem);
                 electricSystemPart.Init(_manager.GameManager, customItem);
                 
-                ElectricSwitchComponent es = electricSystemPart as ElectricSwitchComponent;
-                if (es != null)
+                ElectricSwitchComponent electricSwitch = electricSystemPart as ElectricSwitchComponent;
+                if (electricSwitch != null)
                 {
-                    es.FirstInit();
+                    electricSwitch.FirstInit();
                 }
                 
-                ElectricalControlUnitInteractive cu = electricSystemPart as ElectricalControlUnitInteractive;
-                if (cu != null)
+                ElectricalControlUnitInteractive controlUnit = electricSystemPart as ElectricalControlUnitInteractive;
+                if (controlUnit != null)
                 {
-                    cu.FirstInit();
+                    controlUnit.FirstInit();
                 }
             }
             
@@ -338,11 +338,11 @@ namespace Assets.Scripts.Models.MapConstructions
 
         public void CustomChildWasDestroyed(ConstructionCustomObject child)
         {
-            foreach (var customPlacer in CustomPlacedObjects.Values)
+            foreach (var customObjectsOfPlacer in CustomPlacedObjects.Values)
             {
-                if (customPlacer != null && customPlacer.Contains(child))
+                if (customObjectsOfPlacer != null && customObjectsOfPlacer.Contains(child))
                 {
-                    customPlacer.Remove(child);
+                    customObjectsOfPlacer.Remove(child);
                 }
             }
         }
@@ -352,35 +352,35 @@ namespace Assets.Scripts.Models.MapConstructions
         /// </summary>
         public ConstructionObjectSaveModel GetSerializedObject()
         {
-            var go = transform;
-            var ss = new ConstructionObjectSaveModel();
+            var objectTransform = transform;
+            var model = new ConstructionObjectSaveModel();
 
-            ss.Position = go.position;
-            ss.Rotation = go.eulerAngles;
+            model.Position = objectTransform.position;
+            model.Rotation = objectTransform.eulerAngles;
 
-            ss.Id = _id;
+            model.Id = _id;
             // Only the first item name is saved, and loading looks the item up by this name.
-            ss.BaseItemName = _item.Names[0];
+            model.BaseItemName = _item.Names[0];
             //нам нужен родитель только чтобы знать что не стоит на фундаменте
-            ss.ParentId = Parent != null ? Parent.GetCommonId() : string.Empty;
-            ss.ParentPlacerId = Parent != null ? IdInParent : 0;
-            ss.Hp = GetHp();
+            model.ParentId = Parent != null ? Parent.GetCommonId() : string.Empty;
+            model.ParentPlacerId = Parent != null ? IdInParent : 0;
+            model.Hp = GetHp();
 
-            ss.CustomObjects = new List<CustomConstructionObjectSaveModel>();
+            model.CustomObjects = new List<CustomConstructionObjectSaveModel>();
 
             foreach (var placer in CustomPlacedObjects)
             {
-                List<ConstructionCustomObject> val = placer.Value;
-                if (val != null)
+                List<ConstructionCustomObject> customObjects = placer.Value;
+                if (customObjects != null)
                 {
-                    foreach (var customObject in val)
+                    foreach (var customObject in customObjects)
                     {
-                        ss.CustomObjects.Add(customObject.GetSerializedObject());
+                        model.CustomObjects.Add(customObject.GetSerializedObject());
                     }
                 }
             }
 
-            return ss;
+            return model;
         }
 
         /// <summary>
@@ -427,11 +427,11 @@ namespace Assets.Scripts.Models.MapConstructions
 
         private void DestroyCustomObjects()
         {
-            foreach (var customPlacedObject in CustomPlacedObjects.Values)
+            foreach (var customObjectsOfPlacer in CustomPlacedObjects.Values)
             {
-                if (customPlacedObject != null)
+                if (customObjectsOfPlacer != null)
                 {
-                    foreach (var customObject in customPlacedObject.ToArray())
+                    foreach (var customObject in customObjectsOfPlacer.ToArray())
                     {
                         customObject.DestroyCustomObject();
                     }
