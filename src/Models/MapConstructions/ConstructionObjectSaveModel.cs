@@ -72,17 +72,17 @@ namespace Assets.Scripts.Models.MapConstructions
 
         public JSONObject GetSerializedJson()
         {
-            var ss = new JSONObject();
+            var json = new JSONObject();
 
-            ss.AddField("BaseItemName", BaseItemName);
-            ss.AddField("Id", Id);
-            ss.AddField("ParentId", ParentId);
+            json.AddField("BaseItemName", BaseItemName);
+            json.AddField("Id", Id);
+            json.AddField("ParentId", ParentId);
 
-            ss.AddField("ParentPlacerId", ParentPlacerId);
-            ss.AddField("Hp", Hp);
+            json.AddField("ParentPlacerId", ParentPlacerId);
+            json.AddField("Hp", Hp);
 
-            MyJsonHelper.AddVector3(ss, Position, "Position");
-            MyJsonHelper.AddVector3(ss, Rotation, "Rotation");
+            MyJsonHelper.AddVector3(json, Position, "Position");
+            MyJsonHelper.AddVector3(json, Rotation, "Rotation");
             
             // CustomObjects must not be null here, which holds for both JSON constructors but not
             // for the empty one unless it is set.
@@ -91,9 +91,9 @@ namespace Assets.Scripts.Models.MapConstructions
             {
                 customObjectsJson.Add(customObject.GetSerializedJson());
             }
-            ss.AddField("CustomObjects", customObjectsJson);
+            json.AddField("CustomObjects", customObjectsJson);
             
-            return ss;
+            return json;
         }
     }
 }

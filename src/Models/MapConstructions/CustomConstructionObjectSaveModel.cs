@@ -148,26 +148,26 @@ namespace Assets.Scripts.Models.MapConstructions
         
         public JSONObject GetSerializedJson()
         {
-            var ss = new JSONObject();
+            var json = new JSONObject();
 
-            ss.AddField("BaseItemName", BaseItemName);
-            ss.AddField("Id", Id);
-            ss.AddField("ParentId", ParentId);
+            json.AddField("BaseItemName", BaseItemName);
+            json.AddField("Id", Id);
+            json.AddField("ParentId", ParentId);
 
-            ss.AddField("ParentPlacerId", ParentPlacerId);
-            ss.AddField("Hp", Hp);
+            json.AddField("ParentPlacerId", ParentPlacerId);
+            json.AddField("Hp", Hp);
 
-            MyJsonHelper.AddVector3(ss, LocalPosition, "localPosition");
-            MyJsonHelper.AddVector3(ss, Rotation, "localRotation");
+            MyJsonHelper.AddVector3(json, LocalPosition, "localPosition");
+            MyJsonHelper.AddVector3(json, Rotation, "localRotation");
 
             // Fittings without an electric part leave out the field altogether, and the loader
             // treats a missing field as no electric part.
             if(ElectricPartSaveModel != null)
             {
-                ss.AddField("electric_system_part", ElectricPartSaveModel.SerializeToJson());
+                json.AddField("electric_system_part", ElectricPartSaveModel.SerializeToJson());
             }
             
-            return ss;
+            return json;
         }
     }
 }
