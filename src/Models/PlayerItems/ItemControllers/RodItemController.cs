@@ -102,13 +102,13 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
             fishTransf.localEulerAngles = new Vector3(-90, 0, 0);
 
             // For one second the fish is held at the line end before it is added to the inventory.
-            float timerTemp = 1;
+            float holdTime = 1;
 
-            while (timerTemp > 0)
+            while (holdTime > 0)
             {
                 fishTransf.position = PrevInWaterPos;
 
-                timerTemp -= Time.deltaTime;
+                holdTime -= Time.deltaTime;
 
                 yield return new WaitForEndOfFrame();
             }
@@ -135,9 +135,9 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
             _rope = ropeObj.GetComponent<LineRenderer>();
             _rope.material = new Material(Shader.Find("Particles/Additive"));
 
-            Color c1 = new Color(0.3f, 0.3f, 0.3f, 0.5f);
+            Color lineColor = new Color(0.3f, 0.3f, 0.3f, 0.5f);
 
-            _rope.SetColors(c1, c1);
+            _rope.SetColors(lineColor, lineColor);
             _rope.SetWidth(0.025f, 0.025f);
         }
 
