@@ -47,15 +47,15 @@ namespace Assets.Scripts.Models.CraftModels
         /// <summary>
         /// Задать данные для текущего крафта
         /// </summary>
-        /// <param name="item">Имя предмета</param>
+        /// <param name="itemName">Имя предмета</param>
         /// <param name="amount">Количество предметов</param>
-        public void SetData(string item, int amount)
+        public void SetData(string itemName, int amount)
         {
-            ItemName = item;
+            ItemName = itemName;
             ItemAmount = amount;
             StartTime = DateTime.Now;
 
-            Item = FactoryManager.ItemBasePool.GetItem(item);
+            Item = FactoryManager.ItemBasePool.GetItem(itemName);
             TotalTime = Item.CraftTime*amount;
             PassedTime = 0;
         }
