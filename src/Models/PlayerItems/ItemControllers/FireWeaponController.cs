@@ -48,18 +48,18 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 			int ammoForReload = WeaponItem.MaxAmmo - SelectedFireWeapon.AmmoAmount;
 			if (ammoForReload == 0) return;
 
-			int hasAmmoInBag = Player.InventoryController.PlayerInventory.GetAmountResourceByName(WeaponItem.Ammo);
-			if (hasAmmoInBag == 0) return;
+			int ammoInBag = Player.InventoryController.PlayerInventory.GetAmountResourceByName(WeaponItem.Ammo);
+			if (ammoInBag == 0) return;
 
-			if (ammoForReload < hasAmmoInBag)
+			if (ammoForReload < ammoInBag)
 			{
 				SelectedFireWeapon.AmmoAmount += ammoForReload;
 				Player.InventoryController.PlayerInventory.RemoveAmountResourceByName(WeaponItem.Ammo, ammoForReload);
 			}
 			else
 			{
-				SelectedFireWeapon.AmmoAmount += hasAmmoInBag;
-				Player.InventoryController.PlayerInventory.RemoveAmountResourceByName(WeaponItem.Ammo, hasAmmoInBag);
+				SelectedFireWeapon.AmmoAmount += ammoInBag;
+				Player.InventoryController.PlayerInventory.RemoveAmountResourceByName(WeaponItem.Ammo, ammoInBag);
 			}
 
 				if (Player.PlayerEquipmentController.OnAmmoChange != null)
