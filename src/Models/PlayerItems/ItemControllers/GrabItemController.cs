@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 {
 	/// <summary>
-	/// ÊÎÍÒÐÎËËÅÐ ÄËß ÎÒÎÁÐÀÆÅÍÈß È ÏÅÐÅÌÅÙÅÍÈß ÎÁÚÅÊÒÎÂ, ÏÎÊÀ ÎÁÚÅÊÒ ÎÒÎÁÐÀÆÀÅÒÑß, ÅÃÎ ÍÅËÜÇß ÓÍÈ×Ò×ÎÆÈÒÜ
+	/// КОНТРОЛЛЕР ДЛЯ ОТОБРАЖЕНИЯ И ПЕРЕМЕЩЕНИЯ ОБЪЕКТОВ, ПОКА ОБЪЕКТ ОТОБРАЖАЕТСЯ, ЕГО НЕЛЬЗЯ УНИЧТЧОЖИТЬ
 	/// </summary>
 	public class GrabItemController : BaseItemController
 	{
@@ -95,9 +95,9 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 				_grabbedItemCollider = null;
 			}
 
-			Controllers.Characters.PlayerControllers.PlayerWorldInteractionController t = GameManager.LevelManager.Player.WorldInteractionController;
-			if(t != null)
-			t.PlaceMoveableObject();
+			Controllers.Characters.PlayerControllers.PlayerWorldInteractionController worldInteractionController = GameManager.LevelManager.Player.WorldInteractionController;
+			if(worldInteractionController != null)
+			worldInteractionController.PlaceMoveableObject();
 		}
 	}
 }
