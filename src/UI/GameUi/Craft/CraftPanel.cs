@@ -43,7 +43,7 @@ namespace Assets.Scripts.UI.GameUi.Craft
         /// One slot per item; keys are item instances, so the same recipe from two different
         /// instances would get two slots.
         /// </summary>
-        private readonly Dictionary<ItemBase, CraftSlotController> _itemsGo = new Dictionary<ItemBase, CraftSlotController>();
+        private readonly Dictionary<ItemBase, CraftSlotController> _itemSlots = new Dictionary<ItemBase, CraftSlotController>();
         /// <summary>
         /// Only blueprints learned in play, kept apart from the defaults so GetLearnedItems saves
         /// just these.
@@ -67,11 +67,11 @@ namespace Assets.Scripts.UI.GameUi.Craft
             LoadDefaultBlueprints();
             LoadLearnedBlueprints();
 
-            foreach (var i in _items)
+            foreach (var item in _items)
             {
                 var itemGo = GameResourcesManager.AddChildFromReference(Grid.gameObject, "CraftSlot");
-                _itemsGo[i] = itemGo.GetComponent<CraftSlotController>();
-                _itemsGo[i].Init(i, GameManager);
+                _itemSlots[item] = itemGo.GetComponent<CraftSlotController>();
+                _itemSlots[item].Init(item, GameManager);
 
                 var itemDragScrollView = itemGo.GetComponent<UIDragScrollView>();
                 itemDragScrollView.scrollView = ScrollView;
@@ -128,7 +128,7 @@ namespace Assets.Scripts.UI.GameUi.Craft
                 }
             }
 
-            foreach (var pair in _itemsGo)
+            foreach (var pair in _itemSlots)
             {
                 pair.Value.gameObject.SetActive(pair.Key.CraftCategory == _currentCategory);
             }
@@ -182,9 +182,9 @@ namespace Assets.Scripts.UI.GameUi.Craft
         /// </summary>
         public bool AddLearnedItem(ItemBase item)
         {
-            foreach (var il in LearnedItemsOnly)
+            foreach (var learnedItem in LearnedItemsOnly)
             {
-                if (il.Names.Contains(item.Names[0]))
+                if (learnedItem.Names.Contains(item.Names[0]))
                 {
                     return false;
                 }
@@ -204,9 +204,9 @@ namespace Assets.Scripts.UI.GameUi.Craft
         /// </summary>
         public bool AddItem(ItemBase item)
         {
-            foreach (var il in _items)
+            foreach (var knownItem in _items)
             {
-                if (il.Names.Contains(item.Names[0]))
+                if (knownItem.Names.Contains(item.Names[0]))
                 {
                     return false;
                 }
@@ -215,8 +215,8 @@ namespace Assets.Scripts.UI.GameUi.Craft
             _items.Add(item);
 
             var itemGo = GameResourcesManager.AddChildFromReference(Grid.gameObject, "CraftSlot");
-            _itemsGo[item] = itemGo.GetComponent<CraftSlotController>();
-            _itemsGo[item].Init(item, GameManager);
+            _itemSlots[item] = itemGo.GetComponent<CraftSlotController>();
+            _itemSlots[item].Init(item, GameManager);
 
             var itemDragScrollView = itemGo.GetComponent<UIDragScrollView>();
             itemDragScrollView.scrollView = ScrollView;
@@ -254,15 +254,15 @@ namespace Assets.Scripts.UI.GameUi.Craft
 
             // Slots are made only for the loaded items that have none yet; existing slots are
             // kept.
-            foreach (var i in LearnedItemsOnly)
+            foreach (var learnedItem in LearnedItemsOnly)
             {
-                if (_itemsGo.ContainsKey(i))
+                if (_itemSlots.ContainsKey(learnedItem))
                 {
                     continue;
                 }
                 var itemGo = GameResourcesManager.AddChildFromReference(Grid.gameObject, "CraftSlot");
-                _itemsGo[i] = itemGo.GetComponent<CraftSlotController>();
-                _itemsGo[i].Init(i, GameManager);
+                _itemSlots[learnedItem] = itemGo.GetComponent<CraftSlotController>();
+                _itemSlots[learnedItem].Init(learnedItem, GameManager);
 
                 var itemDragScrollView = itemGo.GetComponent<UIDragScrollView>();
                 itemDragScrollView.scrollView = ScrollView;
@@ -282,7 +282,7 @@ namespace Assets.Scripts.UI.GameUi.Craft
         /// </summary>
         public void OnCraftSlotClicked(ItemBase item)
         {
-            foreach (var pair in _itemsGo)
+            foreach (var pair in _itemSlots)
             {
                 if (pair.Key == item)
                 {
