@@ -116,9 +116,9 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
                 else if (ItemHolder.Item is ItemFluidCan)
                 {
                     ConditionObject.SetActive(true);
-                    var lightItem = ItemHolder as LiquidCanItemHolder;
+                    var liquidCanHolder = ItemHolder as LiquidCanItemHolder;
                     // Fill is the fluid fraction, for example 3 of 10 gives 0.3.
-                    ConditionSprite.fillAmount = lightItem.FluidAmount / (ItemHolder.Item as ItemFluidCan).CanVolume;
+                    ConditionSprite.fillAmount = liquidCanHolder.FluidAmount / (ItemHolder.Item as ItemFluidCan).CanVolume;
                     ConditionSprite.color = Color.green;
                 }
                 else
