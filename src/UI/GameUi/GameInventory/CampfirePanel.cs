@@ -79,7 +79,7 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
         {
             // Also refreshes the buttons and particles at once, so the panel matches a converter
             // that is already running.
-            _currentObject = mainObject as IStartable;
+            _currentObject = mainObject;
             ConvertStatusWidget.SetStatusData(_currentObject);
             FuelStatusWidget.SetStatusData(_currentObject);
             UpdateConversionStatus();

@@ -72,7 +72,7 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
 
         public override void SetConverterObject(IStartable mainObject)
         {
-            _currentObject = mainObject as IStartable;
+            _currentObject = mainObject;
             ConvertStatusWidget.SetStatusData(_currentObject);
             FuelStatusWidget.SetStatusData(_currentObject);
             UpdateConversionStatus();
