@@ -45,7 +45,7 @@ namespace Assets.Scripts.UI.GameUi.QuestSystem.QuestDebug
                         Refresh();
                 }
 
-                private void OnTaskStarted(Controllers.MainManagers.QuestSystem.Quest arg1, IQuestTask arg2)
+                private void OnTaskStarted(Controllers.MainManagers.QuestSystem.Quest quest, IQuestTask task)
                 {
                         // _isShowing only turns true once the slide-in tween completes, so a
                         // second task starting mid-slide can start ShowHint again.
