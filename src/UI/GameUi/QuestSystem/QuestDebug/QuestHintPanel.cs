@@ -20,7 +20,7 @@ namespace Assets.Scripts.UI.GameUi.QuestSystem.QuestDebug
                 private Controllers.MainManagers.QuestSystem.QuestManager _questManager;
                 private bool _isShowing;
                 private Transform _root;
-                private Vector3 _labelstartPos;
+                private Vector3 _labelStartPos;
 
                 private Sequence _seq;
 
@@ -36,7 +36,7 @@ namespace Assets.Scripts.UI.GameUi.QuestSystem.QuestDebug
                         _questManager.TutorialQuest.OnProgressUpdate += OnProgressUpdate;
                         // Saves the label's own local position; the refresh animation snaps the
                         // label back to this value.
-                        _labelstartPos = Label.cachedTransform.localPosition;
+                        _labelStartPos = Label.cachedTransform.localPosition;
 
                         UIEventListener.Get(SkipTutorialButton.gameObject).onClick += OnSkipTutorClicked;
                         // The first child of Root is the part that slides; ShowHint and HideHint
@@ -101,7 +101,7 @@ namespace Assets.Scripts.UI.GameUi.QuestSystem.QuestDebug
                         {
                                 // Reset happens off-screen at zero scale so the new text appears
                                 // by growing back to 1 in the final 0.2s step.
-                                Label.cachedTransform.localPosition = _labelstartPos;
+                                Label.cachedTransform.localPosition = _labelStartPos;
                                 Label.cachedTransform.localScale = Vector3.zero;
                                 Label.color = Color.white;
                                 RefreshLabel();
