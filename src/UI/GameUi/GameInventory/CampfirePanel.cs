@@ -79,7 +79,7 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
         {
             // Also refreshes the buttons and particles at once, so the panel matches a converter
             // that is already running.
-            _currentObject = mainObject as IStartable;
+            _currentObject = mainObject;
             ConvertStatusWidget.SetStatusData(_currentObject);
             FuelStatusWidget.SetStatusData(_currentObject);
             UpdateConversionStatus();
@@ -109,11 +109,10 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
         /// </summary>
         private void UpdateConversionStatus()
         {
-            var running = true;
             var status = _currentObject.GetWorkStatus();
             OnWorkParticles.enableEmission = status.OnProgress;
             StartConvertButton.SetActive(!status.OnProgress);
-            StopConvertButton.SetActive(status.OnProgress == running);
+            StopConvertButton.SetActive(status.OnProgress);
         }
 
         private void OnDestroy()

@@ -72,7 +72,7 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
 
         public override void SetConverterObject(IStartable mainObject)
         {
-            _currentObject = mainObject as IStartable;
+            _currentObject = mainObject;
             ConvertStatusWidget.SetStatusData(_currentObject);
             FuelStatusWidget.SetStatusData(_currentObject);
             UpdateConversionStatus();
@@ -98,11 +98,10 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
         /// </summary>
         private void UpdateConversionStatus()
         {
-            var running = true;
             var status = _currentObject.GetWorkStatus();
             OnWorkParticles.enableEmission = status.OnProgress;
             StartConvertButton.SetActive(!status.OnProgress);
-            StopConvertButton.SetActive(status.OnProgress == running);
+            StopConvertButton.SetActive(status.OnProgress);
         }
 
         private void OnDestroy()
