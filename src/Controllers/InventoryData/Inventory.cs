@@ -164,22 +164,21 @@ namespace Assets.Scripts.Controllers.InventoryData
 
                 if (amount > 0)
                 {
-                    // Despite the name, this is the remainder. Example: amount 25 and MaxInSlot 10
-                    // give remainder 5 and two full stacks.
-                    int fullItems = amount % item.MaxInSlot;
-                    int itemsRest = 0;
-                    if (fullItems == 0)
-                        itemsRest = amount / item.MaxInSlot;
+                    // Example: amount 25 and MaxInSlot 10 give remainder 5 and two full stacks.
+                    int remainder = amount % item.MaxInSlot;
+                    int fullStacks = 0;
+                    if (remainder == 0)
+                        fullStacks = amount / item.MaxInSlot;
                     else
                     {
-                        itemsRest = (amount - fullItems) / item.MaxInSlot;
+                        fullStacks = (amount - remainder) / item.MaxInSlot;
                         // The partial stack is placed before the full stacks. Whatever cannot be
                         // placed stays in amount and is returned.
-                        if (CreateItem(item, fullItems))
-                            amount -= fullItems;
+                        if (CreateItem(item, remainder))
+                            amount -= remainder;
                     }
 
-                    for (int i = 0; i < itemsRest; i++)
+                    for (int i = 0; i < fullStacks; i++)
                     {
                         if (CreateItem(item, item.MaxInSlot))
                             amount -= item.MaxInSlot;
@@ -190,8 +189,8 @@ namespace Assets.Scripts.Controllers.InventoryData
             {
                 // Non-stackable items take one slot each, so the loop bound is captured before
                 // amount is decremented.
-                int am = amount;
-                for (int i = 0; i < am; i++)
+                int itemsToCreate = amount;
+                for (int i = 0; i < itemsToCreate; i++)
                 {
                     if (CreateItem(item))
                         amount--;
@@ -383,9 +382,9 @@ namespace Assets.Scripts.Controllers.InventoryData
         /// </summary>
         public static int GetEmptySlotsAmountToPlaceItems(ItemBase item, int itemAmount)
         {
-            int tmp = itemAmount%item.MaxInSlot;
-            int result = (itemAmount - tmp)/item.MaxInSlot;
-            if (tmp > 0)
+            int remainder = itemAmount%item.MaxInSlot;
+            int result = (itemAmount - remainder)/item.MaxInSlot;
+            if (remainder > 0)
                 result++;
             return result;
         }
