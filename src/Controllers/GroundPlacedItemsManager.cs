@@ -136,36 +136,36 @@ namespace Assets.Scripts.Controllers
         public List<GroundItemSaveModel> GetItemsToSerialize()
         {
             List<GroundItemSaveModel> list = new List<GroundItemSaveModel>();
-            foreach (KeyValuePair<GameObject, string> go in PlacedItems)
+            foreach (KeyValuePair<GameObject, string> placedItem in PlacedItems)
             {
-                if (go.Key == null)
+                if (placedItem.Key == null)
                     continue;
 
                 var groundItemSaveModel = new GroundItemSaveModel();
-                groundItemSaveModel.BaseItemName = go.Value;
-                IHitable hitable = go.Key.GetComponent<IHitable>();
+                groundItemSaveModel.BaseItemName = placedItem.Value;
+                IHitable hitable = placedItem.Key.GetComponent<IHitable>();
                 // 0 is written for objects without IHitable, which PlaceSavedItems reads as "keep
                 // default HP".
                 groundItemSaveModel.Hp = hitable != null ? hitable.GetHp() : 0;
-                Transform t = go.Key.transform;
+                Transform t = placedItem.Key.transform;
                 groundItemSaveModel.Position = t.transform.position;
                 groundItemSaveModel.Rotation = t.transform.rotation.eulerAngles;
                 // Null when the object has no inventory component; the loader checks for this.
                 groundItemSaveModel.InventoryList = null;
 
-                IInventoryThing inventoryThing = go.Key.GetComponent<IInventoryThing>();
+                IInventoryThing inventoryThing = placedItem.Key.GetComponent<IInventoryThing>();
                 if (inventoryThing != null)
                 {
                     groundItemSaveModel.InventoryList = new InventoryBaseListSaveModel(inventoryThing.GetInventoryList());
                 }
 
-                ElectricitySystemPart electricitySystemPart = go.Key.GetComponent<ElectricitySystemPart>();
+                ElectricitySystemPart electricitySystemPart = placedItem.Key.GetComponent<ElectricitySystemPart>();
                 if (electricitySystemPart != null)
                 {
                     groundItemSaveModel.ElectricPartSaveModel = electricitySystemPart.GetModel();
                 }
 
-                IHaveCustomSaveModel customSaveModel = go.Key.GetComponent<IHaveCustomSaveModel>();
+                IHaveCustomSaveModel customSaveModel = placedItem.Key.GetComponent<IHaveCustomSaveModel>();
                 if (customSaveModel != null)
                 {
                     groundItemSaveModel.CustomSaveModel = customSaveModel.GetCustomModel();
