@@ -77,39 +77,39 @@ namespace Assets.Scripts.Controllers
         /// found by id whatever its order in the save. Ids and ParentIds must all be present or the
         /// lookup throws.
         /// </summary>
-        public void RebuildMapConstructions(List<ConstructionObjectSaveModel> constructionObjects)
+        public void RebuildMapConstructions(List<ConstructionObjectSaveModel> savedConstructions)
         {
-            foreach (var constructionObject in constructionObjects)
+            foreach (var savedConstruction in savedConstructions)
             {
                 // Assumes the base item exists and is an ItemConstruction; otherwise baseItem is
                 // null and the instantiate call fails.
-                var baseItem = FactoryManager.ItemBasePool.GetItem(constructionObject.BaseItemName) as ItemConstruction;
-                var position = new Vector3(constructionObject.Position[0],
-                    constructionObject.Position[1],
-                    constructionObject.Position[2]);
-                var rotation = new Vector3(constructionObject.Rotation[0],
-                    constructionObject.Rotation[1],
-                    constructionObject.Rotation[2]);
+                var baseItem = FactoryManager.ItemBasePool.GetItem(savedConstruction.BaseItemName) as ItemConstruction;
+                var position = new Vector3(savedConstruction.Position[0],
+                    savedConstruction.Position[1],
+                    savedConstruction.Position[2]);
+                var rotation = new Vector3(savedConstruction.Rotation[0],
+                    savedConstruction.Rotation[1],
+                    savedConstruction.Rotation[2]);
                 var instantiatedObject = GameResourcesManager.InstantiateFromReferenceGlobal(baseItem.Prefab,
                                           _constructionsRoot, position, Vector3.one, Quaternion.Euler(rotation));
                 var constructionController = instantiatedObject.GetComponent<ConstructionObject>();
-                constructionController.Init(this, baseItem, constructionObject.Id);
-                constructionController.SetMaxHp(constructionObject.Hp);
+                constructionController.Init(this, baseItem, savedConstruction.Id);
+                constructionController.SetMaxHp(savedConstruction.Hp);
                 PlaceObject(constructionController);
             }
 
-            foreach (var constructionObject in constructionObjects)
+            foreach (var savedConstruction in savedConstructions)
             {
-                if (!string.IsNullOrEmpty(constructionObject.ParentId))
+                if (!string.IsNullOrEmpty(savedConstruction.ParentId))
                 {
-                    var child = _constructionsIds[constructionObject.Id];
-                    _constructionsIds[constructionObject.ParentId].Place(child, constructionObject.ParentPlacerId);
+                    var child = _constructionsIds[savedConstruction.Id];
+                    _constructionsIds[savedConstruction.ParentId].Place(child, savedConstruction.ParentPlacerId);
                 }
 
-                if (constructionObject.CustomObjects.Count > 0)
+                if (savedConstruction.CustomObjects.Count > 0)
                 {
-                    var mainConstructionObject = _constructionsIds[constructionObject.Id];
-                    mainConstructionObject.PlaceCustomObjects(constructionObject.CustomObjects);
+                    var mainConstructionObject = _constructionsIds[savedConstruction.Id];
+                    mainConstructionObject.PlaceCustomObjects(savedConstruction.CustomObjects);
                 }
             }
 
