@@ -52,21 +52,21 @@ namespace Assets.Scripts.Controllers
             // Three rays from screen centre, shifted 4% of the viewport down and 4% left, sample
             // three surface points to estimate its slope.
             Ray ray = Camera.main.ViewportPointToRay(new Vector3(.5f, .5f, 0));
-            Ray ray2 = Camera.main.ViewportPointToRay(new Vector3(.5f, .46f, 0));
-            Ray ray3 = Camera.main.ViewportPointToRay(new Vector3(.46f, .5f, 0));
+            Ray downRay = Camera.main.ViewportPointToRay(new Vector3(.5f, .46f, 0));
+            Ray leftRay = Camera.main.ViewportPointToRay(new Vector3(.46f, .5f, 0));
 
             // All three rays must hit within 5 units; otherwise the template keeps its last
             // position and colour.
             if (Physics.Raycast(ray, out RaycastHit hitInfo, 5) && 
-                Physics.Raycast(ray2, out RaycastHit hitInfo2, 5) && 
-                Physics.Raycast(ray3, out RaycastHit hitInfo3, 5))
+                Physics.Raycast(downRay, out RaycastHit downHitInfo, 5) && 
+                Physics.Raycast(leftRay, out RaycastHit leftHitInfo, 5))
             {
-                Vector3 v1 = (hitInfo2.point - hitInfo.point);
-                Vector3 v2 = (hitInfo3.point - hitInfo.point);
+                Vector3 downOffset = (downHitInfo.point - hitInfo.point);
+                Vector3 leftOffset = (leftHitInfo.point - hitInfo.point);
                 // The cross of the down and left offsets points up on a floor; on steep or uneven
                 // ground it tilts away.
-                var crossvector = Vector3.Cross(v1, v2);
-                float angle = Vector3.Angle(crossvector, Vector3.up);
+                var surfaceNormal = Vector3.Cross(downOffset, leftOffset);
+                float angle = Vector3.Angle(surfaceNormal, Vector3.up);
 
                 // Vector3.Angle returns 0..180, so only the "< 20" part takes effect.
                 _placeIsOk = angle < 20 && angle > -20;
@@ -76,7 +76,7 @@ namespace Assets.Scripts.Controllers
                 if (_gridMode == false || SetGridPosition(hitInfo) == false)
                     _cachedTransform.position = new Vector3(hitInfo.point.x, hitInfo.point.y + ObjectHeight, hitInfo.point.z);
 
-                _cachedTransform.up = crossvector;
+                _cachedTransform.up = surfaceNormal;
 
                 // The template is tilted to the surface first, then only its yaw is overridden
                 // with the player's rotation.
