@@ -93,13 +93,13 @@ namespace Assets.Scripts.Tools.FiniteStateMachine
         {
             // A fresh instance is made on each transition, so state fields never carry over. Going
             // to the current type still exits and re-enters.
-            FsmBaseState prevState = new TStateType();
+            FsmBaseState newState = new TStateType();
 
             // The order is: old state exits, then the new state's fields are set, then Initialize,
             // then the listeners, then Enter. Initialize can rely on Fsm and StateParams being
             // set, and listeners see the new state before it has entered.
             _state.Exit();
-            _state = prevState;
+            _state = newState;
             _state.StateParams = StateParams;
             _state.Fsm = this;
             _state.Initialize();
