@@ -57,11 +57,11 @@ namespace Assets.Scripts.Controllers.World {
                 UpdateDayData();
             }
 
-            var _cyclePercentSmooth = _currentCycleTime / _fullCycleTime;
-            Hours = Mathf.FloorToInt(_cyclePercentSmooth * 24f);
+            var cyclePercentSmooth = _currentCycleTime / _fullCycleTime;
+            Hours = Mathf.FloorToInt(cyclePercentSmooth * 24f);
             // Minutes within the hour. For example, 0.51 of the day gives 12.24 hours, so Hours is
             // 12 and Minutes is 734 - 720 = 14.
-            Minutes = Mathf.FloorToInt(_cyclePercentSmooth * 24f * 60f) - Hours * 60;
+            Minutes = Mathf.FloorToInt(cyclePercentSmooth * 24f * 60f) - Hours * 60;
 
             UpdateCurrentTemp();
         }
