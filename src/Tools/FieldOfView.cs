@@ -71,11 +71,11 @@ namespace Assets.Scripts.Tools
             {
                 if (target == null) return true;
 
-                Vector3 miDirToTarget = ( target.GetTargetCenter() - transform.position ).normalized;
+                Vector3 dirToTarget = ( target.GetTargetCenter() - transform.position ).normalized;
 
                 return !target.IsAlive() ||
-                       !SeeTarget(target.CachedTransform, miDirToTarget) ||
-                       !TargetInView(target.CachedTransform, miDirToTarget);
+                       !SeeTarget(target.CachedTransform, dirToTarget) ||
+                       !TargetInView(target.CachedTransform, dirToTarget);
             });
         }
 
@@ -85,11 +85,11 @@ namespace Assets.Scripts.Tools
         /// </summary>
         private bool SeeTarget( Transform target, Vector3 dirToTarget )
         {
-            RaycastHit temp;
+            RaycastHit hit;
 
-            if( Physics.Raycast( new Ray(transform.position, dirToTarget), out temp ) )
+            if( Physics.Raycast( new Ray(transform.position, dirToTarget), out hit ) )
             {
-                if (temp.collider.gameObject.transform.GetInstanceID() == target.GetInstanceID())
+                if (hit.collider.gameObject.transform.GetInstanceID() == target.GetInstanceID())
                 {
                     return true;
                 }
