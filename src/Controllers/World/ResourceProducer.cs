@@ -40,14 +40,14 @@ namespace Assets.Scripts.Controllers.World {
             var tool = weaponItem as ItemTool;
             if (tool != null && Products.Count > 0) {
                 if (tool.IsMining) {
-                    var randKeyValuePair = Random.Range(0, Products.Count);
-                    var keyValuePair = Products[randKeyValuePair];
-                    var mfactor = ProducerType == ResourceProducerType.树 || ProducerType == ResourceProducerType.木材 ?
+                    var randomIndex = Random.Range(0, Products.Count);
+                    var keyValuePair = Products[randomIndex];
+                    var miningFactor = ProducerType == ResourceProducerType.树 || ProducerType == ResourceProducerType.木材 ?
                         tool.WoodMiningFactor : tool.StoneMiningFactor;
                     // The yield is ProductSize times the wood or stone factor, rounded. For
                     // example, 4 times 1.5 gives 6.
-                    var fcount = (int)System.Math.Round(ProductSize * mfactor);
-                    var resources = Produce(keyValuePair, randKeyValuePair, fcount);
+                    var productCount = (int)System.Math.Round(ProductSize * miningFactor);
+                    var resources = Produce(keyValuePair, randomIndex, productCount);
                     if (resources != null && resources.Amount > 0) {
                         _player.InventoryController.PlayerInventory.AddItem(resources);
                         _player.PlayerUiController.ShowItemAddedText(resources);
