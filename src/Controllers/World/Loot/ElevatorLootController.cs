@@ -72,15 +72,15 @@ namespace Assets.Scripts.Controllers.World.Loot {
                 AddItem("medkit", 1, 2);
                 AddItem("canned_food_fish", 3, 7, 70);
                 AddItem("antidote", 1, 2, 70);
-                // CheckItemInPlayerInventory returns true when the player has fewer than the
+                // PlayerHasFewerThan returns true when the player has fewer than the
                 // count, so this item only drops if the player lacks it.
-                if (CheckItemInPlayerInventory("rifle", 1))
+                if (PlayerHasFewerThan("rifle", 1))
                 {
                     AddItem("rifle", 1, 1, 20);
                 }
                 AddItem("ammo_carbine", 12, 25, 60);
 
-                if(CheckItemInPlayerInventory("electrical_control_unit", 1))
+                if(PlayerHasFewerThan("electrical_control_unit", 1))
                 {
                     AddItem("electrical_control_unit", 1, 1, 30);
                 }
@@ -89,24 +89,24 @@ namespace Assets.Scripts.Controllers.World.Loot {
             }
             else if (type == ElevatorLootType.Exclusive)
             {
-                if (CheckItemInPlayerInventory("carbine", 2))
+                if (PlayerHasFewerThan("carbine", 2))
                 {
                     AddItem("carbine", 1, 1);
                 }
                 AddItem("medical_bag", 1, 2);
                 AddItem("laser_turret", 1, 1, 5);
-                if (CheckItemInPlayerInventory("fuel_cell", 5))
+                if (PlayerHasFewerThan("fuel_cell", 5))
                 {
                     AddItem("fuel_cell", 1, 3, 80);
                 }
                 AddItem("antidote", 2, 4);
                 AddItem("metal_fragment", 30, 70);
 
-                if (CheckItemInPlayerInventory("electrical_generator", 1))
+                if (PlayerHasFewerThan("electrical_generator", 1))
                 {
                     AddItem("electrical_generator", 1, 1, 60);
                 }
-                if (CheckItemInPlayerInventory("fuel_tank", 1))
+                if (PlayerHasFewerThan("fuel_tank", 1))
                 {
                     AddItem("fuel_tank", 1, 1, 60);
                 }
@@ -187,7 +187,7 @@ namespace Assets.Scripts.Controllers.World.Loot {
         /// <summary>
         /// True when the player holds fewer than neededCount of the item.
         /// </summary>
-        private bool CheckItemInPlayerInventory(string itemName, int neededCount) {
+        private bool PlayerHasFewerThan(string itemName, int neededCount) {
             return _gameManager.LevelManager.Player.InventoryController.PlayerInventory.GetAmountResourceByName(itemName) < neededCount;
         }
     }
