@@ -65,10 +65,10 @@ namespace Assets.Scripts.Controllers.World.Loot {
                 _looted = model.Looted;
                 _lastOpenTime = model.LastOpentTime;
                 if (_looted) {
-                    // This value is in minutes despite the variable name. Once more than Cooldown
-                    // minutes have passed, the box is reset; otherwise its reward stays removed.
-                    var seconds = DateTime.Now.Subtract(_lastOpenTime).TotalMinutes;
-                    if (seconds > Cooldown) {
+                    // Once more than Cooldown minutes have passed, the box is reset; otherwise its
+                    // reward stays removed.
+                    var minutes = DateTime.Now.Subtract(_lastOpenTime).TotalMinutes;
+                    if (minutes > Cooldown) {
                         _looted = false;
                     } else {
                         _lootInventory.RemoveReward();
