@@ -228,11 +228,11 @@ namespace Assets.Scripts.Controllers.World.Underwater
         private void OnDeath()
         {
             GetComponent<Animation>().Stop();
-            var targetPos = _cachedTransform.localEulerAngles;
+            var targetRotation = _cachedTransform.localEulerAngles;
             // Rolls the fish 90 degrees onto its side.
-            targetPos.z = 90;
+            targetRotation.z = 90;
 
-            _cachedTransform.localEulerAngles = targetPos;
+            _cachedTransform.localEulerAngles = targetRotation;
             // The fish object itself becomes the pickable item, holding one raw sea bream.
             WorldItem worldItem = gameObject.AddComponent<WorldItem>();
             worldItem.Init(_pvc.GameManager, ItemHolderFactory.GetItem("raw_sea_bream", 1, 1));
