@@ -80,10 +80,10 @@ namespace Assets.Scripts.Controllers.World.ResourceMining.MiningTrees {
             }
 
             if (hasClosest) {
-                var biasToCurrentTree = (closest.Position - _treeResSpawner.transform.position).sqrMagnitude;
+                var sqrDistToSpawner = (closest.Position - _treeResSpawner.transform.position).sqrMagnitude;
                 // Calling Init re-rolls the products, so the spawner is only moved and refilled
                 // when it is more than 1 unit from the tree.
-                if (biasToCurrentTree > 1f) {
+                if (sqrDistToSpawner > 1f) {
                     _treeResSpawner.Init(_gameManager);
                     _treeResSpawner.transform.localScale = _defaultResSpawnerScale * closest.HeightScale;
                     
