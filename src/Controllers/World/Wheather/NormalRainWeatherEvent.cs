@@ -122,7 +122,7 @@ namespace Assets.Scripts.Controllers.World.Wheather
         {
             float currentTime = 0;
             // The flash rises for 0.2 seconds and falls for the same time.
-            float flashTime = DefaultCloudsOpacity;
+            float flashTime = 0.2f;
             // The flash lights the phase light that is on: the day light by day, the night light
             // at night.
             float inputIntensity = SkyController.IsDay ? SkyController.Day.LightIntensity : SkyController.Night.LightIntensity;
